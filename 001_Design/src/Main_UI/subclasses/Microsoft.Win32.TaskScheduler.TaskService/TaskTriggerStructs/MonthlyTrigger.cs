@@ -1,0 +1,8 @@
+namespace TaskTriggerStructs
+{
+    struct MonthlyTrigger
+    {
+        public uint dayOfMonth;
+        public Microsoft.Win32.TaskScheduler.MonthsOfTheYear months;
+    }
+}
