@@ -64,7 +64,7 @@ namespace Zallavio.SearchEngine.Documents
             {
                 byte[] content = File.ReadAllBytes(path);
                 DocumentRecord.LastModified = File.GetLastWriteTime(path);
-                Parse(content, null, Path.GetExtension(path));
+                Parse(content, null, Path.GetExtension(path), DocumentRecord.Uri);
             }
             catch (IOException e)
             {
@@ -104,7 +104,7 @@ namespace Zallavio.SearchEngine.Documents
                     stream.CopyTo(content);
                     string lastModified = response.Headers[HttpResponseHeader.LastModified];
                     DocumentRecord.LastModified = lastModified != null ? response.LastModified : DateTime.MinValue;
-                    Parse(content.ToArray(), response.ContentType, Path.GetExtension(uri.AbsolutePath));
+                    Parse(content.ToArray(), response.ContentType, Path.GetExtension(uri.AbsolutePath), response.ResponseUri);
                 }
             }
             catch (WebException e)
@@ -131,8 +131,8 @@ namespace Zallavio.SearchEngine.Documents
             return null;
         }
 
-        /// <summary>Takes title, description, text and links from the document's content.</summary>
-        private void Parse(byte[] content, string contentType, string extension)
+        /// <summary>Takes title, description, text and links (relative to the given address) from the document's content.</summary>
+        private void Parse(byte[] content, string contentType, string extension, Uri baseUri)
         {
             DocumentRecord.Size = content.Length;
             string mediaType = contentType == null ? "" : contentType.Split(';')[0].Trim().ToLowerInvariant();
@@ -144,7 +144,7 @@ namespace Zallavio.SearchEngine.Documents
 
             string body = Decode(content, contentType);
             if (html)
-                ParseHtml(body);
+                ParseHtml(body, baseUri);
             else
                 ParseText(body);
         }
@@ -177,9 +177,9 @@ namespace Zallavio.SearchEngine.Documents
             return (encoding ?? Encoding.UTF8).GetString(content);
         }
 
-        private void ParseHtml(string html)
+        private void ParseHtml(string html, Uri baseUri)
         {
-            links = ExtractLinks(html, DocumentRecord.Uri);
+            links = ExtractLinks(html, baseUri);
             html = RemoveIgnoreBlocks(html, Configuration.IgnoreBlockBeginPattern, Configuration.IgnoreBlockEndPattern);
 
             Match title = TitlePattern.Match(html);

@@ -441,7 +441,6 @@ namespace Zallavio.SearchEngine.Index
                 record.LocationCategory = existing.DocumentRecord.LocationCategory;
                 record.ContentCategories = existing.DocumentRecord.ContentCategories;
                 record.SecurityGroups = existing.DocumentRecord.SecurityGroups;
-                RemoveDocument(existing);
             }
             AddDocument(document);
             itemsImported++;
