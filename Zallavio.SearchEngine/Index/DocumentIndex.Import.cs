@@ -430,7 +430,7 @@ namespace Zallavio.SearchEngine.Index
             return !cancelled;
         }
 
-        /// <summary>Indexes a document read, keeping the categories given to its earlier version.</summary>
+        /// <summary>Indexes a document read, keeping the categories and "don't index" mark given to its earlier version.</summary>
         private void StoreDocument(Document document, Document existing, int sourceID)
         {
             DocumentRecord record = document.DocumentRecord;
@@ -441,6 +441,7 @@ namespace Zallavio.SearchEngine.Index
                 record.LocationCategory = existing.DocumentRecord.LocationCategory;
                 record.ContentCategories = existing.DocumentRecord.ContentCategories;
                 record.SecurityGroups = existing.DocumentRecord.SecurityGroups;
+                record.DontIndex = existing.DocumentRecord.DontIndex;
             }
             AddDocument(document);
             itemsImported++;
