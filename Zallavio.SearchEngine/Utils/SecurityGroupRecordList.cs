@@ -33,6 +33,13 @@ namespace Zallavio.SearchEngine.Utils
                 groups.Add(record);
         }
 
+        /// <summary>Adds each group of the other list (see <see cref="Add"/>).</summary>
+        public void AddRange(SecurityGroupRecordList records)
+        {
+            foreach (SecurityGroupRecord record in records)
+                Add(record);
+        }
+
         public void Remove(SecurityGroupRecord record)
         {
             groups.Remove(record);
