@@ -37,27 +37,31 @@ namespace Zallavio.SearchEngine.DataAccess
         public void Load()
         {
             lock (records)
+                Read();
+        }
+
+        /// <summary>Reads the file into the table; each change reads it first, so that the changes of another reader of the same folder stay.</summary>
+        private void Read()
+        {
+            records.Clear();
+            nextID = CategoryRecord.DefaultID + 1;
+            if (File.Exists(path))
             {
-                records.Clear();
-                nextID = CategoryRecord.DefaultID + 1;
-                if (File.Exists(path))
+                XmlDocument document = new XmlDocument();
+                document.Load(path);
+                nextID = Math.Max(nextID, int.Parse(document.DocumentElement.GetAttribute("nextID")));
+                foreach (XmlElement element in document.DocumentElement.ChildNodes)
                 {
-                    XmlDocument document = new XmlDocument();
-                    document.Load(path);
-                    nextID = Math.Max(nextID, int.Parse(document.DocumentElement.GetAttribute("nextID")));
-                    foreach (XmlElement element in document.DocumentElement.ChildNodes)
-                    {
-                        T record = CreateRecord();
-                        record.ID = int.Parse(element.GetAttribute("id"));
-                        record.Name = element.GetAttribute("name");
-                        if (record is LocationCategoryRecord)
-                            ((LocationCategoryRecord)(object)record).Root = element.GetAttribute("root");
-                        records.Add(record);
-                    }
+                    T record = CreateRecord();
+                    record.ID = int.Parse(element.GetAttribute("id"));
+                    record.Name = element.GetAttribute("name");
+                    if (record is LocationCategoryRecord)
+                        ((LocationCategoryRecord)(object)record).Root = element.GetAttribute("root");
+                    records.Add(record);
                 }
-                if (records.Find(r => r.ID == CategoryRecord.DefaultID) == null)
-                    records.Insert(0, CreateDefaultRecord());
             }
+            if (records.Find(r => r.ID == CategoryRecord.DefaultID) == null)
+                records.Insert(0, CreateDefaultRecord());
         }
 
         private void Save()
@@ -116,6 +120,7 @@ namespace Zallavio.SearchEngine.DataAccess
         {
             lock (records)
             {
+                Read();
                 if (records.Exists(r => r.Name == record.Name))
                     throw new ArgumentException("A category named '" + record.Name + "' exists already.");
                 record.ID = nextID++;
@@ -132,6 +137,7 @@ namespace Zallavio.SearchEngine.DataAccess
         {
             lock (records)
             {
+                Read();
                 int index = records.FindIndex(r => r.ID == record.ID);
                 if (index < 0 || records.Exists(r => r.Name == record.Name && r.ID != record.ID))
                     return false;
@@ -146,6 +152,7 @@ namespace Zallavio.SearchEngine.DataAccess
         {
             lock (records)
             {
+                Read();
                 int index = records.FindIndex(r => r.Name == name);
                 if (index < 0 || records[index].ID == CategoryRecord.DefaultID)
                     return false;

@@ -207,7 +207,14 @@ namespace Zallavio.SearchEngine.Index
                 {
                     writer.ForceMerge(Math.Max(1, segments / 2));
                     writer.Commit();
-                    segments = SegmentCount();
+                    int left = SegmentCount();
+                    if (left >= segments)
+                    {
+                        writer.ForceMerge(1);
+                        writer.Commit();
+                        left = 1;
+                    }
+                    segments = left;
                     optimizeProgress = (start - segments) * 100 / (start - 1);
                 }
                 writer.ForceMergeDeletes();

@@ -11,7 +11,8 @@ namespace Zallavio.SearchEngine.Utils.QueryParser
     /// <summary>
     /// Turns what a visitor types into a search box into a Lucene query over the title, description and text
     /// of the documents that searches may find. All words must occur (AND); quotes, OR, NOT, + and - work as in
-    /// Lucene; a query that Lucene cannot parse is searched as plain words.
+    /// Lucene; a query that Lucene cannot parse is searched as plain words, and one with no words to search
+    /// (only stop words, say) finds nothing.
     /// </summary>
     public static class QueryTranslator
     {
@@ -31,9 +32,18 @@ namespace Zallavio.SearchEngine.Utils.QueryParser
             }
             catch (ParseException)
             {
-                words = parser.Parse(QueryParserBase.Escape(userQuery));
+                try
+                {
+                    words = parser.Parse(QueryParserBase.Escape(userQuery));
+                }
+                catch (ParseException)
+                {
+                    words = null;
+                }
             }
             BooleanQuery query = new BooleanQuery();
+            if (words == null)
+                return query;
             query.Add(words, Occur.MUST);
             query.Add(new TermQuery(new Term(IndexFields.DontIndex, IndexFields.Yes)), Occur.MUST_NOT);
             if (!string.IsNullOrEmpty(filter))
