@@ -110,6 +110,12 @@ namespace Zallavio.Search.Tests
             Assert.Equal(folder, source.Location);
             Assert.Equal(2, index.GetNumberOfDocumentsFromIndexableSource(source));
             Assert.Empty(index.Import(source));
+            var searcher = new Zallavio.SearchEngine.Search.SearcherIO(index.Configuration, index.DataAccess.XmlLocationTable, index.DataAccess.XmlContentTable, index.DataAccess.XmlSecurityGroupTable);
+            int total;
+            ArrayList page = searcher.GetMatchingIndexedDocuments(1, 2, source, "", true, out total);
+            Assert.Equal(new[] { 1, 2 }, new[] { page.Count, total });
+            Assert.Empty(searcher.GetMatchingIndexedDocuments(0, 10, new UnassignedDocuments(), "", false, out total));
+            searcher.Close();
 
             index.RemoveSource(source);
             Assert.Empty(index.GetIndexedDocuments());
