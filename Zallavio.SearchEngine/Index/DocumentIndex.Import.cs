@@ -98,10 +98,14 @@ namespace Zallavio.SearchEngine.Index
             }
         }
 
-        /// <summary>Keeps the changed settings of the source with the record's ID (adds it when there is none).</summary>
+        /// <summary>
+        /// Keeps the changed settings of the source with the record's ID (adds it when there is none);
+        /// the records that stand for all or for unassigned documents are not kept.
+        /// </summary>
         public void UpdateIndexableSourceRecord(IndexableSourceRecord record)
         {
-            RegisterSource(record);
+            if (!(record is AllIndexableSourceRecords || record is UnassignedDocuments))
+                RegisterSource(record);
         }
 
         /// <summary>Removes the source's documents from the index, then the source.</summary>
