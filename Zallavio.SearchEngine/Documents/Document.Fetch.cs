@@ -100,6 +100,9 @@ namespace Zallavio.SearchEngine.Documents
                 using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
                 using (Stream stream = response.GetResponseStream())
                 {
+                    string mediaType = MediaType(response.ContentType);
+                    if (mediaType.Length > 0 && !IsHtml(mediaType) && !mediaType.StartsWith("text/"))
+                        throw NotReadable(mediaType);
                     MemoryStream content = new MemoryStream();
                     stream.CopyTo(content);
                     string lastModified = response.Headers[HttpResponseHeader.LastModified];
@@ -135,18 +138,32 @@ namespace Zallavio.SearchEngine.Documents
         private void Parse(byte[] content, string contentType, string extension, Uri baseUri)
         {
             DocumentRecord.Size = content.Length;
-            string mediaType = contentType == null ? "" : contentType.Split(';')[0].Trim().ToLowerInvariant();
-            bool html = mediaType == "text/html" || mediaType == "application/xhtml+xml"
-                || (mediaType.Length == 0 && Array.IndexOf(HtmlExtensions, (extension ?? "").ToLowerInvariant()) >= 0);
+            string mediaType = MediaType(contentType);
+            bool html = IsHtml(mediaType) || (mediaType.Length == 0 && Array.IndexOf(HtmlExtensions, (extension ?? "").ToLowerInvariant()) >= 0);
             bool text = mediaType.StartsWith("text/") || (mediaType.Length == 0 && !IsBinary(content));
             if (!html && !text)
-                throw new ReaderException(DocumentRecord.Uri.AbsoluteUri, "The document " + DocumentRecord.Uri.AbsoluteUri + " is not HTML or text (" + (mediaType.Length > 0 ? mediaType : "binary") + ").");
+                throw NotReadable(mediaType.Length > 0 ? mediaType : "binary");
 
             string body = Decode(content, contentType);
             if (html)
                 ParseHtml(body, baseUri);
             else
                 ParseText(body);
+        }
+
+        private static string MediaType(string contentType)
+        {
+            return contentType == null ? "" : contentType.Split(';')[0].Trim().ToLowerInvariant();
+        }
+
+        private static bool IsHtml(string mediaType)
+        {
+            return mediaType == "text/html" || mediaType == "application/xhtml+xml";
+        }
+
+        private ReaderException NotReadable(string kind)
+        {
+            return new ReaderException(DocumentRecord.Uri.AbsoluteUri, "The document " + DocumentRecord.Uri.AbsoluteUri + " is not HTML or text (" + kind + ").");
         }
 
         private static bool IsBinary(byte[] content)
