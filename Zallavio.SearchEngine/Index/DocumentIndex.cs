@@ -234,7 +234,7 @@ namespace Zallavio.SearchEngine.Index
                 writer.DeleteAll();
                 writer.Commit();
             }
-            string sources = Path.Combine(Configuration.IndexDirectory, "sources.xml");
+            string sources = Path.Combine(Configuration.IndexDirectory, SourcesFileName);
             if (File.Exists(sources))
                 File.Delete(sources);
             if (clearCategories)

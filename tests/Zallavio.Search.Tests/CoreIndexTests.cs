@@ -197,5 +197,25 @@ namespace Zallavio.Search.Tests
             Assert.False(config.CentralEventDispatcher.Initialized);
             Assert.Contains("could not be loaded", config.CentralEventDispatcher.InitializationProblems);
         }
+   
+        [Fact]
+        public void Av2010IndexIsConvertedToTheCurrentFormat()
+        {
+            index.Close();
+            string old = Path.Combine(dir, "old");
+            Directory.CreateDirectory(old);
+            File.WriteAllText(Path.Combine(old, "segments"), "");
+            File.WriteAllText(Path.Combine(old, "_0.cfs"), "");
+            Assert.True(IndexConvertor.IsIndexFormatCurrent(dir));
+            Assert.False(IndexConvertor.IsIndexFormatCurrent(old));
+
+            IndexConvertor.Convertv2010(old);
+
+            Assert.True(IndexConvertor.IsIndexFormatCurrent(old));
+            Assert.True(File.Exists(Path.Combine(old, "v2010", "_0.cfs")));
+            config.IndexDirectory = old;
+            index = new DocumentIndex(config);
+            Assert.Empty(index.GetIndexedDocuments());
+        }
     }
 }
