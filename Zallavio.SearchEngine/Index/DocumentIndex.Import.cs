@@ -575,8 +575,17 @@ namespace Zallavio.SearchEngine.Index
             if (!Directory.Exists(folder))
                 throw new ReaderException(record.GetFolder(), "The folder " + record.GetFolder() + " does not exist.");
             string virtualPath = record.GetVirtualPath();
-            Uri baseUri = new Uri(virtualPath.EndsWith("/") ? virtualPath : virtualPath + "/");
-            string[] files = Directory.GetFiles(folder, record.GetFilePattern(), SearchOption.AllDirectories);
+            Uri baseUri;
+            string[] files;
+            try
+            {
+                baseUri = new Uri(virtualPath.EndsWith("/") ? virtualPath : virtualPath + "/");
+                files = Directory.GetFiles(folder, record.GetFilePattern(), SearchOption.AllDirectories);
+            }
+            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException || e is UriFormatException)
+            {
+                throw new ReaderException(record.GetFolder(), "The folder " + record.GetFolder() + " cannot be read under " + virtualPath + ": " + e.Message, e);
+            }
             Array.Sort(files, StringComparer.Ordinal);
             itemsToImportTotal = sampler != null ? Math.Min(files.Length, sampler.MaxRows) : files.Length;
 

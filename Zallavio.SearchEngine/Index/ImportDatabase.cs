@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.Data.Common;
 using System.Text;
 using Zallavio.SearchEngine.DataAccess;
 using Zallavio.SearchEngine.DataAccess.IndexableSourceRecords;
@@ -62,7 +61,7 @@ namespace Zallavio.SearchEngine.Index
 
         private delegate void ReaderAction(IDataReader reader);
 
-        /// <summary>Runs the source's query; throws <see cref="ReaderException"/> when it cannot be run.</summary>
+        /// <summary>Runs the source's query; throws <see cref="ReaderException"/> when it cannot be run or read.</summary>
         private static void RunQuery(DatabaseIndexableSourceRecord record, ReaderAction action)
         {
             try
@@ -80,10 +79,8 @@ namespace Zallavio.SearchEngine.Index
                     }
                 }
             }
-            catch (Exception e)
+            catch (Exception e) when (!(e is ReaderException || e is CommunityIndexLimitExceededException || e is ZallavioFatalException))
             {
-                if (e is ReaderException || !(e is DbException || e is InvalidOperationException || e is ArgumentException || e is TypeLoadException || e is InvalidCastException || e is MissingMethodException))
-                    throw;
                 throw new ReaderException(record.Query, "The query of the " + record.SourceType + " source cannot be run: " + e.Message, e);
             }
         }
