@@ -38,10 +38,12 @@ namespace Zallavio.SearchEngine.Search
         /// The <see cref="DocumentRecord"/>s of the location, by URL, from position <paramref name="from"/> up to
         /// (not including) <paramref name="to"/>, of those whose URL or title holds <paramref name="filter"/>
         /// (any case; empty or null for all). <paramref name="totalCount"/> is the number of all such documents when
-        /// <paramref name="getCount"/> is set, otherwise -1.
+        /// <paramref name="getCount"/> is set, otherwise -1. (A security group, which is a kind of location record, gives its group's documents.)
         /// </summary>
         public ArrayList GetMatchingIndexedDocuments(int from, int to, LocationCategoryRecord location, string filter, bool getCount, out int totalCount)
         {
+            if (location is SecurityGroupRecord)
+                return GetMatchingIndexedDocuments(from, to, (SecurityGroupRecord)location, filter, getCount, out totalCount);
             return GetMatchingIndexedDocuments(from, to, new TermQuery(new Term(IndexFields.Location, IndexFields.Id(location.ID))), filter, getCount, out totalCount);
         }
 
