@@ -35,6 +35,14 @@ namespace Zallavio.SearchEngine.DataAccess
             WriteLogEntry("Zallavio log", message, directory, 10000000);
         }
 
+        /// <summary>
+        /// Appends an entry to the log named after its title, in the folder of the configuration's index.
+        /// </summary>
+        public static void WriteLogEntry(string title, string message, Configuration configuration)
+        {
+            WriteLogEntry(title, message, configuration.IndexDirectory, 10000000);
+        }
+
         private static string MakeFileName(string title)
         {
             foreach (char c in Path.GetInvalidFileNameChars())
