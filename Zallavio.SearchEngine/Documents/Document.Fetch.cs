@@ -110,11 +110,7 @@ namespace Zallavio.SearchEngine.Documents
                     Parse(content.ToArray(), response.ContentType, Path.GetExtension(uri.AbsolutePath), response.ResponseUri);
                 }
             }
-            catch (WebException e)
-            {
-                throw new ReaderException(uri.AbsoluteUri, "The address " + uri.AbsoluteUri + " cannot be read: " + e.Message, e);
-            }
-            catch (IOException e)
+            catch (Exception e) when (e is WebException || e is ProtocolViolationException || e is NotSupportedException || e is IOException)
             {
                 throw new ReaderException(uri.AbsoluteUri, "The address " + uri.AbsoluteUri + " cannot be read: " + e.Message, e);
             }
