@@ -36,7 +36,7 @@ namespace Zallavio.SearchEngine.DataAccess
         }
 
         /// <summary>
-        /// Appends an entry to the log named after its title, in the folder of the given index.
+        /// Appends an entry to the log named after its title, in the folder of the configuration's index.
         /// </summary>
         public static void WriteLogEntry(string title, string message, Configuration configuration)
         {
