@@ -74,7 +74,7 @@ namespace Zallavio.SearchEngine.Web
                 {
                     if (_flexiPath.StartsWith("~"))
                     {
-                        return _flexiPath;
+                        return _type == PathMode.Web ? GetSitePath(_flexiPath) : _flexiPath;
                     }
 
                     return GetAbsolutePath(_flexiPath);
