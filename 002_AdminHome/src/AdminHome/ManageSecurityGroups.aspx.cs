@@ -57,7 +57,7 @@ namespace Zallavio.SearchEngine.Admin
                 
 				foreach(SecurityGroupRecord s in locCats)
 				{
-                    if (s.Name != "default")
+                    if (s.Name != SecurityGroupRecord.EveryoneGroupName)
                         securityGroupNameRoot.Add (s.Name+" -> "+s.Root);
                     else
                         securityGroupNameRoot.Add(s.Name);						
@@ -185,7 +185,7 @@ namespace Zallavio.SearchEngine.Admin
             {
                 int i = LBUri.SelectedIndex;
                 string val = GetCategoryNameFromValue(LBUri.SelectedItem.Value);
-                if (val != "default")
+                if (val != SecurityGroupRecord.EveryoneGroupName)
                     locAndIndexesToBeRemoved.Add(val, i);
                 else
                     defaultToBeRemoved = true;
@@ -199,7 +199,7 @@ namespace Zallavio.SearchEngine.Admin
                         val = GetCategoryNameFromValue(item.Value);
                         if (item.Selected)
                         {
-                            if (val != "default")
+                            if (val != SecurityGroupRecord.EveryoneGroupName)
                                 locAndIndexesToBeRemoved.Add(val, i);
                             else
                                 defaultToBeRemoved = true;
@@ -240,7 +240,7 @@ namespace Zallavio.SearchEngine.Admin
             string itemSubstring = "";
             if(LBUri.SelectedItem != null)
             {
-                if (LBUri.SelectedItem.Value != "default")
+                if (LBUri.SelectedItem.Value != SecurityGroupRecord.EveryoneGroupName)
                 {
                     ListItem item = LBUri.SelectedItem;
                     itemSubstring = LBUri.SelectedItem.Value;                

@@ -145,7 +145,7 @@ namespace Zallavio.SearchEngine.Admin
                     //gather all the categories to be removed
                     ListItem _item = LBContentCategories.SelectedItem;
                     bool _containsDefault = false;
-                    if (_item.Value != "default")
+                    if (_item.Value != ContentCategoryRecord.DefaultName)
                     {
                         _cannotBeRemoved.Add(_item);
                     }
@@ -157,7 +157,7 @@ namespace Zallavio.SearchEngine.Admin
                         _item = LBContentCategories.Items[_index];
                         if (_item.Selected)
                         {
-                            if (_item.Value != "default")
+                            if (_item.Value != ContentCategoryRecord.DefaultName)
                             {
                                 _cannotBeRemoved.Add(_item);
                             }
@@ -230,7 +230,7 @@ namespace Zallavio.SearchEngine.Admin
 				dataAccess = (XmlDataAccess) Session["dataAccess"];
 				contentNames = (ArrayList) Session["contentNames"];
 
-				if (_selectedName !="default" )
+				if (_selectedName !=ContentCategoryRecord.DefaultName )
 				{
                     dataAccess.Open();
 					ContentCategoryRecord _record = dataAccess.GetContentCategoryRecord(_selectedName);

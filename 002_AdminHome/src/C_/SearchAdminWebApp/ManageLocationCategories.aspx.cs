@@ -59,7 +59,7 @@ namespace Zallavio.SearchEngine.Admin
 
                 foreach (LocationCategoryRecord _record in _loadedLocations)
                 {
-                    if (_record.Name != "default")
+                    if (_record.Name != Zallavio.SearchEngine.DataAccess.IndexableSourceRecords.UnassignedDocuments.DefaultLocationName)
                         locationNameRoot.Add(_record.Name + " -> " + _record.Root);
                     else
                         locationNameRoot.Add(_record.Name);
@@ -156,7 +156,7 @@ namespace Zallavio.SearchEngine.Admin
                 Hashtable _indsAndLocNamesAndSelIndexes = new Hashtable();
                 bool _containsDefault = false;
                 string _cn = GetCategoryNameFromValue(LBUri.SelectedItem.Value);
-                if (_cn != "default")
+                if (_cn != Zallavio.SearchEngine.DataAccess.IndexableSourceRecords.UnassignedDocuments.DefaultLocationName)
                     _indsAndLocNamesAndSelIndexes.Add(_cn, _index);
                 else
                     _containsDefault = true;
@@ -167,7 +167,7 @@ namespace Zallavio.SearchEngine.Admin
                     _cn = GetCategoryNameFromValue(_item.Value);
                     if (_item.Selected)
                     {
-                        if (_cn != "default")
+                        if (_cn != Zallavio.SearchEngine.DataAccess.IndexableSourceRecords.UnassignedDocuments.DefaultLocationName)
                             _indsAndLocNamesAndSelIndexes.Add(_cn, _index);
                         else
                             _containsDefault = true;
@@ -246,7 +246,7 @@ namespace Zallavio.SearchEngine.Admin
 			string _removedLocationName = "";
 			if (LBUri.SelectedItem != null )
 			{
-				if (LBUri.SelectedItem.Value != "default")
+				if (LBUri.SelectedItem.Value != Zallavio.SearchEngine.DataAccess.IndexableSourceRecords.UnassignedDocuments.DefaultLocationName)
 				{
 					_removedLocationName = LBUri.SelectedItem.Value;
 			
