@@ -74,7 +74,7 @@ namespace Zallavio.SearchEngine.Admin {
 
         public Zallavio.SearchEngine.Documents.Document DocRec{
             get{
-                Zallavio.SearchEngine.Documents.Document doc = new Zallavio.SearchEngine.Documents.Document(this.HLuri.NavigateUrl, _configuration);
+                Zallavio.SearchEngine.Documents.Document doc = new Zallavio.SearchEngine.Documents.Document(new DocumentRecord(new Uri(this.HLuri.NavigateUrl)), _configuration);
                 doc.LastDateIndexed = Convert.ToDateTime(this.LBlastDateIndexed.Text);
                 doc.DontIndex = this.CBdontIndex.Checked;
 
