@@ -89,7 +89,7 @@ namespace Zallavio.SearchEngine.Admin
 				try
 				{
 					existingSources = di.GetIndexableSourceRecords();
-					FillSourceList();
+					if(!IsPostBack) FillSourceList();
 				}
 				finally
 				{
