@@ -37,8 +37,8 @@ namespace Zallavio.SearchEngine.Admin
                     LogListPlaceHolder.Controls.Add(new LiteralControl("<br>"));
 					LinkButton lb = new LinkButton();
 					string logText;
-					if (logFile.LastIndexOf('\\') > -1)
-						logText = logFile.Substring(logFile.LastIndexOf('\\') + 1);
+					if (logFile.LastIndexOf(Path.DirectorySeparatorChar) > -1)
+						logText = logFile.Substring(logFile.LastIndexOf(Path.DirectorySeparatorChar) + 1);
 					else
 						logText = logFile;
 					lb.Text = logText;
