@@ -124,7 +124,7 @@ namespace LocalIndexPublishing
 
 namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.Publish
 {
-    public class FTPUploader : Publishing.IRemoteStore
+    public partial class FTPUploader : Publishing.IRemoteStore
     {
         string _DestinationFolder;
         string _IndexDirectory;
@@ -144,7 +144,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.Publish
             {
                 uploadFtpUrl+=@"/";
             }
-            _DestinationFolder = uploadFtpUrl;
+            _DestinationFolder = ToFtpUrl(uploadFtpUrl);
             _IndexDirectory = indexDirectory;
             _FtpUsername = uploadFtpUsername;
             _FtpPassword = uploadFtpPassword;

@@ -37,8 +37,8 @@ namespace Zallavio.SearchEngine.Web.IndexManagerTool2.Content.Publish.Republishe
                 else if (publishingInfos[0] == "FlexiApi")
                 {
                     uploadAddress = publishingInfos[1];
-                    uploadAddress = uploadAddress + ", " + publishingInfos[2];
-                    uploadAddress = uploadAddress + (publishingInfos[3].StartsWith("http") ? publishingInfos[3] : ", " + publishingInfos[3]);
+                    uploadAddress = uploadAddress + ":" + publishingInfos[2];
+                    uploadAddress = uploadAddress + "@" + publishingInfos[3];
                     pubWebpage = publishingInfos[4];
                     unpubWebpage = publishingInfos[5];
                     printLog = publishingInfos[6] == "True";

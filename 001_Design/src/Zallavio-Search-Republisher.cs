@@ -57,7 +57,7 @@ namespace Republish
 
                 new Thread(LogProgress).Start(); //starts periodic progress logging
 
-                new Thread(CheckConsoleCancelKey).Start(); //starts keyboard to allow cancel
+                if (!Console.IsInputRedirected) new Thread(CheckConsoleCancelKey) { IsBackground = true }.Start(); //starts keyboard to allow cancel
 
                 ArrayList srs = _index.GetIndexableSourceRecords();
                 Zallavio.SearchEngine.DataAccess.IndexableSourceRecords.IndexableSourceRecord isr = null;

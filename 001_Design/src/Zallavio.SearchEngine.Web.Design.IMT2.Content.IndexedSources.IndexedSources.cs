@@ -104,9 +104,9 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.IndexedSources
 			refreshContentLink.UseMnemonic = true;
 			addDocumentLink.UseMnemonic = true;
 			importSourceLink.Text = ResourceDecoding.ResourceCipher.GetString(~370208868 ^ -370165715);
-			editSourceLink.Text = ResourceDecoding.ResourceCipher.GetString(-673712066 >> 6 ^ -10491842);
+			editSourceLink.Text = ResourceDecoding.ResourceCipher.GetString(808559337 ^ 808524493);
 			deleteSourceLink.Text = ResourceDecoding.ResourceCipher.GetString(-474336916 ^ -474314392);
-			refreshContentLink.Text = ResourceDecoding.ResourceCipher.GetString(808559337 ^ 808524493);
+			refreshContentLink.Text = ResourceDecoding.ResourceCipher.GetString(-673712066 >> 6 ^ -10491842);
 			addDocumentLink.Text = ResourceDecoding.ResourceCipher.GetString(1283197695 ^ 1283240617);
 			optionsPanel.Commands = new LinkLabel[5]
 			{
@@ -127,19 +127,19 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.IndexedSources
 			string selectedOption = e.SelectedOption;
 			if (selectedOption == ResourceDecoding.ResourceCipher.GetString(1582589318 >> 4 ^ 98955758))
 			{
-				dialog = new VKk8eFGzviVD7BEikvG.SourceImportPresenter(base.ParentForm, base.model, crawlErrorLog);
+				dialog = new VKk8eFGzviVD7BEikvG.GUIToolLauncher(base.ParentForm, base.model, crawlErrorLog);
 				dialog.Start();
 				UpdateView(dialog.IsCompleted() ? null : sourcesList.SelectedSource, dialog.IsCompleted(), dialog.IsCompleted(), dialog.IsCompleted());
 			}
 			else if (selectedOption == ResourceDecoding.ResourceCipher.GetString(unchecked(1424914860 + -1628344719) ^ -203464765))
 			{
-				dialog = new VKk8eFGzviVD7BEikvG.SourceImportPresenter(base.ParentForm, base.model, crawlErrorLog, VKk8eFGzviVD7BEikvG.SourceImportPresenter.EditMode.RefreshContent, sourcesList.SelectedSource);
+				dialog = new VKk8eFGzviVD7BEikvG.GUIToolLauncher(base.ParentForm, base.model, crawlErrorLog, VKk8eFGzviVD7BEikvG.GUIToolLauncher.EditMode.RefreshContent, sourcesList.SelectedSource);
 				dialog.Start();
 				UpdateView(sourcesList.SelectedSource, false, true, false);
 			}
 			else if (selectedOption == ResourceDecoding.ResourceCipher.GetString(-531151974 ^ -531104834))
 			{
-				dialog = new VKk8eFGzviVD7BEikvG.SourceImportPresenter(base.ParentForm, base.model, crawlErrorLog, VKk8eFGzviVD7BEikvG.SourceImportPresenter.EditMode.EditSource, sourcesList.SelectedSource);
+				dialog = new VKk8eFGzviVD7BEikvG.GUIToolLauncher(base.ParentForm, base.model, crawlErrorLog, VKk8eFGzviVD7BEikvG.GUIToolLauncher.EditMode.EditSource, sourcesList.SelectedSource);
 				dialog.Start();
 				UpdateView(sourcesList.SelectedSource, true, false, false);
 			}
@@ -212,13 +212,13 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.IndexedSources
 			{
 				if (source == null && !selectLast)
 				{
-					sourcesList.SelectFirstItem();
+					sourcesList.SelectAllSourcesItem();
 				}
 				else if (!selectLast)
 				{
 					if (source is AllIndexableSourceRecords)
 					{
-						sourcesList.SelectFirstItem();
+						sourcesList.SelectAllSourcesItem();
 					}
 					else
 					{

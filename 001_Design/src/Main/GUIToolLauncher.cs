@@ -63,8 +63,8 @@ namespace VKk8eFGzviVD7BEikvG
 
         public void Start()
         {
-            viewIndexFormController = new IndexableSourceEditorForm(Mode);
-            if (Mode == EditMode.Duplicate || Mode == EditMode.Edit)
+            viewIndexFormController = new IndexableSourceEditorForm(FormMode);
+            if (Mode != EditMode.New)
             {
                 viewIndexFormController.SetSourceRecord(SourceRecord);
             }
@@ -156,7 +156,7 @@ namespace VKk8eFGzviVD7BEikvG
             
             IndexableSourceRecord record = null;
 
-            if(viewIndexFormController.GetLocation() == "[All]")
+            if(viewIndexFormController.GetLocation() == "All Locations")
             {
                 record = new AllIndexableSourceRecords();
             }
@@ -186,8 +186,8 @@ namespace VKk8eFGzviVD7BEikvG
             IndexableSourceRecord record = GetRecordCreated();
             if (Record != null)
                 record.ID = Record.ID;
-            if (record.SourceType == SourceType.Website && !System.Uri.IsWellFormedUriString(((WebsiteBasedIndexableSourceRecord)record).GetWebsiteStartUrl(), UriKind.Absolute) ||
-                    (record.SourceType == SourceType.File && !System.Uri.IsWellFormedUriString(((FileSystemFolderBasedSourceRecord)record).GetVirtualPath(), UriKind.Absolute)))
+            if (record.SourceType == SourceType.WebSite && !System.Uri.IsWellFormedUriString(((WebsiteBasedIndexableSourceRecord)record).GetWebsiteStartUrl(), UriKind.Absolute) ||
+                    (record.SourceType == SourceType.FileSystem && !System.Uri.IsWellFormedUriString(((FileSystemFolderBasedSourceRecord)record).GetVirtualPath(), UriKind.Absolute)))
             {
                 MessageBox.Show(viewIndexFormController, "Please enter an absolute url with http or https.", "Error in Url", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 viewIndexFormController.ShowIdleState();

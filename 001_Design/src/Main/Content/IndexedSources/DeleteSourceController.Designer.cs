@@ -50,6 +50,8 @@ namespace IndexSourceDeletion
             deleteForm.Delete -= new EventHandler(deleteForm_Delete);
         }
 
+        public bool IsCompleted() { return IsDeleted; }
+
         private void deleteForm_Delete(object sender, EventArgs e)
         {
             deleted = true;

@@ -32,5 +32,7 @@ namespace DocumentPreview
             showDocumentForm.ShowDialog();
             closed = true;
         }
+
+        public bool IsCompleted() { return IsClosed; }
     }
 }

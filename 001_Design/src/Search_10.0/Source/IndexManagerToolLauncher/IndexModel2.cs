@@ -879,12 +879,12 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2
 
         public void SavePublishCfgInfo(String targetFileName, bool sendEmail, String testURL)
         {
-            WriteStringToPublishConfigFile(Encrypt("local#" + targetFileName + "#sendEmail#" + sendEmail.ToString().ToUpper() + "#testURL#" + testURL, "PUBLISH_SETTINGS_KEY_PLACEHOLDER"));
+            WriteStringToPublishConfigFile(Encrypt("FTP\n" + targetFileName + "\n" + sendEmail.ToString() + "\n" + testURL, "PUBLISH_SETTINGS_KEY_PLACEHOLDER"));
         }
 
         public void SavePublishCfgInfo(String server, int port, String remoteFolder, String user, String pass, bool sendEmail, String testURL)
         {
-            WriteStringToPublishConfigFile(Encrypt("remote#" + server + "#port#" + port.ToString() + "#remoteFolder#" + remoteFolder + "#user#" + user + "#pass#" + pass + "#sendEmail#" + sendEmail.ToString().ToUpper() + "#testURL#" + testURL, "PUBLISH_SETTINGS_KEY_PLACEHOLDER"));
+            WriteStringToPublishConfigFile(Encrypt("FlexiApi\n" + server + "\n" + port.ToString() + "\n" + remoteFolder + "\n" + user + "\n" + pass + "\n" + sendEmail.ToString() + "\n" + testURL, "PUBLISH_SETTINGS_KEY_PLACEHOLDER"));
         }
 
         internal string[] ReadPublishConfig(){

@@ -70,7 +70,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.IndexedSources
             listViewLocations.LargeImageList.Images.Add(Zallavio.SearchEngine.Web.Properties.Resources.ResourceManager.GetObject("table1".Replace(' ', '_')) as Image);
             listViewLocations.LargeImageList.ImageSize = new Size(35, 28);
             indexedSourcesAllItemControl1.SourceSelect += new SourceSelectEventHandler(allItemControl_SourceSelect);
-            indexedSourcesAllItemControl1.OptionSelected += new Zallavio.SearchEngine.Web.Design.IMT2.OptionsPanel.OptionSelectedEventHandler(allItemControl_OptionSelected);
+            indexedSourcesAllItemControl1.OptionSelected += new OptionsPanel.OptionSelectedEventHandler(allItemControl_OptionSelected);
         }
         #endregion
         

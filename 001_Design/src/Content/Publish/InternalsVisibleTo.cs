@@ -1,0 +1,4 @@
+using System.Runtime.CompilerServices;
+
+[assembly: InternalsVisibleTo("Republisher")]
+[assembly: InternalsVisibleTo("Zallavio.Search.Tests")]

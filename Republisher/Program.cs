@@ -1,0 +1,56 @@
+using System;
+using Zallavio.SearchEngine.Web.IndexManagerTool2.Content.Publish.Republisher;
+
+namespace Republish
+{
+    /// <summary>
+    /// Republisher &lt;indexDir&gt;: runs the republish task (re-import all sources, optimize, publish with the saved
+    /// publish settings, test, clean up). Republisher &lt;indexDir&gt; &lt;url&gt;: re-imports the source with that
+    /// location (or crawls the URL as a new web site) into the index; ESC cancels.
+    /// </summary>
+    internal static class Program
+    {
+        private static void Main(string[] args)
+        {
+            // Exit at once: the importer's key-watching thread would otherwise wait for a key.
+            Environment.Exit(Run(args));
+        }
+
+        private static int Run(string[] args)
+        {
+            if (args.Length < 1 || args.Length > 2)
+            {
+                Console.WriteLine("Usage: Republisher <indexDir>          republish the index with its saved publish settings");
+                Console.WriteLine("       Republisher <indexDir> <url>    re-import the source with that URL or path into the index");
+                return 2;
+            }
+            string indexDir = args[0];
+            StateManager stateManager = new StateManager();
+            stateManager.SetState(State.Running);
+            try
+            {
+                if (args.Length == 1)
+                {
+                    new RepublishTask().Run(indexDir);
+                    Console.WriteLine("Republish task finished; its log is " + System.IO.Path.Combine(indexDir, Logger.logFileName));
+                    stateManager.SetState(State.Succeeded);
+                    return 0;
+                }
+                Zallavio.SearchEngine.Configuration conf = new Zallavio.SearchEngine.Configuration();
+                new Zallavio.SearchEngine.ConfigurationManager(indexDir).RetrieveConfiguration(conf);
+                conf.IndexDirectory = indexDir;
+                Logger logger = new Logger(false, true, conf);
+                ImportResult result = new RepublishImporter(indexDir, logger).Import(args[1]);
+                Console.WriteLine(result.Message);
+                stateManager.SetState(result.CancelledImport ? State.Cancelled : result.Success ? State.Succeeded : State.Failed);
+                return result.Success ? 0 : 1;
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("Republishing failed: " + e.Message);
+                stateManager.SetState(State.Failed);
+                return 1;
+            }
+        }
+    }
+}
