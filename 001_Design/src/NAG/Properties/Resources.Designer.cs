@@ -313,6 +313,15 @@ namespace Zallavio.SearchEngine.Web.Properties {
                 return ResourceManager.GetString("OnlineHelpURL", resourceCulture);
             }
         }
+
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
+        public static string PublishXMLFilename {
+            get {
+                return ResourceManager.GetString("PublishXMLFilename", resourceCulture);
+            }
+        }
         
         /// <summary>
         ///   Looks up a localized resource of type System.Drawing.Bitmap.

@@ -100,7 +100,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2
             this.btnSelectIndexDirectory.TabIndex = 2;
             this.btnSelectIndexDirectory.Text = "Browse";
             this.btnSelectIndexDirectory.UseVisualStyleBackColor = true;
-            this.btnSelectIndexDirectory.Click += new System.EventHandler(this.btnOpenIndex_Click);
+            this.btnSelectIndexDirectory.Click += new System.EventHandler(this.btnSelectIndexDirectory_Click);
             // 
             // btnOpenIndex
             // 
@@ -112,7 +112,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2
             this.btnOpenIndex.TabIndex = 3;
             this.btnOpenIndex.Text = "Open";
             this.btnOpenIndex.UseVisualStyleBackColor = true;
-            this.btnOpenIndex.Click += new System.EventHandler(this.btnSelectIndexDirectory_Click);
+            this.btnOpenIndex.Click += new System.EventHandler(this.btnOpenIndex_Click);
             // 
             // cmbIndexPath
             // 

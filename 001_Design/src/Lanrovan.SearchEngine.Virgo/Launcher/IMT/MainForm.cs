@@ -15,7 +15,6 @@ using Zallavio.SearchEngine.DataAccess;
 using Zallavio.SearchEngine.Web.Design.IMT2.Content.DocumentSecurityGroups;
 using Zallavio.SearchEngine.Web.Design.IMT2.Content.Plugin;
 using Zallavio.SearchEngine.Web.Design.IMT2.Content.Locations2;
-using Zallavio.SearchEngine.License;
 using Zallavio.SearchEngine.Web.Design.IMT2.Content.Contents;
 using Zallavio.SearchEngine.Web.Design.IMT2.Content.DeleteIndex;
 using Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService;
@@ -62,7 +61,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2
             verticalMenuBar1.AddMenuItem(Shared.Constants.Source.SearchOptions, Shared.Constants.ImageUrl.Preview, false, new Web.Design.IMT2.Content.Search.Search());
             verticalMenuBar1.AddMenuItem(Shared.Constants.Source.Optimizer, Shared.Constants.ImageUrl.OptimizeIndex, false, new Web.Design.IMT2.Content.Optimize.Optimizer());
             verticalMenuBar1.AddMenuItem(Shared.Constants.Source.Publish, Shared.Constants.ImageUrl.PublishIndex, false, new Publisher());
-            verticalMenuBar1.AddMenuItem(Shared.Constants.Source.WindowsService, Shared.Constants.ImageUrl.WindowsService, false, new WindowsService(), CurrentLicense != LicenseType.Basic);//Professional
+            verticalMenuBar1.AddMenuItem(Shared.Constants.Source.WindowsService, Shared.Constants.ImageUrl.WindowsService, false, new Content.WindowsService.WindowsService(), CurrentLicense != LicenseType.Basic);//Professional
             verticalMenuBar1.AddMenuItem(Shared.Constants.Source.DeleteIndex, Shared.Constants.ImageUrl.DeleteIndex, false, new DeleteIndex());
             verticalMenuBar1.AddMenuItem(Shared.Constants.Source.Logs, Shared.Constants.ImageUrl.EventLog, false, new LogViewer());
             verticalMenuBar1.AddMenuItem(Shared.Constants.Source.Help, Shared.Constants.ImageUrl.Help, false, new Help2());

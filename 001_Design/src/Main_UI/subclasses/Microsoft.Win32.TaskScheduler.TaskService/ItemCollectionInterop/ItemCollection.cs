@@ -1,0 +1,9 @@
+namespace ItemCollectionInterop
+{
+    using System.Runtime.InteropServices;
+
+    [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
+    interface ItemCollection
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace ScheduleInterop
+{
+    using System;
+
+    [Flags]
+    enum ScheduleFlags : uint
+    {
+        None = 0
+    }
+}

@@ -1,0 +1,9 @@
+namespace TaskInfoInterop
+{
+    using System.Runtime.InteropServices;
+
+    [StructLayout(LayoutKind.Sequential)]
+    struct TaskInfo
+    {
+    }
+}
