@@ -634,7 +634,8 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2
         {
             indexer.Close();
             new ConfigurationManager(newPrefs.IndexDirectory).SaveSettings(newPrefs);
-            indexer = new Zallavio.SearchEngine.Index.DocumentIndex(this.Configuration);
+            config = newPrefs;
+            ConnectToIndex();
         }
 
         internal void ApplyCategoryChanges(Hashtable assignments, Hashtable locs, Hashtable conts)
@@ -1022,9 +1023,9 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2
         {
             System.Collections.Generic.List<string> list = new System.Collections.Generic.List<string>(10);
             foreach(string file in Directory.GetFiles(Configuration.IndexDirectory)){
-                if (file.LastIndexOf('.') > -1 && file.Substring(file.LastIndexOf('.') + 1) == "cfg" && !file.Contains("local.settings"))
+                if (file.LastIndexOf('.') > -1 && file.Substring(file.LastIndexOf('.') + 1) == "txt" && !file.Contains("local.settings"))
                 {
-                    list.Add(file.Substring(file.LastIndexOf('\\') + 1));
+                    list.Add(Path.GetFileName(file));
                 }
             }
             return list;
