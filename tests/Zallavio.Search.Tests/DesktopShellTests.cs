@@ -1,0 +1,134 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+using Zallavio.SearchEngine.Web.ConfigurationEditor;
+using Zallavio.SearchEngine.Web.ConfigurationEditor.Windows;
+using Zallavio.SearchEngine.Web.Design.IMT2;
+using Zallavio.SearchEngine.Web.Design.IMT2.Content;
+
+namespace Zallavio.Search.Tests
+{
+    public class DesktopShellTests
+    {
+        static string NewDir()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "zs-shell-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
+        static T Field<T>(object o, string name)
+        {
+            for (Type t = o.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+                if (f != null) return (T)f.GetValue(o);
+            }
+            throw new MissingFieldException(name);
+        }
+
+        static object Call(object o, string name, params object[] args)
+        {
+            return o.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(o, args);
+        }
+
+        // Answers the modal windows that the main window opens (the nag form, the message boxes) by clicking the named button.
+        static System.Windows.Forms.Timer AnswerDialogs(string answer)
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 50 };
+            timer.Tick += delegate
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+                {
+                    if (!f.Modal) continue;
+                    Button b = f.Controls.OfType<Button>().FirstOrDefault(x => x.Text.Replace("&", "") == answer) ?? f.AcceptButton as Button;
+                    if (b != null) b.PerformClick(); else f.Close();
+                }
+            };
+            timer.Start();
+            return timer;
+        }
+
+        static MainForm OpenMainForm(string answer)
+        {
+            var timer = AnswerDialogs(answer);
+            var form = new MainForm();
+            form.Disposed += delegate { timer.Dispose(); };
+            return form;
+        }
+
+        static List<IContentControl> Tabs(MainForm form)
+        {
+            var menu = Field<Zallavio.SearchEngine.Web.Design.IMT2.Menu.VerticalMenuBar>(form, "verticalMenuBar1");
+            return Field<IEnumerable>(menu, "listTabItems").Cast<Zallavio.SearchEngine.Web.Design.IMT2.Menu.TabLeftItem>().Select(i => i.ContentControl).ToList();
+        }
+
+        [Fact]
+        public void OpeningANewFolderCreatesAnIndexAndSwitchesEveryTab()
+        {
+            string dir = NewDir();
+            using (MainForm form = OpenMainForm("Continue"))
+            {
+                form.presetIndexDir = dir;
+                IndexModel model = Field<IndexModel>(form, "mIndexingModel");
+                Assert.Equal(dir, model.Configuration.IndexDirectory);
+                List<IContentControl> tabs = Tabs(form);
+                Assert.Equal(14, tabs.Count);
+                Assert.All(tabs, t => Assert.Same(model, Field<IndexModel>(t, "model")));
+                Assert.NotEmpty(Directory.GetFileSystemEntries(dir));
+            }
+        }
+
+        [Fact]
+        public void ASettingChangedInTheConfigurationTabIsReadBackByANewModel()
+        {
+            string dir = NewDir();
+            var model = new IndexModel(dir);
+            var tab = new Zallavio.SearchEngine.Web.Design.IMT2.Content.Configuration.ConfigurationEditor();
+            tab.SetModel(model);
+            tab.Activate();
+            Hashtable editors = Field<Hashtable>(tab, "valueEditorSet");
+            IValueEditor logging = (IValueEditor)editors[typeof(Zallavio.SearchEngine.Configuration).GetProperty("Logging")];
+            IValueEditor port = (IValueEditor)editors[typeof(Zallavio.SearchEngine.Configuration).GetProperty("SmtpServerPort")];
+            logging.Value = true;
+            TextBox portBox = Field<TextBox>(port, "valueTextBox");
+            portBox.Text = "not a number";
+            using (AnswerDialogs("OK"))
+                Assert.False((bool)Call(tab, "Save"));
+            portBox.Text = "2525";
+            Assert.True((bool)Call(tab, "Save"));
+            model.Close();
+
+            var reopened = new IndexModel(dir);
+            Assert.True(reopened.Configuration.Logging);
+            Assert.Equal(2525, reopened.Configuration.SmtpServerPort);
+            reopened.Close();
+        }
+
+        [Fact]
+        public void TheHashtableEditorAddsAndRemovesAPair()
+        {
+            var att = new ConfigurationPropertyAttribute("Credentials", null, "help", ConfigurationPropertyAttribute.DataType.HASHTABLE, null, "Site", "User", null);
+            var editor = new HashtableValueEditor(att);
+            var table = new Hashtable();
+            editor.Value = table;
+            int changes = 0;
+            editor.Changed += delegate { changes++; };
+            Field<TextBox>(editor, "keyTextBox").Text = "example.org";
+            Field<TextBox>(editor, "valueTextBox").Text = "alice";
+            Call(editor, "AddButton_Click", null, EventArgs.Empty);
+            Assert.Equal("alice", table["example.org"]);
+            ListBox keys = Field<ListBox>(editor, "keysListBox");
+            keys.SelectedIndex = 0;
+            Call(editor, "DeleteButton_Click", null, EventArgs.Empty);
+            Assert.Empty(table);
+            Assert.Equal(2, changes);
+        }
+    }
+}
