@@ -130,5 +130,66 @@ namespace Zallavio.Search.Tests
             Assert.Empty(table);
             Assert.Equal(2, changes);
         }
+        // Serves one page on 127.0.0.1 until disposed.
+        static System.Net.HttpListener ServePage(string html, out string url)
+        {
+            var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            url = "http://127.0.0.1:" + port + "/";
+            var listener = new System.Net.HttpListener();
+            listener.Prefixes.Add(url);
+            listener.Start();
+            ThreadPool.QueueUserWorkItem(delegate
+            {
+                while (listener.IsListening)
+                {
+                    try
+                    {
+                        var context = listener.GetContext();
+                        byte[] body = System.Text.Encoding.UTF8.GetBytes(context.Request.Url.AbsolutePath == "/" ? html : "");
+                        context.Response.StatusCode = context.Request.Url.AbsolutePath == "/" ? 200 : 404;
+                        context.Response.ContentType = "text/html";
+                        context.Response.OutputStream.Write(body, 0, body.Length);
+                        context.Response.Close();
+                    }
+                    catch (Exception) { }
+                }
+            });
+            return listener;
+        }
+
+        static void Import(IndexModel model, string url)
+        {
+            var done = new ManualResetEvent(false);
+            model.ImportFinished += delegate { done.Set(); };
+            var record = Zallavio.SearchEngine.DataAccess.IndexableSourceRecords.IndexableSourceRecordFactory.CreateRecord(
+                Zallavio.SearchEngine.DataAccess.IndexableSourceRecords.SourceType.WebSite, url, "", "", "");
+            model.Import(record, delegate { }, delegate { });
+            Assert.True(done.WaitOne(60000));
+        }
+
+        [Fact]
+        public void ACrawlLogAppearsInTheLogsListAndIsDeleted()
+        {
+            string dir = NewDir(), url;
+            var model = new IndexModel(dir);
+            model.Configuration.Logging = true;
+            using (ServePage("<html><head><title>Zebra</title></head><body>quagga stripes</body></html>", out url))
+                Import(model, url);
+            var tab = new Zallavio.SearchEngine.Web.Design.IMT2.Content.Logs.LogViewer();
+            tab.SetModel(model);
+            tab.Activate();
+            ListBox logs = Field<ListBox>(tab, "lstLogs");
+            Assert.Contains("Crawl_log.txt", logs.Items.Cast<string>());
+            logs.SelectedItem = "Crawl_log.txt";
+            Assert.Contains(url, Field<TextBox>(tab, "txtLog").Text);
+            using (AnswerDialogs("Yes"))
+                Call(tab, "btnDelete_Click", null, EventArgs.Empty);
+            Assert.DoesNotContain("Crawl_log.txt", logs.Items.Cast<string>());
+            Assert.False(File.Exists(Path.Combine(dir, "Crawl_log.txt")));
+            model.Close();
+        }
     }
 }
