@@ -203,7 +203,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.Locations2
                     return;
                 }
             }
-            if (e.PropertyName == "Enabled")
+            if (e.PropertyName == "Root")
             {
                 if (b1.Name == null || b1.Name.Trim().Length == 0)
                 {
@@ -214,7 +214,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.Locations2
                 }
             }
 
-            if (e.PropertyName == "Apply" && UsAlreadyNameExists(b1))
+            if (e.PropertyName == "Name" && UsAlreadyNameExists(b1))
             {
                 MessageBox.Show(this, "A location with this name already exists.", "Location Name", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 (e as CancellablePropertyChangedEventArgs).Cancelled = true;
@@ -261,11 +261,11 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.Locations2
             DataGridViewTextBoxColumn dataGridViewTextBoxColumn1 = new DataGridViewTextBoxColumn();
             dataGridViewTextBoxColumn1.DataPropertyName = "Name";
             dataGridViewTextBoxColumn1.HeaderText = "Location";
-            dataGridViewTextBoxColumn1.Name = "nameDataGridViewTextBoxColumn";
+            dataGridViewTextBoxColumn1.Name = "Name";
             dataGridViewTextBoxColumn1.Width = 200;
 
             DataGridViewTextBoxColumn enabledColumn = new DataGridViewTextBoxColumn();
-            enabledColumn.DataPropertyName = "Enabled";
+            enabledColumn.DataPropertyName = "Root";
             enabledColumn.Name = "EnabledDataGridViewTextBoxColumn";
             enabledColumn.HeaderText = "Include";
             enabledColumn.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;

@@ -296,7 +296,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.DocumentSecurityGroups
             nameCol.Width = 200; 
 
             DataGridViewTextBoxColumn senddateCol = new DataGridViewTextBoxColumn();
-            senddateCol.DataPropertyName = "Tag";
+            senddateCol.DataPropertyName = "Root";
             senddateCol.Name = "Tag";
             senddateCol.HeaderText = Strings.SECURITY_GROUP_TAG_HEADER;    
             senddateCol.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
