@@ -121,7 +121,7 @@ namespace Zallavio.Search.Tests
             {
                 Button b = AllControls(f).OfType<Button>().FirstOrDefault(x => x.Text.Replace("&", "") == button && x.Visible && x.Enabled);
                 if (b == null) return false;
-                b.PerformClick();
+                f.BeginInvoke(new MethodInvoker(b.PerformClick));
                 return true;
             };
         }
@@ -278,6 +278,7 @@ namespace Zallavio.Search.Tests
                 grid.Rows[0].Selected = true;
                 Assert.Equal(new List<string> { url + "b.html" }, list.GetSelectedDocumentIds());
                 Drive(() => Call(list, "removeButton_Click", null, EventArgs.Empty), Click("Yes"));
+                Application.DoEvents();
                 Application.DoEvents();
                 Assert.Null(model.GetDocument(url + "b.html"));
                 Assert.Equal(0, grid.Rows.Count);
