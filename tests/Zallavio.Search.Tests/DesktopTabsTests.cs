@@ -286,5 +286,136 @@ namespace Zallavio.Search.Tests
             host.Dispose();
             model.Close();
         }
+            static IndexModel ModelWithOneSource(string dir, string url)
+        {
+            var model = new IndexModel(dir);
+            var done = new ManualResetEvent(false);
+            model.ImportFinished += delegate { done.Set(); };
+            model.Import(IndexableSourceRecordFactory.CreateRecord(SourceType.WebSite, url, "", "", ""), delegate { }, delegate { });
+            Assert.True(done.WaitOne(60000));
+            return model;
+        }
+
+        [Fact]
+        public void PublishingToAFolderKeepsTheSettingsThatTheRepublishTaskUses()
+        {
+            string dir = NewDir(), target = Path.Combine(NewDir(), "live"), url;
+            using (Serve(Site("zebra"), out url))
+            {
+                IndexModel model = ModelWithOneSource(dir, url);
+                var tab = new Zallavio.SearchEngine.Web.Design.IMT2.Content.Publish.Publisher();
+                tab.SetModel(model);
+                tab.localRadioButton.Checked = true;
+                tab.targetFolderTextBox.Text = target;
+                tab.testUrlTextBox.Text = url;
+                Assert.True(tab.PublishIndex());
+                Assert.Contains("Copying", tab.progressTextBox.Text);
+                Assert.NotEmpty(Directory.GetFiles(target));
+
+                var reopened = new Zallavio.SearchEngine.Web.Design.IMT2.Content.Publish.Publisher();
+                reopened.SetModel(model);
+                Assert.Equal(target, reopened.targetFolderTextBox.Text);
+                Assert.Equal(url, reopened.testUrlTextBox.Text);
+                model.Close();
+
+                foreach (string file in Directory.GetFiles(target)) File.Delete(file);
+                new Zallavio.SearchEngine.Web.IndexManagerTool2.Content.Publish.Republisher.RepublishTask().Run(dir);
+                Assert.NotEmpty(Directory.GetFiles(target));
+                string log = File.ReadAllText(Path.Combine(dir, "republishLog.txt"));
+                Assert.Contains("Test Passed.", log);
+                Assert.Contains("Finished", log);
+            }
+        }
+
+        [Fact]
+        public void PublishingByFtpUploadsToTheFolderTypedInTheTab()
+        {
+            string dir = NewDir(), root = NewDir(), url;
+            Directory.CreateDirectory(Path.Combine(root, "live"));
+            int port = FreePort();
+            using (var ftp = Process.Start(new ProcessStartInfo("/usr/bin/python3", "-m pyftpdlib -i 127.0.0.1 -p " + port + " -w -d \"" + root + "\" -u pub -P secret") { UseShellExecute = false, RedirectStandardError = true }))
+            using (Serve(Site("zebra"), out url))
+            {
+                ftp.StandardError.ReadLine();
+                IndexModel model = ModelWithOneSource(dir, url);
+                var tab = new Zallavio.SearchEngine.Web.Design.IMT2.Content.Publish.Publisher();
+                tab.SetModel(model);
+                tab.ftpRadioButton.Checked = true;
+                tab.serverTextBox.Text = "127.0.0.1";
+                tab.portNumericUpDown.Value = port;
+                tab.remoteFolderTextBox.Text = "live";
+                tab.userTextBox.Text = "pub";
+                tab.passwordTextBox.Text = "secret";
+                Assert.True(tab.PublishIndex(), tab.progressTextBox.Text);
+                string[] local = Directory.GetFiles(dir).Select(Path.GetFileName).Where(f => f != "republishLog.txt").ToArray();
+                Assert.Equal(local.OrderBy(f => f), Directory.GetFiles(Path.Combine(root, "live")).Select(Path.GetFileName).OrderBy(f => f));
+
+                var store = new Zallavio.SearchEngine.Web.Design.IMT2.Content.Publish.FTPUploader("127.0.0.1:" + port + "@live", dir, "pub", "secret", delegate { });
+                Assert.Contains(local[0], store.GetRemoteIndexDirectoryList());
+                Assert.True(store.Delete(new[] { local[0] }));
+                Assert.False(File.Exists(Path.Combine(root, "live", local[0])));
+                model.Close();
+                ftp.Kill();
+            }
+        }
+
+        [Fact]
+        public void TheRepublisherReimportsASourceByItsUrl()
+        {
+            string dir = NewDir(), url;
+            var pages = Site("zebra");
+            using (Serve(pages, out url))
+            {
+                ModelWithOneSource(dir, url).Close();
+                lock (pages) pages["/"] = pages["/"].Replace("zebra", "okapi");
+                var conf = new Zallavio.SearchEngine.Configuration();
+                new Zallavio.SearchEngine.ConfigurationManager(dir).RetrieveConfiguration(conf);
+                conf.IndexDirectory = dir;
+                var logger = new Zallavio.SearchEngine.Web.IndexManagerTool2.Content.Publish.Republisher.Logger(false, true, conf);
+                var result = new Republish.RepublishImporter(dir, logger).Import(url);
+                Assert.True(result.Success, result.Message);
+                var model = new IndexModel(dir);
+                Assert.Contains("okapi", model.GetDocumentText2(model.GetDocument(url)));
+                Assert.Equal(2, model.GetIndexedSources().Count);
+                model.Close();
+            }
+        }
+
+        [Fact]
+        public void TheWindowsServiceTabSavesItsSettingsRefusesMissingEmailFieldsAndStartsAndStopsTheService()
+        {
+            string dir = NewDir();
+            var model = new IndexModel(dir);
+            var tab = new Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService.WindowsService();
+            tab.SetModel(model);
+            Field<NumericUpDown>(tab, "startTime").Value = 3;
+            Field<NumericUpDown>(tab, "numericUpDown1").Value = 5;
+            Field<CheckBox>(tab, "chkSendEmail").Checked = true;
+            Field<TextBox>(tab, "txtEmailFrom").Text = "index@example.org";
+            bool saved = true;
+            string message = null;
+            Drive(() => saved = (bool)Call(tab, "Save"), f => { message = f.Text; return Click("OK")(f); });
+            Assert.False(saved);
+            Assert.Equal("More details required", message);
+
+            Field<TextBox>(tab, "txtEmailTo").Text = "admin@example.org";
+            Field<TextBox>(tab, "txtMailServer").Text = "127.0.0.1";
+            Field<TextBox>(tab, "txtPassword").Text = "pw";
+            Field<TextBox>(tab, "txtIndexDirectories").Text = dir;
+            Assert.True((bool)Call(tab, "Save"));
+            model.Close();
+            var reopened = new IndexModel(dir);
+            Assert.Equal(3, reopened.Configuration.ServiceRebuildFrequency);
+            Assert.Equal(5, reopened.Configuration.ServiceRebuildHour);
+            Assert.Equal("pw", Zallavio.SearchEngine.Utils.SSTCryptographer.Decrypt(reopened.Configuration.SmtpPassword));
+            Assert.Equal(new[] { dir }, new Zallavio.SearchEngine.WindowsService.Configuration().GetIndexDirectories());
+            reopened.Close();
+
+            Label status = Field<Label>(tab, "statusLabel");
+            Call(tab, "BtnStart_Click", null, EventArgs.Empty);
+            Assert.Equal("The Windows Service is Running", status.Text);
+            Call(tab, "BtnStop_Click", null, EventArgs.Empty);
+            Assert.Equal("The Windows Service is Stopped", status.Text);
+        }
     }
 }

@@ -241,14 +241,14 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService
 					this.btnStop.Enabled = false;
 					this.button7.Enabled = false;
 				}
-				this.statusLabel.Text = "" + service.Status.ToString();
-				this.button1.Text = "";
+				this.statusLabel.Text = "The Windows Service is " + service.Status.ToString();
+				this.button1.Text = "Edit service settings...";
 				this.button1.Font = new Font(this.button1.Font, FontStyle.Regular);
 			}
 			catch (InvalidOperationException)
 			{
-				this.statusLabel.Text = "";
-				this.button1.Text = "";
+				this.statusLabel.Text = "The Windows Service is not installed.";
+				this.button1.Text = "Install the service...";
 				this.button1.Font = new Font(this.button1.Font, FontStyle.Bold);
 				this.statusLabel.BackColor = Color.FromArgb(224, 233, 246);
 				this.statusLabel.Font = new Font(this.statusLabel.Font, FontStyle.Bold);
@@ -567,7 +567,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService
 			this.groupBox2.Size = new Size(886, 80);
 			this.groupBox2.TabIndex = 6;
 			this.groupBox2.TabStop = false;
-			this.groupBox2.Text = "";
+			this.groupBox2.Text = "Windows Service";
 			// 
 			// button1
 			// 
@@ -578,7 +578,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService
 			this.button1.Name = "button1";
 			this.button1.Size = new Size(112, 23);
 			this.button1.TabIndex = 0;
-			this.button1.Text = "";
+			this.button1.Text = "Edit service settings...";
 			this.button1.Click += new EventHandler(this.button1_Click);
 			// 
 			// statusLabel
@@ -601,7 +601,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService
 			this.btnStop.Name = "btnStop";
 			this.btnStop.Size = new Size(114, 23);
 			this.btnStop.TabIndex = 2;
-			this.btnStop.Text = "";
+			this.btnStop.Text = "Stop";
 			this.btnStop.Click += new EventHandler(this.BtnStop_Click);
 			// 
 			// btnStart
@@ -613,7 +613,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService
 			this.btnStart.Name = "btnStart";
 			this.btnStart.Size = new Size(113, 23);
 			this.btnStart.TabIndex = 1;
-			this.btnStart.Text = "";
+			this.btnStart.Text = "Start";
 			this.btnStart.Click += new EventHandler(this.BtnStart_Click);
 			// 
 			// label1
@@ -624,7 +624,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService
 			this.label1.Name = "label1";
 			this.label1.Size = new Size(798, 38);
 			this.label1.TabIndex = 5;
-			this.label1.Text = "";
+			this.label1.Text = "Windows Service";
 			// 
 			// indexesGroupBox
 			// 
@@ -642,7 +642,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService
 			this.indexesGroupBox.Size = new Size(886, 419);
 			this.indexesGroupBox.TabIndex = 0;
 			this.indexesGroupBox.TabStop = false;
-			this.indexesGroupBox.Text = "";
+			this.indexesGroupBox.Text = "Indexes the service rebuilds";
 			// 
 			// optionsGroupBox
 			// 
@@ -683,7 +683,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService
 			this.optionsGroupBox.Size = new Size(870, 217);
 			this.optionsGroupBox.TabIndex = 1;
 			this.optionsGroupBox.TabStop = false;
-			this.optionsGroupBox.Text = "";
+			this.optionsGroupBox.Text = "Local Windows Service folder";
 			// 
 			// label14
 			// 
@@ -693,7 +693,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService
 			this.label14.Name = "label14";
 			this.label14.Size = new Size(10, 13);
 			this.label14.TabIndex = 67;
-			this.label14.Text = "";
+			this.label14.Text = ":";
 			// 
 			// numericUpDown3
 			// 
@@ -721,7 +721,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService
 			// 
 			this.helpTip5.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
 			this.helpTip5.Font = new Font("", 8.25f, FontStyle.Regular, GraphicsUnit.Point, 0);
-			this.helpTip5.HelpText = "";
+			this.helpTip5.HelpText = "The password of the user name on the mail server. It is kept encrypted.";
 			this.helpTip5.Location = new Point(334, 146);
 			this.helpTip5.Name = "helpTip5";
 			this.helpTip5.Size = new Size(16, 16);
@@ -737,7 +737,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService
 			this.label13.Name = "label13";
 			this.label13.Size = new Size(119, 13);
 			this.label13.TabIndex = 63;
-			this.label13.Text = "";
+			this.label13.Text = "Password:";
 			// 
 			// txtUsername
 			// 
@@ -753,7 +753,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService
 			// 
 			this.helpTip8.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
 			this.helpTip8.Font = new Font("", 8.25f, FontStyle.Regular, GraphicsUnit.Point, 0);
-			this.helpTip8.HelpText = "";
+			this.helpTip8.HelpText = "The user name on the mail server, if it asks for one.";
 			this.helpTip8.Location = new Point(334, 118);
 			this.helpTip8.Name = "helpTip8";
 			this.helpTip8.Size = new Size(16, 16);
@@ -769,7 +769,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService
 			this.label9.Name = "label9";
 			this.label9.Size = new Size(121, 13);
 			this.label9.TabIndex = 60;
-			this.label9.Text = "";
+			this.label9.Text = "User name:";
 			// 
 			// txtMailServer
 			// 
@@ -785,7 +785,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService
 			// 
 			this.helpTip7.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
 			this.helpTip7.Font = new Font("", 8.25f, FontStyle.Regular, GraphicsUnit.Point, 0);
-			this.helpTip7.HelpText = "";
+			this.helpTip7.HelpText = "The SMTP server that sends the e-mail, and its port (usually 25 or 587).";
 			this.helpTip7.Location = new Point(334, 87);
 			this.helpTip7.Name = "helpTip7";
 			this.helpTip7.Size = new Size(16, 16);
@@ -801,7 +801,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService
 			this.label8.Name = "label8";
 			this.label8.Size = new Size(142, 13);
 			this.label8.TabIndex = 57;
-			this.label8.Text = "";
+			this.label8.Text = "Mail server and port:";
 			// 
 			// txtEmailTo
 			// 
@@ -817,7 +817,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService
 			// 
 			this.helpTip6.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
 			this.helpTip6.Font = new Font("", 8.25f, FontStyle.Regular, GraphicsUnit.Point, 0);
-			this.helpTip6.HelpText = "";
+			this.helpTip6.HelpText = "The address the log is sent to; separate several addresses with commas.";
 			this.helpTip6.Location = new Point(6, 146);
 			this.helpTip6.Name = "helpTip6";
 			this.helpTip6.Size = new Size(16, 16);
@@ -833,7 +833,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService
 			this.label12.Name = "label12";
 			this.label12.Size = new Size(109, 13);
 			this.label12.TabIndex = 54;
-			this.label12.Text = "";
+			this.label12.Text = "E-mail to:";
 			// 
 			// txtEmailFrom
 			// 
@@ -849,7 +849,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService
 			// 
 			this.helpTip10.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
 			this.helpTip10.Font = new Font("", 8.25f, FontStyle.Regular, GraphicsUnit.Point, 0);
-			this.helpTip10.HelpText = "";
+			this.helpTip10.HelpText = "The address the e-mail is sent from.";
 			this.helpTip10.Location = new Point(6, 118);
 			this.helpTip10.Name = "helpTip10";
 			this.helpTip10.Size = new Size(16, 16);
@@ -865,7 +865,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService
 			this.label11.Name = "label11";
 			this.label11.Size = new Size(123, 13);
 			this.label11.TabIndex = 51;
-			this.label11.Text = "";
+			this.label11.Text = "E-mail from:";
 			// 
 			// chkSendEmail
 			// 
@@ -882,7 +882,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService
 			// 
 			this.helpTip9.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
 			this.helpTip9.Font = new Font("", 8.25f, FontStyle.Regular, GraphicsUnit.Point, 0);
-			this.helpTip9.HelpText = "";
+			this.helpTip9.HelpText = "Sends the log of each rebuild by e-mail.";
 			this.helpTip9.Location = new Point(6, 87);
 			this.helpTip9.Name = "helpTip9";
 			this.helpTip9.Size = new Size(16, 16);
@@ -898,13 +898,13 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService
 			this.label10.Name = "label10";
 			this.label10.Size = new Size(146, 13);
 			this.label10.TabIndex = 48;
-			this.label10.Text = "";
+			this.label10.Text = "E-mail the log:";
 			// 
 			// helpTip1
 			// 
 			this.helpTip1.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
 			this.helpTip1.Font = new Font("", 8.25f, FontStyle.Regular, GraphicsUnit.Point, 0);
-			this.helpTip1.HelpText = "";
+			this.helpTip1.HelpText = "Closes the tool and has the running service rebuild this index now.";
 			this.helpTip1.Location = new Point(714, 191);
 			this.helpTip1.Name = "helpTip1";
 			this.helpTip1.Size = new Size(16, 16);
@@ -920,7 +920,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService
 			this.label4.Name = "label4";
 			this.label4.Size = new Size(166, 13);
 			this.label4.TabIndex = 0;
-			this.label4.Text = "";
+			this.label4.Text = "Rebuild every (days):";
 			// 
 			// button7
 			// 
@@ -931,7 +931,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService
 			this.button7.Name = "button7";
 			this.button7.Size = new Size(128, 23);
 			this.button7.TabIndex = 12;
-			this.button7.Text = "";
+			this.button7.Text = "Rebuild now";
 			this.button7.Click += new EventHandler(this.btnRefresh_Click);
 			// 
 			// startTime
@@ -974,7 +974,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService
 			// 
 			this.helpTip3.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
 			this.helpTip3.Font = new Font("", 8.25f, FontStyle.Regular, GraphicsUnit.Point, 0);
-			this.helpTip3.HelpText = "";
+			this.helpTip3.HelpText = "Optimizes the index after each rebuild, which makes searching faster.";
 			this.helpTip3.Location = new Point(6, 54);
 			this.helpTip3.Name = "helpTip3";
 			this.helpTip3.Size = new Size(16, 16);
@@ -990,7 +990,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService
 			this.label6.Name = "label6";
 			this.label6.Size = new Size(172, 13);
 			this.label6.TabIndex = 1;
-			this.label6.Text = "";
+			this.label6.Text = "At hour (0-23):";
 			// 
 			// label2
 			// 
@@ -1001,7 +1001,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService
 			this.label2.Name = "label2";
 			this.label2.Size = new Size(145, 13);
 			this.label2.TabIndex = 41;
-			this.label2.Text = "";
+			this.label2.Text = "Optimize the index:";
 			// 
 			// numericUpDown1
 			// 
@@ -1042,7 +1042,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService
 			this.label5.Name = "label5";
 			this.label5.Size = new Size(862, 40);
 			this.label5.TabIndex = 3;
-			this.label5.Text = "";
+			this.label5.Text = "The index folders, one per line:";
 			// 
 			// label3
 			// 
@@ -1052,7 +1052,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService
 			this.label3.Name = "label3";
 			this.label3.Size = new Size(612, 24);
 			this.label3.TabIndex = 2;
-			this.label3.Text = "";
+			this.label3.Text = "The service reads these settings when it next rebuilds the indexes.";
 			// 
 			// btnSave
 			// 
@@ -1063,7 +1063,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService
 			this.btnSave.Name = "btnSave";
 			this.btnSave.Size = new Size(88, 23);
 			this.btnSave.TabIndex = 2;
-			this.btnSave.Text = "";
+			this.btnSave.Text = "Save";
 			this.btnSave.Click += new EventHandler(this.BtnSave_Click);
 			// 
 			// txtIndexDirectories
