@@ -346,7 +346,12 @@ namespace Zallavio.Search.Tests
                 tab.remoteFolderTextBox.Text = "live";
                 tab.userTextBox.Text = "pub";
                 tab.passwordTextBox.Text = "secret";
-                Assert.True(tab.PublishIndex(), tab.progressTextBox.Text);
+                // As the Publish button does: off the window's thread, whose context the uploader's events must not wait for.
+                bool published = false;
+                var publishing = new Thread(() => published = tab.PublishIndex());
+                publishing.Start();
+                Assert.True(publishing.Join(60000));
+                Assert.True(published, tab.progressTextBox.Text);
                 string[] local = Directory.GetFiles(dir).Select(Path.GetFileName).Where(f => f != "republishLog.txt").ToArray();
                 Assert.Equal(local.OrderBy(f => f), Directory.GetFiles(Path.Combine(root, "live")).Select(Path.GetFileName).OrderBy(f => f));
 
