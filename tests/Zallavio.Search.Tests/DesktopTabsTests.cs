@@ -422,5 +422,100 @@ namespace Zallavio.Search.Tests
             Call(tab, "BtnStop_Click", null, EventArgs.Empty);
             Assert.Equal("The Windows Service is Stopped", status.Text);
         }
+            // Closes a modal window that nothing answers within a few seconds, noting its title and text.
+        static System.Windows.Forms.Timer Watchdog(List<string> closed)
+        {
+            var seen = new Dictionary<Form, Stopwatch>();
+            var timer = new System.Windows.Forms.Timer { Interval = 200 };
+            timer.Tick += delegate
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(x => x.Modal && x.Visible).ToList())
+                {
+                    if (!seen.ContainsKey(f)) seen[f] = Stopwatch.StartNew();
+                    else if (seen[f].Elapsed.TotalSeconds > 5)
+                    {
+                        closed.Add(f.Text + ": " + string.Join(" ", AllControls(f).Select(c => c.Text)));
+                        f.Close();
+                    }
+                }
+            };
+            timer.Start();
+            return timer;
+        }
+
+        static void WaitFor(Func<bool> condition)
+        {
+            var watch = Stopwatch.StartNew();
+            while (!condition() && watch.Elapsed.TotalSeconds < 30)
+            {
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+            Assert.True(condition());
+        }
+
+        static void SelectAllDocuments(Zallavio.SearchEngine.Web.Design.IMT2.AttributeEditor.Editor editor)
+        {
+            Application.DoEvents();
+            foreach (DataGridViewRow row in Field<DataGridView>(editor.DocumentList, "documentsGrid").Rows) row.Selected = true;
+        }
+
+        [Fact]
+        public void TheLocationsTabAddsRenamesAssignsAutoAssignsAndDeletesALocation()
+        {
+            string dir = NewDir(), url;
+            using (Serve(Site("zebra"), out url))
+            {
+                IndexModel model = ModelWithOneSource(dir, url);
+                var unanswered = new List<string>();
+                var watchdog = Watchdog(unanswered);
+                var host = new Form { Size = new System.Drawing.Size(1000, 900) };
+                var tab = new Zallavio.SearchEngine.Web.Design.IMT2.Content.Locations2.Locations { Dock = DockStyle.Fill };
+                host.Controls.Add(tab);
+                host.Show();
+                tab.SetModel(model);
+                tab.Activate();
+                var editor = Field<Zallavio.SearchEngine.Web.Design.IMT2.AttributeEditor.Editor>(tab, "locationsEditor");
+                var list = Field<Zallavio.SearchEngine.Web.Design.IMT2.AttributeEditor.CustomBindingList<CategoryEditing.CategoryItem>>(tab, "locationList");
+                Assert.Equal(UnassignedDocuments.DefaultLocationName, list[0].Name);
+
+                CategoryEditing.CategoryItem site = list.AddNew();
+                site.Name = "/site";
+                site.Root = url;
+                Assert.Empty(unanswered);
+                Assert.Equal(url, model.GetLocationCategory("/site").Root);
+
+                var assigner = Field<Zallavio.SearchEngine.Web.Design.IMT2.Content.AttributeEditor.AttributeAssignerControl>(tab, "assignerControl");
+                assigner.OnlyUnassigned = true;
+                Drive(() => { Call(tab, "MltsiEditor_AutoAssignRequested", null, EventArgs.Empty); WaitFor(() => assigner.Enabled); }, Click("OK"));
+                Assert.Equal("/site", model.GetDocument(url).LocationCategory.Name);
+                Assert.Empty(unanswered);
+
+                site.Name = "/home";
+                Assert.Null(model.GetLocationCategory("/site"));
+                Assert.Equal("/home", model.GetDocument(url).LocationCategory.Name);
+
+                Call(tab, "LocationsEditor_DocumentTypeSelected", null, "/home");
+                SelectAllDocuments(editor);
+                Assert.Equal(2, editor.GetDocumentPaths().Count);
+                Call(tab, "MltsiEditor_UnassignRequested", null, EventArgs.Empty);
+                Assert.Equal(UnassignedDocuments.DefaultLocationName, model.GetDocument(url).LocationCategory.Name);
+
+                Call(tab, "LocationsEditor_DocumentTypeSelected", null, UnassignedDocuments.DefaultLocationName);
+                SelectAllDocuments(editor);
+                assigner.attributeComboBox.ComboBox.SelectedItem = site;
+                Call(tab, "MltsiEditor_AssignRequested", null, EventArgs.Empty);
+                Assert.Equal("/home", model.GetDocument(url).LocationCategory.Name);
+
+                editor.SelectedAttribute = site;
+                Drive(() => Call(tab, "LocationsEditor_DeleteDocumentTypeRequested", null, EventArgs.Empty), Click("OK"));
+                Assert.Null(model.GetLocationCategory("/home"));
+                Assert.Equal(UnassignedDocuments.DefaultLocationName, model.GetDocument(url).LocationCategory.Name);
+                Assert.Empty(unanswered);
+                watchdog.Dispose();
+                host.Dispose();
+                model.Close();
+            }
+        }
     }
 }
