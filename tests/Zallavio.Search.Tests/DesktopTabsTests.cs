@@ -517,5 +517,127 @@ namespace Zallavio.Search.Tests
                 model.Close();
             }
         }
+            static bool InGroup(IndexModel model, string url, string group)
+        {
+            foreach (Zallavio.SearchEngine.DataAccess.SecurityGroupRecord g in model.GetDocument(url).SecurityGroups)
+                if (g.Name == group) return true;
+            return false;
+        }
+
+        [Fact]
+        public void TheSecurityGroupsTabAddsRefusesADuplicateAssignsAutoAssignsAndDeletesAGroup()
+        {
+            string dir = NewDir(), url;
+            using (Serve(Site("zebra"), out url))
+            {
+                IndexModel model = ModelWithOneSource(dir, url);
+                var unanswered = new List<string>();
+                var watchdog = Watchdog(unanswered);
+                var host = new Form { Size = new System.Drawing.Size(1000, 900) };
+                var tab = new Zallavio.SearchEngine.Web.Design.IMT2.Content.DocumentSecurityGroups.DocumentSecurityGroups { Dock = DockStyle.Fill };
+                host.Controls.Add(tab);
+                host.Show();
+                tab.SetModel(model);
+                tab.Activate();
+                var editor = Field<Zallavio.SearchEngine.Web.Design.IMT2.AttributeEditor.Editor>(tab, "editor");
+                var list = Field<Zallavio.SearchEngine.Web.Design.IMT2.AttributeEditor.CustomBindingList<CategoryEditing.CategoryItem>>(tab, "attributeList");
+                var assigner = Field<Zallavio.SearchEngine.Web.Design.IMT2.Content.AttributeEditor.AttributeAssignerControl>(tab, "attributeAssignerControl");
+                Assert.Equal("Everyone", list[0].Name);
+
+                CategoryEditing.CategoryItem staff = list.AddNew();
+                staff.Name = "Staff";
+                staff.Root = url;
+                Assert.Equal(url, model.GetSecurityGroup("Staff").Root);
+                CategoryEditing.CategoryItem copy = list.AddNew();
+                Drive(() => copy.Name = "Staff", Click("OK"));
+                Assert.Equal("", copy.Name);
+
+                assigner.OnlyUnassigned = false;
+                Drive(() => { Call(tab, "attributeAssignerControl_AutoAssignRequested", null, EventArgs.Empty); WaitFor(() => assigner.Enabled); }, Click("OK"));
+                Assert.True(InGroup(model, url, "Staff"));
+
+                staff.Name = "Members";
+                Assert.True(InGroup(model, url, "Members"));
+
+                Call(tab, "editor_AttributeSelected", null, "Members");
+                SelectAllDocuments(editor);
+                Call(tab, "attributeAssignerControl_UnassignRequested", null, EventArgs.Empty);
+                Assert.False(InGroup(model, url, "Members"));
+
+                Call(tab, "editor_AttributeSelected", null, "Everyone");
+                SelectAllDocuments(editor);
+                assigner.attributeComboBox.ComboBox.SelectedItem = copy;
+                string refused = null;
+                Drive(() => Call(tab, "attributeAssignerControl_AssignRequested", null, EventArgs.Empty), f => { refused = f.Text; return Click("OK")(f); }, Click("OK"));
+                Assert.Equal(Strings.SECURITY_GROUP_INACTIVE_MESSAGE_TITLE, refused);
+                assigner.attributeComboBox.ComboBox.SelectedItem = staff;
+                Call(tab, "attributeAssignerControl_AssignRequested", null, EventArgs.Empty);
+                Assert.True(InGroup(model, url, "Members"));
+
+                editor.SelectedAttribute = staff;
+                Drive(() => Call(tab, "editor_DeleteAttributeRequested", null, EventArgs.Empty), Click("Yes"));
+                Assert.Null(model.GetSecurityGroup("Members"));
+                Assert.False(InGroup(model, url, "Members"));
+                Assert.Empty(unanswered);
+                watchdog.Dispose();
+                host.Dispose();
+                model.Close();
+            }
+        }
+
+        static bool HasContent(IndexModel model, string url, string content)
+        {
+            foreach (Zallavio.SearchEngine.DataAccess.ContentCategoryRecord c in model.GetDocument(url).ContentCategories)
+                if (c.Name == content) return true;
+            return false;
+        }
+
+        [Fact]
+        public void TheContentsTabAddsRenamesAssignsAndDeletesACategory()
+        {
+            string dir = NewDir(), url;
+            using (Serve(Site("zebra"), out url))
+            {
+                IndexModel model = ModelWithOneSource(dir, url);
+                var unanswered = new List<string>();
+                var watchdog = Watchdog(unanswered);
+                var host = new Form { Size = new System.Drawing.Size(1000, 900) };
+                var tab = new Zallavio.SearchEngine.Web.Design.IMT2.Content.Contents.ContentsEditor { Dock = DockStyle.Fill };
+                host.Controls.Add(tab);
+                host.Show();
+                tab.SetModel(model);
+                tab.Activate();
+                var editor = Field<Zallavio.SearchEngine.Web.Design.IMT2.AttributeEditor.Editor>(tab, "AttributeEditorControl");
+                var list = Field<Zallavio.SearchEngine.Web.Design.IMT2.AttributeEditor.CustomBindingList<CategoryEditing.CategoryItem>>(tab, "Categories");
+                var assigner = Field<Zallavio.SearchEngine.Web.Design.IMT2.Content.AttributeEditor.AttributeAssignerControl>(tab, "AttributeAssigner");
+                Assert.Equal(Zallavio.SearchEngine.DataAccess.ContentCategoryRecord.DefaultName, list[0].Name);
+                Assert.False(Field<ToolStripItem>(assigner, "_assingToUnassignedPagesButton").Enabled);
+
+                CategoryEditing.CategoryItem news = list.AddNew();
+                news.Name = "News";
+                Assert.NotNull(model.GetContentCategory("News"));
+                Call(tab, "AttributeEditor_AttributeSelected", null, Zallavio.SearchEngine.DataAccess.ContentCategoryRecord.DefaultName);
+                SelectAllDocuments(editor);
+                assigner.attributeComboBox.ComboBox.SelectedItem = news;
+                Call(tab, "Assign", null, EventArgs.Empty);
+                Assert.True(HasContent(model, url, "News"));
+
+                news.Name = "Press";
+                Assert.True(HasContent(model, url, "Press"));
+
+                Call(tab, "AttributeEditor_AttributeSelected", null, "Press");
+                SelectAllDocuments(editor);
+                Call(tab, "Unassign", null, EventArgs.Empty);
+                Assert.False(HasContent(model, url, "Press"));
+
+                editor.SelectedAttribute = news;
+                Call(tab, "Attribute_Delete", null, EventArgs.Empty);
+                Assert.Null(model.GetContentCategory("Press"));
+                Assert.Empty(unanswered);
+                watchdog.Dispose();
+                host.Dispose();
+                model.Close();
+            }
+        }
     }
 }

@@ -20,7 +20,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content
 
         // Document security groups
         internal const string TAB_DOCUMENT_SECURITY_GROUPS = "Document Security Groups";
-        internal const string ASSIGNER_ITEM = "Security group";
+        internal const string ASSIGNER_ITEM = Zallavio.SearchEngine.DataAccess.SecurityGroupRecord.EveryoneGroupName;
         internal const string SECURITY_GROUP_NAME_HEADER = "Security group";
         internal const string SECURITY_GROUP_TAG_HEADER = "Tag";
         internal const string SECURITY_GROUP_DELETE_MESSAGE = "Documents are assigned to this security group. Remove the group from those documents and delete it?";
