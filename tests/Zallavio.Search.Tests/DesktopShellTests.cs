@@ -182,13 +182,13 @@ namespace Zallavio.Search.Tests
             tab.SetModel(model);
             tab.Activate();
             ListBox logs = Field<ListBox>(tab, "lstLogs");
-            Assert.Contains("Crawl_log.txt", logs.Items.Cast<string>());
-            logs.SelectedItem = "Crawl_log.txt";
+            string log = Assert.Single(logs.Items.Cast<string>(), n => n.StartsWith("Crawl"));
+            logs.SelectedItem = log;
             Assert.Contains(url, Field<TextBox>(tab, "txtLog").Text);
             using (AnswerDialogs("Yes"))
                 Call(tab, "btnDelete_Click", null, EventArgs.Empty);
-            Assert.DoesNotContain("Crawl_log.txt", logs.Items.Cast<string>());
-            Assert.False(File.Exists(Path.Combine(dir, "Crawl_log.txt")));
+            Assert.Empty(logs.Items);
+            Assert.False(File.Exists(Path.Combine(dir, log)));
             model.Close();
         }
     }

@@ -48,9 +48,11 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.Search
             table.Columns.Add("URL");
             table.Columns.Add("Title");
             table.Columns.Add("Summary");
-            //RESULT_ROWS
+            foreach (Zallavio.SearchEngine.Search.SearchHit hit in result.Hits)
+                table.Rows.Add(hit.Url, hit.Title, hit.Summary);
             gridResults.DataSource = table;
-            //RESULT_TOTAL
+            lblTotal.Text = result.TotalHits == 0 ? "No documents match \"" + result.Query + "\"."
+                : "Documents 1 to " + result.Hits.Count + " of " + result.TotalHits + " matching \"" + result.Query + "\".";
         }
 
         private void btnSearch_Click(object sender, EventArgs e)
