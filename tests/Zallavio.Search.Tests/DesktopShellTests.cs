@@ -86,6 +86,40 @@ namespace Zallavio.Search.Tests
         }
 
         [Fact]
+        public void ALockedFolderShowsTheLockedPanelAndUnlocks()
+        {
+            string dir = NewDir();
+            new IndexModel(dir).Close();
+            File.WriteAllText(Path.Combine(dir, "write.lock"), ""); // left by a program that stopped while writing
+            using (MainForm form = OpenMainForm("Continue"))
+            {
+                form.Show();
+                form.presetIndexDir = dir;
+                var locked = Field<tybWEwvtar2ReilbuVu.LockedIDUserControl>(form, "mLockedIDUserControl");
+                Assert.True(locked.Visible);
+                Assert.Null(Field<IndexModel>(form, "mIndexingModel"));
+                Call(locked, "unlockButton_Click", null, EventArgs.Empty);
+                Assert.False(locked.Visible);
+                Assert.Equal(dir, Field<IndexModel>(form, "mIndexingModel").Configuration.IndexDirectory);
+            }
+        }
+
+        [Fact]
+        public void AV2010FolderConverts()
+        {
+            string dir = NewDir();
+            File.WriteAllText(Path.Combine(dir, "segments"), "");
+            File.WriteAllText(Path.Combine(dir, "_1.cfs"), "");
+            using (MainForm form = OpenMainForm("Yes"))
+            {
+                form.presetIndexDir = dir;
+                Assert.NotNull(Field<IndexModel>(form, "mIndexingModel"));
+                Assert.True(File.Exists(Path.Combine(dir, "v2010", "segments")));
+                Assert.True(Zallavio.SearchEngine.DataAccess.IndexConvertor.IsIndexFormatCurrent(dir));
+            }
+        }
+
+        [Fact]
         public void ASettingChangedInTheConfigurationTabIsReadBackByANewModel()
         {
             string dir = NewDir();
@@ -168,6 +202,23 @@ namespace Zallavio.Search.Tests
                 Zallavio.SearchEngine.DataAccess.IndexableSourceRecords.SourceType.WebSite, url, "", "", "");
             model.Import(record, delegate { }, delegate { });
             Assert.True(done.WaitOne(60000));
+        }
+
+        [Fact]
+        public void SearchFindsAnIndexedWord()
+        {
+            string dir = NewDir(), url;
+            var model = new IndexModel(dir);
+            using (ServePage("<html><head><title>Zebra</title></head><body>quagga stripes</body></html>", out url))
+                Import(model, url);
+            var tab = new Zallavio.SearchEngine.Web.Design.IMT2.Content.Search.Search();
+            tab.SetModel(model);
+            tab.Activate();
+            Field<TextBox>(tab, "txtQuery").Text = "quagga";
+            Call(tab, "btnSearch_Click", null, EventArgs.Empty);
+            var hits = (System.Data.DataTable)Field<DataGridView>(tab, "gridResults").DataSource;
+            Assert.Equal(url, Assert.Single(hits.Rows.Cast<System.Data.DataRow>())["URL"]);
+            model.Close();
         }
 
         [Fact]
