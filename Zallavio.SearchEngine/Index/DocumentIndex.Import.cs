@@ -98,10 +98,14 @@ namespace Zallavio.SearchEngine.Index
             }
         }
 
-        /// <summary>Keeps the changed settings of the source with the record's ID (adds it when there is none).</summary>
+        /// <summary>
+        /// Keeps the changed settings of the source with the record's ID (adds it when there is none);
+        /// the records that stand for all or for unassigned documents are not kept.
+        /// </summary>
         public void UpdateIndexableSourceRecord(IndexableSourceRecord record)
         {
-            RegisterSource(record);
+            if (!(record is AllIndexableSourceRecords || record is UnassignedDocuments))
+                RegisterSource(record);
         }
 
         /// <summary>Removes the source's documents from the index, then the source.</summary>
@@ -571,8 +575,17 @@ namespace Zallavio.SearchEngine.Index
             if (!Directory.Exists(folder))
                 throw new ReaderException(record.GetFolder(), "The folder " + record.GetFolder() + " does not exist.");
             string virtualPath = record.GetVirtualPath();
-            Uri baseUri = new Uri(virtualPath.EndsWith("/") ? virtualPath : virtualPath + "/");
-            string[] files = Directory.GetFiles(folder, record.GetFilePattern(), SearchOption.AllDirectories);
+            Uri baseUri;
+            string[] files;
+            try
+            {
+                baseUri = new Uri(virtualPath.EndsWith("/") ? virtualPath : virtualPath + "/");
+                files = Directory.GetFiles(folder, record.GetFilePattern(), SearchOption.AllDirectories);
+            }
+            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException || e is UriFormatException)
+            {
+                throw new ReaderException(record.GetFolder(), "The folder " + record.GetFolder() + " cannot be read under " + virtualPath + ": " + e.Message, e);
+            }
             Array.Sort(files, StringComparer.Ordinal);
             itemsToImportTotal = sampler != null ? Math.Min(files.Length, sampler.MaxRows) : files.Length;
 
