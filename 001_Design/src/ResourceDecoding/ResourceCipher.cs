@@ -37,7 +37,7 @@ namespace ResourceDecoding
                 lock (tableLock)
                 {
                     if (table == null)
-                        table = Load(Path.Combine(Path.GetDirectoryName(typeof(ResourceCipher).Assembly.Location), TableFileName));
+                        table = Load(Path.Combine(Path.GetDirectoryName(new Uri(typeof(ResourceCipher).Assembly.CodeBase).LocalPath), TableFileName));
                     return table;
                 }
             }
