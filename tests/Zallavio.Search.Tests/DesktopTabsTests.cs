@@ -18,15 +18,6 @@ namespace Zallavio.Search.Tests
 {
     public class DesktopTabsTests
     {
-        // The tool reads its string table beside its assembly; the test runner may run a shadow copy of it.
-        static DesktopTabsTests()
-        {
-            string shadow = Path.GetDirectoryName(typeof(IndexModel).Assembly.Location);
-            string built = Path.GetDirectoryName(new Uri(typeof(IndexModel).Assembly.CodeBase).LocalPath);
-            if (!File.Exists(Path.Combine(shadow, "ResourceStrings.txt")))
-                File.Copy(Path.Combine(built, "ResourceStrings.txt"), Path.Combine(shadow, "ResourceStrings.txt"));
-        }
-
         static string NewDir()
         {
             string dir = Path.Combine(Path.GetTempPath(), "zs-tabs-" + Guid.NewGuid().ToString("N"));
