@@ -31,10 +31,23 @@ namespace Republish
             {
                 if (args.Length == 1)
                 {
+                    // The task keeps its log in the index folder: print what this run added to it.
+                    string logFile = System.IO.Path.Combine(indexDir, Logger.logFileName);
+                    long logStart = System.IO.File.Exists(logFile) ? new System.IO.FileInfo(logFile).Length : 0;
                     new RepublishTask().Run(indexDir);
-                    Console.WriteLine("Republish task finished; its log is " + System.IO.Path.Combine(indexDir, Logger.logFileName));
-                    stateManager.SetState(State.Succeeded);
-                    return 0;
+                    string log = "";
+                    if (System.IO.File.Exists(logFile))
+                    {
+                        using (System.IO.FileStream stream = System.IO.File.OpenRead(logFile))
+                        {
+                            stream.Seek(logStart, System.IO.SeekOrigin.Begin);
+                            log = new System.IO.StreamReader(stream).ReadToEnd();
+                        }
+                    }
+                    Console.WriteLine(log.Length > 0 ? log : "The republish task could not start; see the log of the index folder.");
+                    bool failed = log.Length == 0 || log.Contains("cancelled") || log.Contains("failed") || log.Contains("Caught exception");
+                    stateManager.SetState(failed ? State.Failed : State.Succeeded);
+                    return failed ? 1 : 0;
                 }
                 Zallavio.SearchEngine.Configuration conf = new Zallavio.SearchEngine.Configuration();
                 new Zallavio.SearchEngine.ConfigurationManager(indexDir).RetrieveConfiguration(conf);

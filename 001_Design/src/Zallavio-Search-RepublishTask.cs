@@ -19,7 +19,7 @@ namespace Zallavio.SearchEngine.Web.IndexManagerTool2.Content.Publish.Republishe
             {
                 Configuration conf = model.Configuration;
 
-                string[] publishingInfos = model.ReadPublishConfig(); 
+                string[] publishingInfos = model.ReadPublishConfig() ?? new string[] { "" }; 
               
                 bool printLog = false;
                 string uploadAddress = null;
