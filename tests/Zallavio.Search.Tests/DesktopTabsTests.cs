@@ -268,6 +268,10 @@ namespace Zallavio.Search.Tests
                 Call(list, "filterButton_Click", null, EventArgs.Empty);
                 grid.Rows[0].Selected = true;
                 Assert.Equal(new List<string> { url + "b.html" }, list.GetSelectedDocumentIds());
+                string indexedText = null;
+                Drive(() => Call(list, "documentsGrid_CellDoubleClick", null, new DataGridViewCellEventArgs(0, 0)),
+                    f => { indexedText = Field<TextBox>(f, "indexedTextBox").Text; return Click("Close")(f); });
+                Assert.Contains("second page", indexedText);
                 Drive(() => Call(list, "removeButton_Click", null, EventArgs.Empty), Click("Yes"));
                 Application.DoEvents();
                 Application.DoEvents();
