@@ -1,4 +1,3 @@
 using System.Runtime.CompilerServices;
 
 [assembly: InternalsVisibleTo("Republisher")]
-[assembly: InternalsVisibleTo("Zallavio.Search.Tests")]
