@@ -14,6 +14,9 @@ using Zallavio.SearchEngine.Web.Design.IMT2;
 using Zallavio.SearchEngine.Web.Design.IMT2.Content;
 using Zallavio.SearchEngine.Web.Design.IMT2.Content.IndexedSources;
 
+// Windows of tests that run at once would answer each other's dialogs: the tests run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Zallavio.Search.Tests
 {
     public class DesktopTabsTests
@@ -95,7 +98,7 @@ namespace Zallavio.Search.Tests
             {
                 timer.Tick += delegate
                 {
-                    Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);
+                    Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible && !f.InvokeRequired);
                     if (top == null) return;
                     if (watch.Elapsed.TotalSeconds > 90) { top.Close(); return; }
                     if (step < steps.Length) { if (steps[step](top)) step++; }
@@ -424,7 +427,7 @@ namespace Zallavio.Search.Tests
             var timer = new System.Windows.Forms.Timer { Interval = 200 };
             timer.Tick += delegate
             {
-                foreach (Form f in Application.OpenForms.Cast<Form>().Where(x => x.Modal && x.Visible).ToList())
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(x => x.Modal && x.Visible && !x.InvokeRequired).ToList())
                 {
                     if (!seen.ContainsKey(f)) seen[f] = Stopwatch.StartNew();
                     else if (seen[f].Elapsed.TotalSeconds > 5)
