@@ -634,7 +634,8 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2
         {
             indexer.Close();
             new ConfigurationManager(newPrefs.IndexDirectory).SaveSettings(newPrefs);
-            indexer = new Zallavio.SearchEngine.Index.DocumentIndex(this.Configuration);
+            config = newPrefs;
+            ConnectToIndex();
         }
 
         internal void ApplyCategoryChanges(Hashtable assignments, Hashtable locs, Hashtable conts)
@@ -879,12 +880,12 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2
 
         public void SavePublishCfgInfo(String targetFileName, bool sendEmail, String testURL)
         {
-            WriteStringToPublishConfigFile(Encrypt("local#" + targetFileName + "#sendEmail#" + sendEmail.ToString().ToUpper() + "#testURL#" + testURL, "PUBLISH_SETTINGS_KEY_PLACEHOLDER"));
+            WriteStringToPublishConfigFile(Encrypt("FTP\n" + targetFileName + "\n" + sendEmail.ToString() + "\n" + testURL, "PUBLISH_SETTINGS_KEY_PLACEHOLDER"));
         }
 
         public void SavePublishCfgInfo(String server, int port, String remoteFolder, String user, String pass, bool sendEmail, String testURL)
         {
-            WriteStringToPublishConfigFile(Encrypt("remote#" + server + "#port#" + port.ToString() + "#remoteFolder#" + remoteFolder + "#user#" + user + "#pass#" + pass + "#sendEmail#" + sendEmail.ToString().ToUpper() + "#testURL#" + testURL, "PUBLISH_SETTINGS_KEY_PLACEHOLDER"));
+            WriteStringToPublishConfigFile(Encrypt("FlexiApi\n" + server + "\n" + port.ToString() + "\n" + remoteFolder + "\n" + user + "\n" + pass + "\n" + sendEmail.ToString() + "\n" + testURL, "PUBLISH_SETTINGS_KEY_PLACEHOLDER"));
         }
 
         internal string[] ReadPublishConfig(){
@@ -1022,9 +1023,9 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2
         {
             System.Collections.Generic.List<string> list = new System.Collections.Generic.List<string>(10);
             foreach(string file in Directory.GetFiles(Configuration.IndexDirectory)){
-                if (file.LastIndexOf('.') > -1 && file.Substring(file.LastIndexOf('.') + 1) == "cfg" && !file.Contains("local.settings"))
+                if (file.LastIndexOf('.') > -1 && file.Substring(file.LastIndexOf('.') + 1) == "txt" && !file.Contains("local.settings"))
                 {
-                    list.Add(file.Substring(file.LastIndexOf('\\') + 1));
+                    list.Add(Path.GetFileName(file));
                 }
             }
             return list;
