@@ -12,6 +12,9 @@ using Zallavio.SearchEngine.Web.ConfigurationEditor.Windows;
 using Zallavio.SearchEngine.Web.Design.IMT2;
 using Zallavio.SearchEngine.Web.Design.IMT2.Content;
 
+// The desktop tests answer modal dialogs found through the process-wide Application.OpenForms: run tests one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Zallavio.Search.Tests
 {
     public class DesktopShellTests
@@ -46,7 +49,7 @@ namespace Zallavio.Search.Tests
             {
                 foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
                 {
-                    if (!f.Modal) continue;
+                    if (!f.Modal || f.InvokeRequired) continue; // only this test's own dialogs
                     Button b = f.Controls.OfType<Button>().FirstOrDefault(x => x.Text.Replace("&", "") == answer) ?? f.AcceptButton as Button;
                     if (b != null) b.PerformClick(); else f.Close();
                 }
