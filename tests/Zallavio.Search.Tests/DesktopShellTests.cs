@@ -12,9 +12,6 @@ using Zallavio.SearchEngine.Web.ConfigurationEditor.Windows;
 using Zallavio.SearchEngine.Web.Design.IMT2;
 using Zallavio.SearchEngine.Web.Design.IMT2.Content;
 
-// The desktop tests answer modal dialogs found through the process-wide Application.OpenForms: run tests one at a time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Zallavio.Search.Tests
 {
     public class DesktopShellTests
