@@ -46,7 +46,7 @@ namespace Zallavio.Search.Tests
             {
                 foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
                 {
-                    if (!f.Modal) continue;
+                    if (!f.Modal || f.InvokeRequired) continue; // only this test's own dialogs
                     Button b = f.Controls.OfType<Button>().FirstOrDefault(x => x.Text.Replace("&", "") == answer) ?? f.AcceptButton as Button;
                     if (b != null) b.PerformClick(); else f.Close();
                 }
