@@ -47,7 +47,7 @@ namespace Zallavio.SearchEngine.DataAccess
         {
             foreach (char c in Path.GetInvalidFileNameChars())
                 title = title.Replace(c, '_');
-            return title.Replace(' ', '_');
+            return title.Replace(' ', '-');
         }
     }
 }
