@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
+using static Zallavio.Search.Tests.TestSupport;
 using Zallavio.SearchEngine.Web.ConfigurationEditor;
 using Zallavio.SearchEngine.Web.ConfigurationEditor.Windows;
 using Zallavio.SearchEngine.Web.Design.IMT2;
@@ -18,24 +19,7 @@ namespace Zallavio.Search.Tests
     {
         static string NewDir()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "zs-shell-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            return dir;
-        }
-
-        static T Field<T>(object o, string name)
-        {
-            for (Type t = o.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-                if (f != null) return (T)f.GetValue(o);
-            }
-            throw new MissingFieldException(name);
-        }
-
-        static object Call(object o, string name, params object[] args)
-        {
-            return o.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(o, args);
+            return TestSupport.NewDir("zs-shell-");
         }
 
         // Answers the modal windows that the main window opens (the nag form, the message boxes) by clicking the named button.

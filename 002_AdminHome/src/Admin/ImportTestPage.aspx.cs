@@ -159,13 +159,13 @@ namespace Zallavio.SearchEngine.Admin
 			activeControl.OnProcessStart();
 			if (inactiveControl != null)
 				inactiveControl.Disable();
-			StartAsync();
 			DelayReload();
 			State = PageStateHolder.PageStates.ReloadRunning;
 			//save the state of content for both the controls
 			activeControl.StoreControlViewState();
 			if (inactiveControl != null)
 				inactiveControl.StoreControlViewState();
+			StartAsync();
 		}
 		#endregion
 
@@ -175,12 +175,12 @@ namespace Zallavio.SearchEngine.Admin
 			//unset the molecular change in the element
 			activeControl.OnProcessEnd();
 
-			State = PageStateHolder.PageStates.ReloadFinishing;
-
 			//save the state of content for both the controls
 			activeControl.StoreControlViewState();
 			if (inactiveControl != null)
 				inactiveControl.StoreControlViewState();
+
+			State = PageStateHolder.PageStates.ReloadFinishing;
 			//refresh the graphical representation of the page
 			DelayReload();
 		}
