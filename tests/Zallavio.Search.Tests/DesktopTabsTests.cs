@@ -89,6 +89,7 @@ namespace Zallavio.Search.Tests
                 };
                 timer.Start();
                 action();
+                WaitFor(() => step == steps.Length); // a dialog may open after the action has returned
             }
             Assert.Equal(steps.Length, step);
         }

@@ -119,7 +119,7 @@ namespace Zallavio.SearchEngine.Admin
 				}
 				else if (State == PageStateHolder.PageStates.InitialLoad)
 				{
-					Session["TestDataSet"] = null;
+					Session["TestDataSet"] = new DataSet(); // made here, before the sample runs beside the page, so both use the one set
 					//load config
 					Configuration con = new Configuration();
 					ConfigurationManager cm = new ConfigurationManager(IndexDirectory.AbsoluteFilePath);
