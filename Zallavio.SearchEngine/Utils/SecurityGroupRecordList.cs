@@ -55,10 +55,15 @@ namespace Zallavio.SearchEngine.Utils
             groups.Clear();
         }
 
-        /// <summary>Orders the groups by name.</summary>
+        /// <summary>Orders the groups by name, the default group (ID 1) first.</summary>
         public void Sort()
         {
-            groups.Sort(delegate(SecurityGroupRecord a, SecurityGroupRecord b) { return a.CompareTo(b); });
+            groups.Sort(delegate(SecurityGroupRecord a, SecurityGroupRecord b)
+            {
+                if ((a.ID == CategoryRecord.DefaultID) != (b.ID == CategoryRecord.DefaultID))
+                    return a.ID == CategoryRecord.DefaultID ? -1 : 1;
+                return a.CompareTo(b);
+            });
         }
 
         public IEnumerator GetEnumerator()

@@ -443,6 +443,19 @@ namespace Zallavio.Search.Tests
             foreach (DataGridViewRow row in Field<DataGridView>(editor.DocumentList, "documentsGrid").Rows) row.Selected = true;
         }
 
+        // Types a name into the grid's new row and leaves the row, as a user adds a category; returns the row's item.
+        static CategoryEditing.CategoryItem AddThroughGrid(Zallavio.SearchEngine.Web.Design.IMT2.AttributeEditor.Editor editor, string name)
+        {
+            var grid = Field<DataGridView>(editor, "dataGridViewAttributes");
+            grid.CurrentCell = grid.Rows[grid.NewRowIndex].Cells["Name"];
+            grid.BeginEdit(true);
+            grid.EditingControl.Text = name;
+            grid.EndEdit();
+            grid.CurrentCell = grid.Rows[0].Cells["Name"];
+            Application.DoEvents();
+            return grid.Rows.Cast<DataGridViewRow>().Select(r => r.DataBoundItem as CategoryEditing.CategoryItem).Single(i => i != null && i.Name == name);
+        }
+
         [Fact]
         public void TheLocationsTabAddsRenamesAssignsAutoAssignsAndDeletesALocation()
         {
@@ -462,9 +475,11 @@ namespace Zallavio.Search.Tests
                 var list = Field<Zallavio.SearchEngine.Web.Design.IMT2.AttributeEditor.CustomBindingList<CategoryEditing.CategoryItem>>(tab, "locationList");
                 Assert.Equal(UnassignedDocuments.DefaultLocationName, list[0].Name);
 
-                CategoryEditing.CategoryItem site = list.AddNew();
-                site.Name = "/site";
+                CategoryEditing.CategoryItem site = AddThroughGrid(editor, "/site");
                 site.Root = url;
+                AddThroughGrid(editor, "/other");
+                Assert.Equal(3, list.Count);
+                Assert.NotNull(model.GetLocationCategory("/other"));
                 Assert.Empty(unanswered);
                 Assert.Equal(url, model.GetLocationCategory("/site").Root);
 
@@ -527,9 +542,13 @@ namespace Zallavio.Search.Tests
                 var assigner = Field<Zallavio.SearchEngine.Web.Design.IMT2.Content.AttributeEditor.AttributeAssignerControl>(tab, "attributeAssignerControl");
                 Assert.Equal("Everyone", list[0].Name);
 
-                CategoryEditing.CategoryItem staff = list.AddNew();
-                staff.Name = "Staff";
+                CategoryEditing.CategoryItem staff = AddThroughGrid(editor, "Staff");
                 staff.Root = url;
+                AddThroughGrid(editor, "Admins");
+                tab.SetModel(model);
+                list = Field<Zallavio.SearchEngine.Web.Design.IMT2.AttributeEditor.CustomBindingList<CategoryEditing.CategoryItem>>(tab, "attributeList");
+                Assert.Equal(new[] { "Everyone", "Admins", "Staff" }, list.Select(i => i.Name));
+                staff = list[2];
                 Assert.Equal(url, model.GetSecurityGroup("Staff").Root);
                 CategoryEditing.CategoryItem copy = list.AddNew();
                 Drive(() => copy.Name = "Staff", Click("OK"));
@@ -596,9 +615,11 @@ namespace Zallavio.Search.Tests
                 Assert.Equal(Zallavio.SearchEngine.DataAccess.ContentCategoryRecord.DefaultName, list[0].Name);
                 Assert.False(Field<ToolStripItem>(assigner, "_assingToUnassignedPagesButton").Enabled);
 
-                CategoryEditing.CategoryItem news = list.AddNew();
-                news.Name = "News";
+                CategoryEditing.CategoryItem news = AddThroughGrid(editor, "News");
+                AddThroughGrid(editor, "Blog");
+                Assert.Equal(3, list.Count);
                 Assert.NotNull(model.GetContentCategory("News"));
+                Assert.NotNull(model.GetContentCategory("Blog"));
                 Call(tab, "AttributeEditor_AttributeSelected", null, Zallavio.SearchEngine.DataAccess.ContentCategoryRecord.DefaultName);
                 SelectAllDocuments(editor);
                 assigner.attributeComboBox.ComboBox.SelectedItem = news;

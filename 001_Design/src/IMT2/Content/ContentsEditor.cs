@@ -274,6 +274,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.Contents
 				if (data.Name != null && data.Name.Trim().Length > 0) //only add once a name has been provided
 				{
 					model.AddContent(data.GetContentCategoryRecord());
+					Categories.EndNew(Categories.IndexOf(data));
 					AttributeEditor_AttributeSelected(this, data.GetContentCategoryRecord().Name);
 				}
 			}

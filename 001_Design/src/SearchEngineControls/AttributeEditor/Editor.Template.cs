@@ -131,7 +131,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.AttributeEditor
         
         private void dataGridViewAttributes_SelectionChanged(object sender, EventArgs e)
         {
-            if (this.IsActive && dataGridViewAttributes.SelectedRows.Count == 1 && !dataGridViewAttributes.SelectedRows[0].IsNewRow)
+            if (this.IsActive && dataGridViewAttributes.SelectedRows.Count == 1 && !dataGridViewAttributes.SelectedRows[0].IsNewRow && dataGridViewAttributes.SelectedRows[0].Cells[1].Value != null)
             {
                 string selectedItemName = dataGridViewAttributes.SelectedRows[0].Cells[1].Value.ToString();
                 if (_attributeSelectedEventHandlers != null)
@@ -171,6 +171,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.AttributeEditor
         {
             if (SelectedAttribute != null && DeleteAttributeRequested!=null)
             {
+                this.dataGridViewAttributes.EndEdit();
                 DeleteAttributeRequested(this, EventArgs.Empty);
             }
         }

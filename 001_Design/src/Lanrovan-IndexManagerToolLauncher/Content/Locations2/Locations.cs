@@ -227,6 +227,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.Locations2
                 if (b1.Name != null && b1.Name.Trim().Length > 0)
                 {
                     model.AddLocation(b1.GetLocationCategoryRecord());
+                    locationList.EndNew(locationList.IndexOf(b1));
                     //do a full reload:
                     LocationsEditor_DocumentTypeSelected(this, b1.GetLocationCategoryRecord().Name);
                 }

@@ -254,6 +254,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.DocumentSecurityGroups
                 if(changedAttributeCategory.Name != null && changedAttributeCategory.Name.Trim().Length > 0)
                 {
                     model.AddSecurityGroup(changedAttributeCategory.GetSecurityGroupRecord());
+                    attributeList.EndNew(attributeList.IndexOf(changedAttributeCategory));
                     editor_AttributeSelected(this, changedAttributeCategory.GetSecurityGroupRecord().Name);                    
                 }
             }
