@@ -372,7 +372,7 @@ namespace Zallavio.SearchEngine.Index
                 else
                     ImportDatabase((DatabaseIndexableSourceRecord)record, imported);
             }
-            catch (StartUrlCannotBeReadException)
+            catch (Exception)
             {
                 if (added)
                     UnregisterSource(record.ID);

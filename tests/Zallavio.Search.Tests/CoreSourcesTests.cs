@@ -167,7 +167,7 @@ namespace Zallavio.Search.Tests
         }
 
         [Fact]
-        public void AStartUrlThatCannotBeReadFailsTheImportAndKeepsNoSource()
+        public void ASourceThatCannotBeReadFailsTheImportAndKeepsNoSource()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -175,6 +175,9 @@ namespace Zallavio.Search.Tests
             probe.Stop();
             DocumentIndex index = new DocumentIndex(Config());
             Assert.Throws<StartUrlCannotBeReadException>(() => index.ImportWebsite("http://127.0.0.1:" + port + "/"));
+            Assert.Empty(index.GetIndexableSourceRecords());
+            string missingFolder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Assert.Throws<ReaderException>(() => index.Import(IndexableSourceRecordFactory.CreateRecord(SourceType.FileSystem, missingFolder, "http://example.com/docs", "", "")));
             Assert.Empty(index.GetIndexableSourceRecords());
             index.Close();
         }

@@ -171,6 +171,12 @@ namespace Zallavio.Search.Tests
                 Drive(() => Option(tab, LinkText(tab, "refreshContentLink")), ImportSteps(null));
                 Assert.Contains("okapi", model.GetDocumentText2(model.GetDocument(url)));
 
+                lock (pages) pages["/"] = pages["/"].Replace("okapi", "quokka");
+                Field<IndexedSourcesListControl>(tab, "sourcesList").SelectAllSourcesItem();
+                Drive(() => Option(tab, LinkText(tab, "refreshContentLink")), ImportSteps(null));
+                Assert.Contains("quokka", model.GetDocumentText2(model.GetDocument(url)));
+                Field<IndexedSourcesListControl>(tab, "sourcesList").SelectRecord(source);
+
                 Drive(() => Option(tab, LinkText(tab, "editSourceLink")),
                     f => { Field<TextBox>(f, "locationTextBox").Text = url + "b.html"; return true; },
                     Click("Save"));
@@ -202,6 +208,43 @@ namespace Zallavio.Search.Tests
             Assert.Equal("Error in ignore pattern entry", message);
             Assert.Equal("", model.Configuration.IgnoreBlockBeginPattern ?? "");
             Assert.Single(model.GetIndexedSources());
+            model.Close();
+        }
+
+        // The text box to the right of the label with the given text, on the label's line.
+        static TextBox BoxBeside(Form form, string label)
+        {
+            Label l = AllControls(form).OfType<Label>().Single(x => x.Text == label);
+            return l.Parent.Controls.OfType<TextBox>().Where(b => b.Left > l.Left && Math.Abs(b.Top - l.Top) < 10).OrderBy(b => b.Left).First();
+        }
+
+        [Fact]
+        public void TheImportOptionsDoWhatTheirLabelsSay()
+        {
+            string dir = NewDir(), url;
+            var pages = new Dictionary<string, string>
+            {
+                { "/", "<html><body>zebra <!--a-->secret<!--b--> <a href=\"/b.html\">b</a></body></html>" },
+                { "/b.html", "<html><body>second page</body></html>" },
+                { "/robots.txt", "User-agent: *\nDisallow: /b.html\n" }
+            };
+            var model = new IndexModel(dir);
+            using (Serve(pages, out url))
+            {
+                Func<Form, bool> options = f =>
+                {
+                    foreach (CheckBox box in AllControls(f).OfType<CheckBox>().Where(b => b.Text == "Respect robots.txt" || b.Text == "Logging"))
+                        box.Checked = box.Text == "Respect robots.txt";
+                    BoxBeside(f, "Begin pattern:").Text = "<!--a-->";
+                    BoxBeside(f, "End:").Text = "<!--b-->";
+                    return true;
+                };
+                Drive(() => new VKk8eFGzviVD7BEikvG.GUIToolLauncher(null, model, new SearchLogging.CrawlErrorLog()).Start(),
+                    new[] { options }.Concat(ImportSteps(url)).ToArray());
+            }
+            Assert.Null(model.GetDocument(url + "b.html"));
+            Assert.DoesNotContain("secret", model.GetDocumentText2(model.GetDocument(url)));
+            Assert.Empty(Directory.GetFiles(dir, "*.txt"));
             model.Close();
         }
 

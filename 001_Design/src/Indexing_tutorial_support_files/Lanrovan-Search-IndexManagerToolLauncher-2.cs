@@ -325,7 +325,8 @@ namespace SourceConfigurationEditor
 
         public void SetSelectedSourceName(string name)
         {
-            this.sourceTypeComboBox.SelectedItem = name;
+            if (this.sourceTypeComboBox.Items.Contains(name))
+                this.sourceTypeComboBox.SelectedItem = name;
         }
 
         public string GetLocation()
