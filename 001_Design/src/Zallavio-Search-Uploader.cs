@@ -84,11 +84,10 @@ namespace Download
             if(!checkedFilesUpToDate)
                 CheckRemoteDirectoriesPresent();
 
-            int currentFileNumi;
             List<string> olderFilesToDelete = new List<string>(10);
             foreach (string file in filesInIndex)
             {
-                if (int.TryParse(Path.GetFileNameWithoutExtension(file), out currentFileNumi)) //is an index, so is a number (0/1 etc)
+                if (!File.Exists(Path.Combine(directoryWhereFilesAreStored, Path.GetFileName(file)))) //the local index no longer holds it, so it is of the older one
                 { 
                     olderFilesToDelete.Add(file);
                 }

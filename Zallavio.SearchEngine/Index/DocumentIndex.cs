@@ -224,7 +224,7 @@ namespace Zallavio.SearchEngine.Index
         }
 
         /// <summary>
-        /// Removes every document and the sources; with <paramref name="clearCategories"/> the locations,
+        /// Removes every document; with <paramref name="clearCategories"/> the sources, locations,
         /// content categories and security groups go too (each table keeps its default record).
         /// </summary>
         public void DeleteIndex(bool clearCategories)
@@ -234,11 +234,11 @@ namespace Zallavio.SearchEngine.Index
                 writer.DeleteAll();
                 writer.Commit();
             }
-            string sources = Path.Combine(Configuration.IndexDirectory, SourcesFileName);
-            if (File.Exists(sources))
-                File.Delete(sources);
             if (clearCategories)
             {
+                string sources = Path.Combine(Configuration.IndexDirectory, SourcesFileName);
+                if (File.Exists(sources))
+                    File.Delete(sources);
                 dataAccess.XmlLocationTable.Clear();
                 dataAccess.XmlContentTable.Clear();
                 dataAccess.XmlSecurityGroupTable.Clear();

@@ -5,6 +5,7 @@ using Lucene.Net.Store;
 using Xunit;
 using Zallavio.SearchEngine;
 using Zallavio.SearchEngine.DataAccess;
+using Zallavio.SearchEngine.DataAccess.IndexableSourceRecords;
 using Zallavio.SearchEngine.Documents;
 using Zallavio.SearchEngine.Index;
 using Zallavio.SearchEngine.Search;
@@ -150,17 +151,20 @@ namespace Zallavio.Search.Tests
         }
 
         [Fact]
-        public void DeleteIndexKeepsOrClearsTheCategories()
+        public void DeleteIndexKeepsOrClearsTheSourcesAndCategories()
         {
             index.AddContent(ContentCategoryRecord.CreateContentCategoryRecord("Manuals"));
+            index.UpdateIndexableSourceRecord(IndexableSourceRecordFactory.CreateRecord(SourceType.WebSite, "http://h/", "", "", ""));
             Add("http://h/a.html", "text");
 
             index.DeleteIndex(false);
             Assert.Empty(index.GetIndexedDocuments());
             Assert.Equal(0, index.GetState().NumberOfDocuments);
             Assert.NotNull(index.DataAccess.GetContentCategoryRecord("Manuals"));
+            Assert.Single(index.GetIndexableSourceRecords());
 
             index.DeleteIndex(true);
+            Assert.Empty(index.GetIndexableSourceRecords());
             ContentCategoryRecord only = Assert.Single(index.GetContentCategoryRecords());
             Assert.Equal(1, only.ID);
         }

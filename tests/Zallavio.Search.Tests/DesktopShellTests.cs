@@ -89,11 +89,21 @@ namespace Zallavio.Search.Tests
         }
 
         [Fact]
-        public void AV2010FolderConverts()
+        public void AV2010FolderConvertsOrIsDeclinedWithThePreviousIndexKeptOpen()
         {
-            string dir = NewDir();
+            string first = NewDir(), dir = NewDir();
             File.WriteAllText(Path.Combine(dir, "segments"), "");
             File.WriteAllText(Path.Combine(dir, "_1.cfs"), "");
+            using (MainForm form = OpenMainForm("No"))
+            {
+                form.presetIndexDir = first;
+                form.presetIndexDir = dir;
+                IndexModel model = Field<IndexModel>(form, "mIndexingModel");
+                Assert.Equal(first, model.Configuration.IndexDirectory);
+                Assert.All(Tabs(form), t => Assert.Same(model, Field<IndexModel>(t, "model")));
+                Assert.False(Zallavio.SearchEngine.DataAccess.IndexConvertor.IsIndexFormatCurrent(dir));
+                model.Close();
+            }
             using (MainForm form = OpenMainForm("Yes"))
             {
                 form.presetIndexDir = dir;

@@ -326,7 +326,8 @@ namespace Zallavio.Search.Tests
         public void PublishingToAFolderKeepsTheSettingsThatTheRepublishTaskUses()
         {
             string dir = NewDir(), target = Path.Combine(NewDir(), "live"), url;
-            using (Serve(Site("zebra"), out url))
+            var pages = Site("zebra");
+            using (Serve(pages, out url))
             {
                 IndexModel model = ModelWithOneSource(dir, url);
                 var tab = new Zallavio.SearchEngine.Web.Design.IMT2.Content.Publish.Publisher();
@@ -344,12 +345,20 @@ namespace Zallavio.Search.Tests
                 Assert.Equal(url, reopened.testUrlTextBox.Text);
                 model.Close();
 
-                foreach (string file in Directory.GetFiles(target)) File.Delete(file);
-                new Zallavio.SearchEngine.Web.IndexManagerTool2.Content.Publish.Republisher.RepublishTask().Run(dir);
-                Assert.NotEmpty(Directory.GetFiles(target));
+                foreach (string word in new[] { "okapi", "quokka" })
+                {
+                    lock (pages) pages["/"] = pages["/"].Replace(pages["/"].Contains("zebra") ? "zebra" : "okapi", word);
+                    new Zallavio.SearchEngine.Web.IndexManagerTool2.Content.Publish.Republisher.RepublishTask().Run(dir);
+                }
                 string log = File.ReadAllText(Path.Combine(dir, "republishLog.txt"));
                 Assert.Contains("Test Passed.", log);
                 Assert.Contains("Finished", log);
+                // Only the files of the current index stay published, and they answer a search.
+                Assert.All(Directory.GetFiles(target, "*_*"), f => Assert.True(File.Exists(Path.Combine(dir, Path.GetFileName(f))), f));
+                IndexModel.Unlock(target);
+                var published = new IndexModel(target);
+                Assert.Equal(url, Assert.Single(published.Search("quokka").Hits).Url);
+                published.Close();
             }
         }
 
@@ -378,6 +387,12 @@ namespace Zallavio.Search.Tests
                 publishing.Start();
                 Assert.True(publishing.Join(60000));
                 Assert.True(published, tab.progressTextBox.Text);
+                tab.passwordTextBox.Text = "wrong";
+                publishing = new Thread(() => published = tab.PublishIndex());
+                publishing.Start();
+                Assert.True(publishing.Join(60000));
+                Assert.False(published);
+                Assert.EndsWith("The index was not published." + Environment.NewLine, tab.progressTextBox.Text);
                 string[] local = Directory.GetFiles(dir).Select(Path.GetFileName).Where(f => f != "republishLog.txt").ToArray();
                 Assert.Equal(local.OrderBy(f => f), Directory.GetFiles(Path.Combine(root, "live")).Select(Path.GetFileName).OrderBy(f => f));
 

@@ -125,18 +125,19 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.Publish
                 return false;
             try
             {
+                bool published;
                 if (localRadioButton.Checked)
                 {
                     Directory.CreateDirectory(targetFolderTextBox.Text.Trim());
-                    model.Publish(targetFolderTextBox.Text.Trim(), new IndexModel.OneStringDelegate(AddProgressLine), sendEmailCheckBox.Checked, null);
+                    published = model.Publish(targetFolderTextBox.Text.Trim(), new IndexModel.OneStringDelegate(AddProgressLine), sendEmailCheckBox.Checked, null);
                 }
                 else
                 {
-                    model.Publish(serverTextBox.Text.Trim(), (int)portNumericUpDown.Value, remoteFolderTextBox.Text.Trim(), userTextBox.Text.Trim(),
+                    published = model.Publish(serverTextBox.Text.Trim(), (int)portNumericUpDown.Value, remoteFolderTextBox.Text.Trim(), userTextBox.Text.Trim(),
                         passwordTextBox.Text, new IndexModel.OneStringDelegate(AddProgressLine), sendEmailCheckBox.Checked, null);
                 }
-                AddProgressLine("The index was published.");
-                return true;
+                AddProgressLine(published ? "The index was published." : "The index was not published.");
+                return published;
             }
             catch (Exception e)
             {

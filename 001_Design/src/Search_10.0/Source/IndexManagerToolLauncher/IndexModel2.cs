@@ -868,14 +868,14 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2
             }
         }
 
-        internal void Publish(string targetFileName, OneStringDelegate updater, bool sendEmail, string[] existingSlices)
+        internal bool Publish(string targetFileName, OneStringDelegate updater, bool sendEmail, string[] existingSlices)
         {
-            ((Publishing.IRemoteStore)new LocalIndexPublishing.LocalIndexPublisher(indexer.Configuration.IndexDirectory, targetFileName, updater)).Upload(existingSlices);
+            return ((Publishing.IRemoteStore)new LocalIndexPublishing.LocalIndexPublisher(indexer.Configuration.IndexDirectory, targetFileName, updater)).Upload(existingSlices);
         }
 
-        internal void Publish(string server, int port, string remoteFolder, string user, string pass, OneStringDelegate updater, bool sendEmail, string[] existingSlices)
+        internal bool Publish(string server, int port, string remoteFolder, string user, string pass, OneStringDelegate updater, bool sendEmail, string[] existingSlices)
         {
-            ((Publishing.IRemoteStore)new Zallavio.SearchEngine.Web.Design.IMT2.Content.Publish.FTPUploader(server + ":" + port.ToString() + "@" + remoteFolder, indexer.Configuration.IndexDirectory, user, pass, updater)).Upload(existingSlices);
+            return ((Publishing.IRemoteStore)new Zallavio.SearchEngine.Web.Design.IMT2.Content.Publish.FTPUploader(server + ":" + port.ToString() + "@" + remoteFolder, indexer.Configuration.IndexDirectory, user, pass, updater)).Upload(existingSlices);
         }
 
         public void SavePublishCfgInfo(String targetFileName, bool sendEmail, String testURL)

@@ -242,7 +242,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService
 					this.button7.Enabled = false;
 				}
 				this.statusLabel.Text = "The Windows Service is " + service.Status.ToString();
-				this.button1.Text = "Edit service settings...";
+				this.button1.Text = "Edit settings...";
 				this.button1.Font = new Font(this.button1.Font, FontStyle.Regular);
 			}
 			catch (InvalidOperationException)
@@ -578,7 +578,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService
 			this.button1.Name = "button1";
 			this.button1.Size = new Size(112, 23);
 			this.button1.TabIndex = 0;
-			this.button1.Text = "Edit service settings...";
+			this.button1.Text = "Edit settings...";
 			this.button1.Click += new EventHandler(this.button1_Click);
 			// 
 			// statusLabel
