@@ -276,7 +276,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.Publish
             this.serverTextBox.Location = new Point(120, 22);
             this.serverTextBox.Size = new Size(300, 20);
             this.serverTextBox.TextChanged += new EventHandler(this.setting_Changed);
-            AddLabel(this.ftpGroupBox, "Port:", 430, 22);
+            AddLabel(this.ftpGroupBox, "Port:", 430, 22).Width = 45;
             this.portNumericUpDown.Location = new Point(480, 22);
             this.portNumericUpDown.Size = new Size(80, 20);
             this.portNumericUpDown.Minimum = 1;
