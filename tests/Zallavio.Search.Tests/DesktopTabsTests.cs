@@ -514,6 +514,26 @@ namespace Zallavio.Search.Tests
             return grid.Rows.Cast<DataGridViewRow>().Select(r => r.DataBoundItem as CategoryEditing.CategoryItem).Single(i => i != null && i.Name == name);
         }
 
+        // Clicks the row's name and presses the Delete key in the grid, as a user deletes a category.
+        static void PressDelete(Zallavio.SearchEngine.Web.Design.IMT2.AttributeEditor.Editor editor, int row)
+        {
+            var grid = Field<DataGridView>(editor, "dataGridViewAttributes");
+            grid.CurrentCell = grid.Rows[row].Cells["Name"];
+            typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, new object[] { new KeyEventArgs(Keys.Delete) });
+        }
+
+        // After a delete the grid stays on a category row and holds one row a category and the new row; another row clicked lists its documents.
+        static void SelectRowAfterDelete(Zallavio.SearchEngine.Web.Design.IMT2.AttributeEditor.Editor editor, IList<CategoryEditing.CategoryItem> list, string[] names, int row, int documents)
+        {
+            var grid = Field<DataGridView>(editor, "dataGridViewAttributes");
+            Assert.NotNull(grid.CurrentRow.DataBoundItem);
+            Assert.Equal(names, list.Select(i => i.Name));
+            Assert.Equal(list.Count + 1, grid.Rows.Count);
+            grid.CurrentCell = grid.Rows[row].Cells["Name"];
+            SelectAllDocuments(editor);
+            Assert.Equal(documents, editor.GetDocumentPaths().Count);
+        }
+
         [Fact]
         public void TheLocationsTabAddsRenamesAssignsAutoAssignsAndDeletesALocation()
         {
@@ -567,6 +587,9 @@ namespace Zallavio.Search.Tests
                 Drive(() => Call(tab, "LocationsEditor_DeleteDocumentTypeRequested", null, EventArgs.Empty), Click("OK"));
                 Assert.Null(model.GetLocationCategory("/home"));
                 Assert.Equal(UnassignedDocuments.DefaultLocationName, model.GetDocument(url).LocationCategory.Name);
+                PressDelete(editor, list.Count - 1);
+                Assert.Null(model.GetLocationCategory("/other"));
+                SelectRowAfterDelete(editor, list, new[] { UnassignedDocuments.DefaultLocationName }, 0, 2);
                 Assert.Empty(unanswered);
                 watchdog.Dispose();
                 host.Dispose();
@@ -634,10 +657,13 @@ namespace Zallavio.Search.Tests
                 Call(tab, "attributeAssignerControl_AssignRequested", null, EventArgs.Empty);
                 Assert.True(InGroup(model, url, "Members"));
 
-                editor.SelectedAttribute = staff;
-                Drive(() => Call(tab, "editor_DeleteAttributeRequested", null, EventArgs.Empty), Click("Yes"));
+                PressDelete(editor, 3);
+                Drive(() => PressDelete(editor, 2), Click("No"));
+                Assert.True(InGroup(model, url, "Members"));
+                Drive(() => PressDelete(editor, 2), Click("Yes"));
                 Assert.Null(model.GetSecurityGroup("Members"));
                 Assert.False(InGroup(model, url, "Members"));
+                SelectRowAfterDelete(editor, list, new[] { "Everyone", "Admins" }, 0, 2);
                 Assert.Empty(unanswered);
                 watchdog.Dispose();
                 host.Dispose();
@@ -695,6 +721,9 @@ namespace Zallavio.Search.Tests
                 editor.SelectedAttribute = news;
                 Call(tab, "Attribute_Delete", null, EventArgs.Empty);
                 Assert.Null(model.GetContentCategory("Press"));
+                PressDelete(editor, 1);
+                Assert.Null(model.GetContentCategory("Blog"));
+                SelectRowAfterDelete(editor, list, new[] { Zallavio.SearchEngine.DataAccess.ContentCategoryRecord.DefaultName }, 0, 2);
                 Assert.Empty(unanswered);
                 watchdog.Dispose();
                 host.Dispose();

@@ -154,6 +154,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.AttributeEditor
             this.dataGridViewAttributes.ContextMenuStrip = this.contextMenuStripAttributeRow;
             this.dataGridViewAttributes.Location = new System.Drawing.Point(3, 3);
             this.dataGridViewAttributes.MultiSelect = false;
+            this.dataGridViewAttributes.AllowUserToDeleteRows = false;
             this.dataGridViewAttributes.Name = "dataGridViewAttributes";
             this.dataGridViewAttributes.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
             this.dataGridViewAttributes.Size = new System.Drawing.Size(836, 303);
@@ -168,6 +169,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.AttributeEditor
             this.dataGridViewAttributes.RowValidated += new System.Windows.Forms.DataGridViewCellEventHandler(this.dataGridViewAttributes_RowValidated);
             this.dataGridViewAttributes.RowValidating += new System.Windows.Forms.DataGridViewCellCancelEventHandler(this.dataGridViewAttributes_RowValidating);
             this.dataGridViewAttributes.SelectionChanged += new System.EventHandler(this.dataGridViewAttributes_SelectionChanged);
+            this.dataGridViewAttributes.KeyDown += new System.Windows.Forms.KeyEventHandler(this.dataGridViewAttributes_KeyDown);
             this.dataGridViewAttributes.UserDeletingRow += new System.Windows.Forms.DataGridViewRowCancelEventHandler(this.dataGridViewAttributes_UserDeletingRow);
             // 
             // labelHeader

@@ -172,7 +172,11 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.AttributeEditor
             if (SelectedAttribute != null && DeleteAttributeRequested!=null)
             {
                 this.dataGridViewAttributes.EndEdit();
+                // No current cell while the item goes: Mono's grid would move it off a deleted last row into the new row.
+                int row = _attributeEditorRows.IndexOf(SelectedAttribute);
+                this.dataGridViewAttributes.CurrentCell = null;
                 DeleteAttributeRequested(this, EventArgs.Empty);
+                this.dataGridViewAttributes.CurrentCell = this.dataGridViewAttributes.Rows[Math.Min(row, _attributeEditorRows.Count - 1)].Cells[ATTR_NAME];
             }
         }
 
@@ -209,6 +213,17 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.AttributeEditor
             else if (UserDeletingRow != null)
             {
                 UserDeletingRow(this, e);
+            }
+        }
+
+        // The Delete key takes the path of the "Delete attribute" item, which asks first: Mono's grid deletes without raising UserDeletingRow.
+        private void dataGridViewAttributes_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Delete && dataGridViewAttributes.SelectedRows.Count == 1 && dataGridViewAttributes.SelectedRows[0].Index > 0 && !dataGridViewAttributes.SelectedRows[0].IsNewRow)
+            {
+                SelectedAttribute = _attributeEditorRows[dataGridViewAttributes.SelectedRows[0].Index];
+                toolStripMenuItem1_Click(sender, e);
+                e.Handled = true;
             }
         }
 
