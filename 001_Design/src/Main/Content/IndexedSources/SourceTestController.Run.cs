@@ -16,6 +16,11 @@ namespace SourceTesting
         /// </summary>
         private void RunTest()
         {
+            // The form's status and messages go through its window: wait for it, as model_ColumnsFinalized does.
+            for (int i = 0; i < 40 && !testForm.Visible; i++)
+            {
+                System.Threading.Thread.Sleep(500);
+            }
             sampleDataSet = new DataSet();
             sampleDataSet.Tables.CollectionChanged += delegate(object sender, CollectionChangeEventArgs e)
             {
