@@ -87,7 +87,7 @@ namespace Download
             List<string> olderFilesToDelete = new List<string>(10);
             foreach (string file in filesInIndex)
             {
-                if (!File.Exists(Path.Combine(directoryWhereFilesAreStored, Path.GetFileName(file)))) //the local index no longer holds it, so it is of the older one
+                if (System.Text.RegularExpressions.Regex.IsMatch(Path.GetFileName(file), "^(segments_\\w+|_\\w+\\..+)$") && !File.Exists(Path.Combine(directoryWhereFilesAreStored, Path.GetFileName(file)))) //is an index file (segments_N, _N.*) that the local index no longer holds, so of the older one
                 { 
                     olderFilesToDelete.Add(file);
                 }

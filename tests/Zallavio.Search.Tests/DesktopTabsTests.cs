@@ -338,6 +338,7 @@ namespace Zallavio.Search.Tests
                 Assert.True(tab.PublishIndex());
                 Assert.Contains("Copying", tab.progressTextBox.Text);
                 Assert.NotEmpty(Directory.GetFiles(target));
+                File.WriteAllText(Path.Combine(target, "foreign-readme.txt"), "not the index's");
 
                 var reopened = new Zallavio.SearchEngine.Web.Design.IMT2.Content.Publish.Publisher();
                 reopened.SetModel(model);
@@ -355,6 +356,7 @@ namespace Zallavio.Search.Tests
                 Assert.Contains("Finished", log);
                 // Only the files of the current index stay published, and they answer a search.
                 Assert.All(Directory.GetFiles(target, "*_*"), f => Assert.True(File.Exists(Path.Combine(dir, Path.GetFileName(f))), f));
+                Assert.True(File.Exists(Path.Combine(target, "foreign-readme.txt")));
                 IndexModel.Unlock(target);
                 var published = new IndexModel(target);
                 Assert.Equal(url, Assert.Single(published.Search("quokka").Hits).Url);
