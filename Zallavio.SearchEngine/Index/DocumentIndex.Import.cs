@@ -231,9 +231,9 @@ namespace Zallavio.SearchEngine.Index
 
         /// <summary>
         /// Keeps the record among the sources, in place of the kept source with its ID or else of the kept source
-        /// it names the same as; otherwise under a new ID. Returns whether it was new.
+        /// it names the same as; otherwise under a new ID. Returns the kept source it replaced, or null when it was new.
         /// </summary>
-        private bool RegisterSource(IndexableSourceRecord record)
+        private IndexableSourceRecord RegisterSource(IndexableSourceRecord record)
         {
             lock (sourcesLock)
             {
@@ -264,7 +264,7 @@ namespace Zallavio.SearchEngine.Index
                     sources[sources.IndexOf(kept)] = record;
                 }
                 SaveSources(sources, nextID);
-                return added;
+                return kept;
             }
         }
 
@@ -361,7 +361,7 @@ namespace Zallavio.SearchEngine.Index
             if (record is UnassignedDocuments)
                 return ImportUnassigned();
 
-            bool added = RegisterSource(record);
+            IndexableSourceRecord replaced = RegisterSource(record);
             ImportedDocuments imported = new ImportedDocuments(record);
             try
             {
@@ -374,8 +374,10 @@ namespace Zallavio.SearchEngine.Index
             }
             catch (Exception)
             {
-                if (added)
+                if (replaced == null)
                     UnregisterSource(record.ID);
+                else
+                    RegisterSource(replaced);
                 throw;
             }
             if (!cancelled)

@@ -179,6 +179,10 @@ namespace Zallavio.Search.Tests
             string missingFolder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             Assert.Throws<ReaderException>(() => index.Import(IndexableSourceRecordFactory.CreateRecord(SourceType.FileSystem, missingFolder, "http://example.com/docs", "", "")));
             Assert.Empty(index.GetIndexableSourceRecords());
+            IndexableSourceRecord kept = OdbcSource();
+            index.Import(kept);
+            Assert.Throws<ReaderException>(() => index.Import(IndexableSourceRecordFactory.CreateRecord(SourceType.Odbc, kept.Location, kept.Query, "no_such_col", kept.ResultURL)));
+            Assert.Equal("id", ((IndexableSourceRecord)Assert.Single(index.GetIndexableSourceRecords())).UniqueColumn);
             index.Close();
         }
 
