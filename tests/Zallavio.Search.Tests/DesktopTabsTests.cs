@@ -536,6 +536,24 @@ namespace Zallavio.Search.Tests
             Assert.Equal(documents, editor.GetDocumentPaths().Count);
         }
 
+        // Types a name that the tab refuses over the last category and moves on, as Enter does, answers OK, clicks the first row and adds a category through the new row.
+        static void RefuseRenameOfLastRowThenAdd(Zallavio.SearchEngine.Web.Design.IMT2.AttributeEditor.Editor editor, IList<CategoryEditing.CategoryItem> list, string refused, string added)
+        {
+            var grid = Field<DataGridView>(editor, "dataGridViewAttributes");
+            var names = list.Select(i => i.Name).Concat(new[] { added }).ToArray();
+            grid.CurrentCell = grid.Rows[list.Count - 1].Cells["Name"];
+            grid.BeginEdit(true);
+            grid.EditingControl.Text = refused;
+            Drive(() => grid.CurrentCell = grid.Rows[grid.NewRowIndex].Cells["Name"], Click("OK"));
+            grid.CurrentCell = grid.Rows[0].Cells["Name"];
+            Application.DoEvents();
+            Assert.Equal(list.Count + 1, grid.Rows.Count);
+            grid.CurrentCell = grid.Rows[grid.NewRowIndex].Cells["Name"];
+            Assert.Equal(grid.NewRowIndex, grid.CurrentCell.RowIndex);
+            AddThroughGrid(editor, added);
+            Assert.Equal(names, list.Select(i => i.Name));
+        }
+
         [Fact]
         public void TheLocationsTabAddsRenamesAssignsAutoAssignsAndDeletesALocation()
         {
@@ -666,6 +684,9 @@ namespace Zallavio.Search.Tests
                 Assert.Null(model.GetSecurityGroup("Members"));
                 Assert.False(InGroup(model, url, "Members"));
                 SelectRowAfterDelete(editor, list, new[] { "Everyone", "Admins" }, 0, 2);
+                RefuseRenameOfLastRowThenAdd(editor, list, "Everyone", "Guests");
+                Assert.NotNull(model.GetSecurityGroup("Admins"));
+                Assert.NotNull(model.GetSecurityGroup("Guests"));
                 Assert.Empty(unanswered);
                 watchdog.Dispose();
                 host.Dispose();

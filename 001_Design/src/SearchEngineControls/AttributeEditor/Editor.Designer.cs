@@ -170,6 +170,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.AttributeEditor
             this.dataGridViewAttributes.RowValidating += new System.Windows.Forms.DataGridViewCellCancelEventHandler(this.dataGridViewAttributes_RowValidating);
             this.dataGridViewAttributes.SelectionChanged += new System.EventHandler(this.dataGridViewAttributes_SelectionChanged);
             this.dataGridViewAttributes.KeyDown += new System.Windows.Forms.KeyEventHandler(this.dataGridViewAttributes_KeyDown);
+            this.dataGridViewAttributes.UserDeletedRow += new System.Windows.Forms.DataGridViewRowEventHandler(this.dataGridViewAttributes_UserDeletedRow);
             this.dataGridViewAttributes.UserDeletingRow += new System.Windows.Forms.DataGridViewRowCancelEventHandler(this.dataGridViewAttributes_UserDeletingRow);
             // 
             // labelHeader

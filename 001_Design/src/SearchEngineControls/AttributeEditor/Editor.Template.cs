@@ -227,6 +227,16 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.AttributeEditor
             }
         }
 
+        // Only Mono's grid raises this, when it drops an untouched new row; once it has left that row its rows are astray, so they are built again from the list.
+        private void dataGridViewAttributes_UserDeletedRow(object sender, DataGridViewRowEventArgs e)
+        {
+            BeginInvoke(new MethodInvoker(delegate
+            {
+                if (dataGridViewAttributes.CurrentCell != null && dataGridViewAttributes.CurrentCell.RowIndex != dataGridViewAttributes.NewRowIndex)
+                    _attributeEditorRows.ResetBindings();
+            }));
+        }
+
         private void dataGridViewAttributes_RowValidating(object sender, DataGridViewCellCancelEventArgs e)
         {
             string item_name = dataGridViewAttributes.Rows[e.RowIndex].Cells[ATTR_NAME].Value as string;
