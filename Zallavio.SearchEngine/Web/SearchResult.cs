@@ -44,7 +44,7 @@ namespace Zallavio.SearchEngine.Web
             }
             writer.Write("</ol>");
 
-            string link = Page.Request.Path + "?" + QueryParameter + "=" + HttpUtility.UrlEncode(query) + "&amp;" + PageParameter + "=";
+            string link = HttpUtility.HtmlAttributeEncode(Page.Request.Path) + "?" + QueryParameter + "=" + HttpUtility.UrlEncode(query) + "&amp;" + PageParameter + "=";
             if (page > 1)
                 writer.Write("<a href=\"" + link + (page - 1) + "\">Previous</a> ");
             if (page * PageSize < result.TotalHits)

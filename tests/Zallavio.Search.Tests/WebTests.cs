@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -228,14 +229,20 @@ namespace Zallavio.Search.Tests
         [Fact]
         public void HomePageShowsTheDocumentCountAndTheTestSearchFindsADocument()
         {
-            string folder = MakeIndex("http://example.test/docs/a.html", "http://example.test/docs/b.html", "http://example.test/c.html");
+            string[] more = Enumerable.Range(1, 8).Select(i => "http://example.test/more/" + i + ".html").ToArray();
+            string folder = MakeIndex(new[] { "http://example.test/docs/a.html", "http://example.test/docs/b.html", "http://example.test/c.html" }.Concat(more).ToArray());
             Browser browser = Open(folder);
             string home = browser.Get("default.aspx");
-            Assert.Contains("The number of documents known to the index is 3.", home);
+            Assert.Contains("The number of documents known to the index is 11.", home);
 
             string results = browser.PostBack(home, "ctl00$query", "b.html", "ctl00$search", "Search");
             Assert.Contains("1 document(s) match", results);
             Assert.Contains("href=\"http://example.test/docs/b.html\"", results);
+
+            // more than a page of hits: the page's own path, path info and all, stays one attribute in the Next link
+            results = browser.Get("TestSearchResults.aspx/a\"b?query=text");
+            Assert.Contains("11 document(s) match", results);
+            Assert.Contains("<a href=\"/TestSearchResults.aspx/a&quot;b?query=text&amp;page=2\">Next</a>", results);
         }
 
         [Fact]
