@@ -124,7 +124,9 @@ namespace Zallavio.SearchEngine.Documents
                 string site = Convert.ToString(entry.Key);
                 if (site.Length == 0)
                     continue;
-                if (uri.AbsoluteUri.StartsWith(site, StringComparison.OrdinalIgnoreCase) || string.Equals(uri.Host, site, StringComparison.OrdinalIgnoreCase))
+                bool underSite = uri.AbsoluteUri.StartsWith(site, StringComparison.OrdinalIgnoreCase)
+                    && (site.EndsWith("/") || uri.AbsoluteUri.Length == site.Length || "/?#:".IndexOf(uri.AbsoluteUri[site.Length]) >= 0);
+                if (underSite || string.Equals(uri.Host, site, StringComparison.OrdinalIgnoreCase))
                     return entry.Value as ResourceCredentials;
             }
             return null;

@@ -90,6 +90,39 @@ namespace Zallavio.Search.Tests
             Assert.Equal("The home page", index.GetDocument(new Uri(url + "index.html")).DocumentRecord.Description);
             Assert.Equal(new object[] { url + "missing.html" }, unreadable.ToArray());
             Assert.Contains("Left out by robots.txt: " + url + "private/b.html", File.ReadAllText(Directory.GetFiles(config.IndexDirectory, "*.txt").Single()));
+
+            // A site's credentials answer its own login, and never that of a host whose address merely begins the same way.
+            config.WebsiteCredentials["http://127.0.0.1"] = new Zallavio.SearchEngine.Utils.ResourceCredentials("reader", "secret");
+            var loggedIn = new ArrayList();
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            var guarded = new HttpListener();
+            guarded.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            guarded.Prefixes.Add("http://127.0.0.10:" + port + "/");
+            guarded.Start();
+            new Thread(() =>
+            {
+                while (guarded.IsListening)
+                {
+                    HttpListenerContext context;
+                    try { context = guarded.GetContext(); } catch (Exception) { return; }
+                    string login = context.Request.Headers["Authorization"];
+                    if (login != null)
+                        lock (loggedIn) loggedIn.Add(context.Request.Url.Host);
+                    context.Response.StatusCode = login == null ? 401 : 200;
+                    context.Response.AddHeader("WWW-Authenticate", "Basic realm=\"docs\"");
+                    byte[] body = Encoding.UTF8.GetBytes("<html><body>members only</body></html>");
+                    context.Response.ContentType = "text/html";
+                    context.Response.OutputStream.Write(body, 0, body.Length);
+                    context.Response.Close();
+                }
+            }) { IsBackground = true }.Start();
+            Assert.Single(index.Import(IndexableSourceRecordFactory.CreateRecord(SourceType.WebSite, "http://127.0.0.1:" + port + "/", "", "", "", "")));
+            Assert.Throws<StartUrlCannotBeReadException>(() => index.Import(IndexableSourceRecordFactory.CreateRecord(SourceType.WebSite, "http://127.0.0.10:" + port + "/", "", "", "", "")));
+            guarded.Close();
+            Assert.Equal(new object[] { "127.0.0.1" }, loggedIn.ToArray());
             index.Close();
         }
 
