@@ -375,7 +375,11 @@ namespace Zallavio.SearchEngine.Index
             catch (Exception)
             {
                 if (replaced == null)
+                {
+                    foreach (Document document in GetDocumentsFromIndexableSource(record))
+                        RemoveDocument(document);
                     UnregisterSource(record.ID);
+                }
                 else
                     RegisterSource(replaced);
                 throw;
