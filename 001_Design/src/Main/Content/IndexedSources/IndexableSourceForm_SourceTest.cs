@@ -91,9 +91,19 @@ namespace SourceTesting
         {
             if (stopButton.Enabled && StopRequested != null)
             {
-                StopRequested(this, e);
+                stopButton_Click(sender, e);
             }
             Close();
+        }
+
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            // closed by its title bar while the test still reads: stop it, as the Close button does
+            if (stopButton.Enabled && StopRequested != null)
+            {
+                stopButton_Click(this, e);
+            }
+            base.OnFormClosing(e);
         }
 
         private void InitializeComponent()
