@@ -42,6 +42,8 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.Configuration
         protected override void RefreshView()
         {
             editorsPanel.SuspendLayout();
+            foreach (Control old in new ArrayList(editorsPanel.Controls))
+                old.Dispose();
             editorsPanel.Controls.Clear();
             valueEditorSet.Clear();
             statusLabel.Text = "";

@@ -26,17 +26,19 @@ namespace Zallavio.SearchEngine.WindowsService
 				}
 				message.Subject = subject;
 				message.Body = body;
-				SmtpClient client = new SmtpClient(conf.SmtpMailServer, conf.SmtpServerPort);
-				if (timeout >= 0)
+				using (SmtpClient client = new SmtpClient(conf.SmtpMailServer, conf.SmtpServerPort))
 				{
-					client.Timeout = timeout;
+					if (timeout >= 0)
+					{
+						client.Timeout = timeout;
+					}
+					if (conf.SmtpUsername != null && conf.SmtpUsername.Length > 0)
+					{
+						string password = conf.SmtpPassword != null && conf.SmtpPassword.Length > 0 ? SSTCryptographer.Decrypt(conf.SmtpPassword) : "";
+						client.Credentials = new NetworkCredential(conf.SmtpUsername, password);
+					}
+					client.Send(message);
 				}
-				if (conf.SmtpUsername != null && conf.SmtpUsername.Length > 0)
-				{
-					string password = conf.SmtpPassword != null && conf.SmtpPassword.Length > 0 ? SSTCryptographer.Decrypt(conf.SmtpPassword) : "";
-					client.Credentials = new NetworkCredential(conf.SmtpUsername, password);
-				}
-				client.Send(message);
 			}
 		}
 	}

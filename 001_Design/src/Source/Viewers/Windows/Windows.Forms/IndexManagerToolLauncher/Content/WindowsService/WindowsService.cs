@@ -494,6 +494,10 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService
 			{
 				components.Dispose();
 			}
+			if (disposing)
+			{
+				timer1.Dispose();
+			}
 			base.Dispose(disposing);
 		}
 
