@@ -285,6 +285,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2
 
             foreach (Zallavio.SearchEngine.DataAccess.DocumentRecord doc in docs)
             {
+                first = false;
                 if (contents)
                 {
                     if (doc.LocationCategory.ID != 1)

@@ -46,7 +46,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService
 		/// </summary>
 		public static void RestartApplication(bool asAdministrator, Control owner, string indexDirectory)
 		{
-			ProcessStartInfo start = new ProcessStartInfo(Application.ExecutablePath, "\"" + indexDirectory + "\"");
+			ProcessStartInfo start = new ProcessStartInfo(Application.ExecutablePath, "\"" + indexDirectory + (indexDirectory.EndsWith("\\") ? "\\" : "") + "\"");
 			if (asAdministrator && IsWindows)
 			{
 				start.UseShellExecute = true;
