@@ -100,6 +100,8 @@ namespace LocalIndexPublishing
                                 catch(Exception e)
                                 {
                                     _Logger("Copying "+entry.Name+" exception: "+e.Message);
+                                    if(copyAttempts==20)
+                                        throw;
                                     Thread.Sleep(100);
                                     copied=true;
                                 }

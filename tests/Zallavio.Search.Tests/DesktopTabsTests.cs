@@ -335,10 +335,17 @@ namespace Zallavio.Search.Tests
                 tab.localRadioButton.Checked = true;
                 tab.targetFolderTextBox.Text = target;
                 tab.testUrlTextBox.Text = url;
+                // Settings that cannot be saved stop the publishing with a message.
+                using (new FileStream(Path.Combine(dir, Zallavio.SearchEngine.Web.Properties.Resources.PublishXMLFilename), FileMode.OpenOrCreate, FileAccess.Read, FileShare.Read))
+                    Assert.False(tab.PublishIndex());
+                Assert.StartsWith("The index could not be published: ", tab.progressTextBox.Text);
                 Assert.True(tab.PublishIndex());
                 Assert.Contains("Copying", tab.progressTextBox.Text);
                 Assert.NotEmpty(Directory.GetFiles(target));
                 File.WriteAllText(Path.Combine(target, "foreign-readme.txt"), "not the index's");
+                // An index file that stays locked is not copied: the index is not published.
+                using (new FileStream(Path.Combine(dir, "sources.xml"), FileMode.Open, FileAccess.Read, FileShare.None))
+                    Assert.False(tab.PublishIndex());
 
                 var reopened = new Zallavio.SearchEngine.Web.Design.IMT2.Content.Publish.Publisher();
                 reopened.SetModel(model);

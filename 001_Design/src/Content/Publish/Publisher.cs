@@ -121,10 +121,10 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.Publish
         /// </summary>
         internal bool PublishIndex()
         {
-            if (!Save())
-                return false;
             try
             {
+                if (!(InvokeRequired ? (bool)Invoke(new Func<bool>(Save)) : Save()))
+                    return false;
                 bool published;
                 if (localRadioButton.Checked)
                 {
@@ -141,7 +141,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.Publish
             }
             catch (Exception e)
             {
-                AddProgressLine("The index could not be published: " + e.Message);
+                AddProgressLine("The index could not be published: " + e.GetBaseException().Message);
                 return false;
             }
         }
@@ -153,7 +153,8 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.Publish
                 BeginInvoke(new IndexModel.OneStringDelegate(AddProgressLine), line);
                 return;
             }
-            progressTextBox.AppendText(line + Environment.NewLine);
+            lock (progressTextBox)
+                progressTextBox.AppendText(line + Environment.NewLine);
         }
 
         private void publishButton_Click(object sender, EventArgs e)
