@@ -24,7 +24,7 @@ namespace Zallavio.SearchEngine.Web.IndexManagerTool2.Content.Publish.Republishe
 
                 try
                 {
-                    wc.OpenRead(url);
+                    wc.OpenRead(url).Close();
                 }
                 catch (System.UriFormatException e)
                 {

@@ -47,8 +47,8 @@ namespace Zallavio.SearchEngine.Web.IndexManagerTool2.Content.Publish.Republishe
                 else
                 {
                     //this means the uploading method is no-longer set. 
-                    Logger loggerE = new Logger((conf.SmtpMailServer != null && conf.SmtpMailServer.Length > 0), true, conf);
-                    loggerE.LogPanic("Republishing operation cancelled: Republishing method not set. There is nothing to republish. Please open Index " +
+                    logger = new Logger((conf.SmtpMailServer != null && conf.SmtpMailServer.Length > 0), true, conf);
+                    logger.LogPanic("Republishing operation cancelled: Republishing method not set. There is nothing to republish. Please open Index " +
                         "Manager 2 and set the republishing method");
                     return;
                 }

@@ -353,6 +353,11 @@ namespace Zallavio.Search.Tests
                 Assert.Equal(url, reopened.testUrlTextBox.Text);
                 model.Close();
 
+                // With no publish settings the task stops and writes its alert to the index's logs.
+                string unset = NewDir();
+                new Zallavio.SearchEngine.Web.IndexManagerTool2.Content.Publish.Republisher.RepublishTask().Run(unset);
+                Assert.Contains("Republishing method not set", File.ReadAllText(Path.Combine(unset, "Republish-webpages-alert.txt")));
+
                 foreach (string word in new[] { "okapi", "quokka" })
                 {
                     lock (pages) pages["/"] = pages["/"].Replace(pages["/"].Contains("zebra") ? "zebra" : "okapi", word);
