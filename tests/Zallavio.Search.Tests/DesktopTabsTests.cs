@@ -474,6 +474,8 @@ namespace Zallavio.Search.Tests
             Label status = Field<Label>(tab, "statusLabel");
             Call(tab, "BtnStart_Click", null, EventArgs.Empty);
             Assert.Equal("The Windows Service is Running", status.Text);
+            Drive(() => Call(tab, "button1_Click", null, EventArgs.Empty), f => { message = f.Text; return Click("OK")(f); });
+            Assert.Equal("Service is running", message);
             Call(tab, "BtnStop_Click", null, EventArgs.Empty);
             Assert.Equal("The Windows Service is Stopped", status.Text);
         }

@@ -260,7 +260,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService
 		{
 			try
 			{
-				if (IsAdministratorUser())
+				if (this.button1.Text != "Install the service..." && service.Status == ServiceControllerStatus.Running)
 				{
 					MessageBox.Show(this, "Please stop the Windows Service before attempting to change its settings. It is recommended to first choose the edit button to make the desired changes, then choose this button to save them.", "Service is running", MessageBoxButtons.OK, MessageBoxIcon.Information);
 				}
