@@ -80,6 +80,7 @@ namespace Zallavio.SearchEngine.Web.ConfigurationEditor.Windows
 			helpPictureBox.Size = new System.Drawing.Size(16, 16);
 			helpPictureBox.TabIndex = 0;
 			helpPictureBox.TabStop = false;
+			helpPictureBox.Visible = false;
 			helpPictureBox.Click += new System.EventHandler(HelpImage_Clicked);
 			// 
 			// HelpPopUp

@@ -316,7 +316,7 @@ namespace Zallavio.SearchEngine.Web.ConfigurationEditor.Windows
 			{
 				string key = GetKeyFromItem(keysListBox.SelectedItem.ToString());
 				keyTextBox.Text = key;
-                valueTextBox.Text = isHashtable ? ((Hashtable)editedValue)[key].ToString() : ((StringDictionary)editedValue)[key];
+                valueTextBox.Text = isHashtable ? ((Hashtable)editedValue)[key]?.ToString() : ((StringDictionary)editedValue)[key];
 
 				updateButton.Enabled = true;
 				deleteButton.Enabled = true;
@@ -364,11 +364,12 @@ namespace Zallavio.SearchEngine.Web.ConfigurationEditor.Windows
 			}
 		}
 
-		private void AddParsedValue(Hashtable table)
+		private bool AddParsedValue(Hashtable table)
 		{
 			try
 			{
-				table.Add(keyTextBox.Text, childType.GetMethod("Parse").Invoke(null, new object[] { valueTextBox.Text }));
+				table[keyTextBox.Text] = childType.GetMethod("Parse").Invoke(null, new object[] { valueTextBox.Text });
+				return true;
 			}
 			catch (TargetInvocationException)
 			{
@@ -377,6 +378,7 @@ namespace Zallavio.SearchEngine.Web.ConfigurationEditor.Windows
 					MessageBox.Show(this, "The value that was entered is not valid. Valid values are: " + invalidValueGetter.Invoke(null, null).ToString());
 				else
 					MessageBox.Show(this, "The value that was entered is not valid.");
+				return false;
 			}
 		}
 
@@ -402,8 +404,13 @@ namespace Zallavio.SearchEngine.Web.ConfigurationEditor.Windows
 					}
 					if (isHashtable)
 					{
-						((Hashtable)editedValue).Remove(oldKey);
-						((Hashtable)editedValue)[keyTextBox.Text] = valueTextBox.Text;
+						if (childType == null || childType == typeof(string))
+						{
+							((Hashtable)editedValue).Remove(oldKey);
+							((Hashtable)editedValue)[keyTextBox.Text] = valueTextBox.Text;
+						}
+						else if (AddParsedValue((Hashtable)editedValue) && oldKey != keyTextBox.Text)
+							((Hashtable)editedValue).Remove(oldKey);
 					}
 					else
 					{
