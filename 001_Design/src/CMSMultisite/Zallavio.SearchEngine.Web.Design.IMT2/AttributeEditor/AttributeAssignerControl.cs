@@ -262,17 +262,19 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.AttributeEditor
 			switch (e.ListChangedType)
 			{
 				case ListChangedType.ItemAdded:
-					this._assignableAttributes.Add(
-						this._underlyingAttributeList[
-							e.NewIndex]);
+					if (this._underlyingAttributeList[
+						e.NewIndex].Name !=
+						this._titleMessageTextSmall)
+						this._assignableAttributes.Add(
+							this._underlyingAttributeList[
+								e.NewIndex]);
 					break;
 				case ListChangedType.ItemDeleted:
 					if (e is ListChangedEventArgsItemDeleted
-						<CategoryItem>
-						&& e.NewIndex - 1 <
-							this._assignableAttributes.Count)
-						this._assignableAttributes.RemoveAt(
-							e.NewIndex - 1);
+						<CategoryItem>)
+						this._assignableAttributes.Remove(
+							((ListChangedEventArgsItemDeleted
+								<CategoryItem>)e).Item);
 					break;
 				case ListChangedType.ItemChanged:
 				default:

@@ -121,7 +121,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.DocumentSecurityGroups
                 Document doc = model.GetDocument(url);
                 if (containsAttribute(doc.SecurityGroups, attributeAssignerControl.GetSelectedAttribute().GetSecurityGroupRecord()))
                 {
-                    doc.SecurityGroups.Remove(email);
+                    doc.SecurityGroups.Remove(attributeAssignerControl.GetSelectedAttribute().GetSecurityGroupRecord());
                     model.UpdateDocumentSecurityGroups(doc);
                     editor.DocumentList.Populate(false, true);
                 }
