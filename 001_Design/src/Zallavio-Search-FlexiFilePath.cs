@@ -18,7 +18,7 @@ namespace Zallavio.SearchEngine.Web
         {
             if (path.StartsWith("~"))
             {
-                path = path.Replace("~", "");
+                path = path.Substring(1).TrimStart('/', '\\');
                 if (string.IsNullOrEmpty(_hostingEnvironment.WebRootPath))
                     _hostingEnvironment.WebRootPath = Directory.GetCurrentDirectory();
 
@@ -74,7 +74,7 @@ namespace Zallavio.SearchEngine.Web
                 {
                     if (_flexiPath.StartsWith("~"))
                     {
-                        return _type == PathMode.Web ? GetSitePath(_flexiPath) : _flexiPath;
+                        return _type == PathMode.Web ? GetSitePath(_flexiPath) : GetAbsolutePath(_flexiPath);
                     }
 
                     return GetAbsolutePath(_flexiPath);
