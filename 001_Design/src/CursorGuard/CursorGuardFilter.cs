@@ -28,6 +28,7 @@ namespace CursorGuard
 
             Point cursor = guarded.PointToClient(Cursor.Position);
             Rectangle visible = guarded.Parent != null ? guarded.RectangleToClient(guarded.Parent.RectangleToScreen(guarded.Parent.ClientRectangle)) : guarded.ClientRectangle;
+            visible.Intersect(guarded.ClientRectangle);
             if (!visible.Contains(cursor))
                 return false;
 

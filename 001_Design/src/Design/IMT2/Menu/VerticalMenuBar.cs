@@ -160,7 +160,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Menu
             }
 
             // here we check if we can still scroll down
-            if (menu.Bottom < menuPanel.Bottom)
+            if (menu.Bottom <= menuPanel.Height)
             {
                 scrollDownButton.BackgroundImage = Resources.scroll_down_deactivated;
                 scrollDownDeactivated = true;
