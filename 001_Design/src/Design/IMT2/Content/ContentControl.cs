@@ -68,7 +68,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content
                 if (Result == System.Windows.Forms.DialogResult.Yes)
                 {
                     cancel = !Save();
-                    _Active = false;
+                    _Active = cancel;
                 }
                 else if (Result == System.Windows.Forms.DialogResult.No)
                 {

@@ -28,12 +28,14 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content
             set
             {
                 this._commands = value;
+                flowLayoutPanel1.Controls.Clear();
                 if (_commands != null)
                 {
 
                     foreach (LinkLabel command in _commands)
                     {
                         command.LinkColor = Color.FromArgb(56, 100, 166);
+                        command.LinkClicked -= new LinkLabelLinkClickedEventHandler(command_LinkClicked);
                         command.LinkClicked += new LinkLabelLinkClickedEventHandler(command_LinkClicked);
                         command.Width = flowLayoutPanel1.Width;
                         flowLayoutPanel1.Controls.Add(command);

@@ -179,6 +179,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2
                 if (mStoredIndexDirectory != null)
                 {//will reopen original index if user declines conversion to v2010
                     mIndexingModel = new IndexModel(mStoredIndexDirectory);
+                    mIndexingModel.ImportError += new IndexModel.ImportErrorDelegate(mIndexModel_ImportError);
                     verticalMenuBar1.SwitchModel(mIndexingModel);
                 }
                 return;

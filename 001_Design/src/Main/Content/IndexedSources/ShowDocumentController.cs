@@ -30,6 +30,7 @@ namespace DocumentPreview
             Document document = model.GetDocument(documentKey);
             showDocumentForm = new ShowDocumentForm(document, model);
             showDocumentForm.ShowDialog();
+            showDocumentForm.Dispose();
             closed = true;
         }
 

@@ -84,8 +84,8 @@ namespace SourceTesting
 
         private void ShowResults()
         {
-            testForm.DataGrid1.AutoResizeColumns();
             BindResults();
+            testForm.DataGrid1.AutoResizeColumns();
         }
 
         private void BindResults()
