@@ -335,16 +335,28 @@ namespace Zallavio.Search.Tests
                 tab.localRadioButton.Checked = true;
                 tab.targetFolderTextBox.Text = target;
                 tab.testUrlTextBox.Text = url;
+                // Settings that cannot be saved stop the publishing with a message.
+                using (new FileStream(Path.Combine(dir, Zallavio.SearchEngine.Web.Properties.Resources.PublishXMLFilename), FileMode.OpenOrCreate, FileAccess.Read, FileShare.Read))
+                    Assert.False(tab.PublishIndex());
+                Assert.StartsWith("The index could not be published: ", tab.progressTextBox.Text);
                 Assert.True(tab.PublishIndex());
                 Assert.Contains("Copying", tab.progressTextBox.Text);
                 Assert.NotEmpty(Directory.GetFiles(target));
                 File.WriteAllText(Path.Combine(target, "foreign-readme.txt"), "not the index's");
+                // An index file that stays locked is not copied: the index is not published.
+                using (new FileStream(Path.Combine(dir, "sources.xml"), FileMode.Open, FileAccess.Read, FileShare.None))
+                    Assert.False(tab.PublishIndex());
 
                 var reopened = new Zallavio.SearchEngine.Web.Design.IMT2.Content.Publish.Publisher();
                 reopened.SetModel(model);
                 Assert.Equal(target, reopened.targetFolderTextBox.Text);
                 Assert.Equal(url, reopened.testUrlTextBox.Text);
                 model.Close();
+
+                // With no publish settings the task stops and writes its alert to the index's logs.
+                string unset = NewDir();
+                new Zallavio.SearchEngine.Web.IndexManagerTool2.Content.Publish.Republisher.RepublishTask().Run(unset);
+                Assert.Contains("Republishing method not set", File.ReadAllText(Path.Combine(unset, "Republish-webpages-alert.txt")));
 
                 foreach (string word in new[] { "okapi", "quokka" })
                 {
@@ -462,6 +474,8 @@ namespace Zallavio.Search.Tests
             Label status = Field<Label>(tab, "statusLabel");
             Call(tab, "BtnStart_Click", null, EventArgs.Empty);
             Assert.Equal("The Windows Service is Running", status.Text);
+            Drive(() => Call(tab, "button1_Click", null, EventArgs.Empty), f => { message = f.Text; return Click("OK")(f); });
+            Assert.Equal("Service is running", message);
             Call(tab, "BtnStop_Click", null, EventArgs.Empty);
             Assert.Equal("The Windows Service is Stopped", status.Text);
         }
