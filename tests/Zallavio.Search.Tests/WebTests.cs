@@ -241,10 +241,13 @@ namespace Zallavio.Search.Tests
         [Fact]
         public void DirectoriesListsTheDirectoriesOfTheDocuments()
         {
-            Browser browser = Open(MakeIndex("http://example.test/docs/a.html", "http://example.test/other/b.html"));
+            Browser browser = Open(MakeIndex("http://example.test/docs/a.html", "http://example.test/other/b.html", "http://example.test/a&b/c.html"));
             string page = browser.Get("Directories.aspx");
-            Assert.Contains("href=\"ManageURIList.aspx?directory=http://example.test/docs\"", page);
-            Assert.Contains("href=\"ManageURIList.aspx?directory=http://example.test/other\"", page);
+            Assert.Contains("href=\"ManageURIList.aspx?directory=http%3a%2f%2fexample.test%2fdocs\"", page);
+            Assert.Contains("href=\"ManageURIList.aspx?directory=http%3a%2f%2fexample.test%2fother\"", page);
+            // a directory whose name holds an ampersand: its link lists its document
+            string link = Regex.Match(page, "href=\"([^\"]+)\" target=\"right2\">/a&amp;b<").Groups[1].Value;
+            Assert.Contains("http://example.test/a&amp;b/c.html", browser.Get(WebUtility.HtmlDecode(link)));
         }
 
         [Fact]
@@ -272,7 +275,7 @@ namespace Zallavio.Search.Tests
             Assert.Contains("does not appear valid", browser.Post("AddADummyRecord.aspx", "AddUrlTB", "not a url", "AddUrlB", "Add"));
 
             string added = browser.Post("AddADummyRecord.aspx", "AddUrlTB", "http://example.test/new/page.html", "AddUrlB", "Add");
-            Assert.Contains("ManageURIList.aspx?directory=http://example.test/new", added);
+            Assert.Contains("ManageURIList.aspx?directory=http%3a%2f%2fexample.test%2fnew", added);
             Assert.NotNull(WithIndex(folder, i => i.GetDocument(new Uri("http://example.test/new/page.html"))));
         }
 

@@ -132,7 +132,7 @@ namespace Zallavio.SearchEngine.Admin
 					hash += ",rt:\"" + ((att.ResultURLText != null)?att.ResultURLText:"") + "\", rte:"  + (att.ResultURLText != null).ToString().ToLower();
 
 					IndexableSourceFieldHelpAttribute att2 = IndexableSourceFieldHelpAttribute.GetAttribute(s);
-					hash += ",lth:\"" + att2.LocationHelp.Replace("\\", "\\\\").Replace("\n", "\\\n<br />").Replace("'", "`") + "\"";
+					hash += ",lth:\"" + att2.LocationHelp.Replace("\\", "\\\\").Replace("\n", " ").Replace("'", "`") + "\"";
 					if(att2.QueryHelp != null) hash += ",qth:\"" + att2.QueryHelp.Replace("\\", "\\\\").Replace("\n", "\\\n") + "\"";
 					else hash += ",qth:\"\"";
 					if(att2.UniqueHelp != null) hash += ",uth:\"" + att2.UniqueHelp.Replace("\\", "\\\\").Replace("\n", "\\\n") + "\"";

@@ -40,7 +40,7 @@ namespace Zallavio.SearchEngine.Admin
 
 			HelpPopUp help2 = new HelpPopUp();
 			help2.HelpText = "When a document is added to the index it is automatically assigned to a " +
-				"security group with the longest matching <i>root</i>.  <br>Eg. if group1 has a root 'http://host/d1/d2' and group2 has a root 'http://host/d1' " +
+				"security group with the longest matching root.  Eg. if group1 has a root 'http://host/d1/d2' and group2 has a root 'http://host/d1' " +
 				"and a document is added with URL 'http://host/d1/d2/index.html' then it will be assigned to group1. " + 
 				"If a document with URL 'http://host/d1/1.html' is added, it will be assigned to group2. ";
 			Help2PH.Controls.Add(help2);

@@ -73,7 +73,7 @@ namespace Zallavio.SearchEngine.Admin {
 				  }
                 string s = uri.AbsoluteUri.Substring(0,lastSegment);
                 ScriptRegisterWrapper.RegisterStartupScript(this.Page, "refresh", "<script type='text/javascript'>top.left.location.reload();"+
-                "top.right2.location.href='ManageURIList.aspx?directory="+s+"';</script>");
+                "top.right2.location.href='ManageURIList.aspx?directory="+HttpUtility.UrlEncode(s)+"';</script>");
 
             }
             else{

@@ -126,7 +126,7 @@ namespace Zallavio.SearchEngine.Admin {
                 if(currentURIPrefix.Length==0)
                 currentURIPrefix="/";
 
-                this.PlaceHolder1.Controls.Add( new LiteralControl( "<a class=\"directories_list\" onmouseover=\"this.className='directories_list_over'\" onmouseout=\"this.className='directories_list'\" id=\"dir_"+dirs[i]+"\" href=\"ManageURIList.aspx?directory="+dirs[i]+"\" target=\"right2\">" + currentURIPrefix + "</a>\r\n"));
+                this.PlaceHolder1.Controls.Add( new LiteralControl( "<a class=\"directories_list\" onmouseover=\"this.className='directories_list_over'\" onmouseout=\"this.className='directories_list'\" id=\"dir_"+HttpUtility.HtmlEncode(dirs[i])+"\" href=\"ManageURIList.aspx?directory="+HttpUtility.UrlEncode(dirs[i].ToString())+"\" target=\"right2\">" + HttpUtility.HtmlEncode(currentURIPrefix) + "</a>\r\n"));
 
             }
         }

@@ -18,7 +18,7 @@ namespace Zallavio.SearchEngine.Admin {
 
         protected void Page_Load(object sender, System.EventArgs e)
         {
-            this.message.Text = this.Page.Server.UrlDecode(this.Page.Request.Params.Get("text")).Replace("&apos;","'");
+            this.message.Text = HttpUtility.HtmlEncode(this.Page.Server.UrlDecode(this.Page.Request.Params.Get("text") ?? "").Replace("&apos;","'"));
         }
 
         #region Web Form Designer generated code

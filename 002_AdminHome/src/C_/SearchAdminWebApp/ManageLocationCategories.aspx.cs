@@ -40,7 +40,7 @@ namespace Zallavio.SearchEngine.Admin
             this.Help1PH.Controls.Add(_help1);
 
             Zallavio.SearchEngine.Web.ConfigurationEditor.Web.HelpPopUp _help2 = new Zallavio.SearchEngine.Web.ConfigurationEditor.Web.HelpPopUp();
-            _help2.HelpText = "When a document is added to the index it is automatically assigned to a location category with the longest matching <i>root</i>.  <br>Eg. if location1 has a root 'http://host/d1/d2' and location2 has a root 'http://host/d1' and a document is added with URL 'http://host/d1/d2/index.html' then it will be assigned to location1. If a document with URL 'http://host/d1/1.html' is added, it will be assigned to location2. ";
+            _help2.HelpText = "When a document is added to the index it is automatically assigned to a location category with the longest matching root.  Eg. if location1 has a root 'http://host/d1/d2' and location2 has a root 'http://host/d1' and a document is added with URL 'http://host/d1/d2/index.html' then it will be assigned to location1. If a document with URL 'http://host/d1/1.html' is added, it will be assigned to location2. ";
             this.Help2PH.Controls.Add(_help2);
 
             this.CategoryAutoSet1.Configuration = this.Configuration; // -> this sets the datasource for the control, before the datasource is refreshed in !IsPostBack block below.
