@@ -389,6 +389,8 @@ namespace Zallavio.Search.Tests
             }
             Assert.Contains("Finished.", page);
             Assert.Contains("<td>Alpha page</td>", page);
+            // reloading the finished page, whose address has no source, runs no test
+            Assert.Contains("No source to test", browser.Get("ImportTestPage.aspx"));
         }
 
         [Fact]

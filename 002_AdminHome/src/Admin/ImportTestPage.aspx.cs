@@ -20,6 +20,8 @@ namespace Zallavio.SearchEngine.Admin
 	public class ImportTestPage : AdminWebPage
 	{
 		private int refreshPeriod = 1000;
+		// held by a request while it loads the page, and by the process's thread while it stores its end (see EndProcess)
+		private static readonly object stateLock = new object();
 
 		#region Controls
 		protected System.Web.UI.HtmlControls.HtmlForm Form1;
@@ -127,7 +129,13 @@ namespace Zallavio.SearchEngine.Admin
 
 					//get parameters
 					ImportTest_GetSampleCtrl1.Configuration = con;
-					ImportTest_GetSampleCtrl1.testType = (SourceType)Enum.Parse(typeof(SourceType),Page.Request.Params["type"],true);
+					SourceType testType;
+					if (!Enum.TryParse(Page.Request.Params["type"], true, out testType))
+					{
+						ImportTest_GetSampleCtrl1.OnError("No source to test: press Test on the sources page.");
+						return;
+					}
+					ImportTest_GetSampleCtrl1.testType = testType;
 					ImportTest_GetSampleCtrl1.location = Page.Request.Params["location"];
 					ImportTest_GetSampleCtrl1.query = Page.Request.Params["query"];
 					ImportTest_GetSampleCtrl1.uniqueField = Page.Request.Params["uniqueField"];
@@ -198,13 +206,27 @@ namespace Zallavio.SearchEngine.Admin
 		void MyCallback(IAsyncResult ar)
 		{
 			StartDelegate d = (StartDelegate)((System.Runtime.Remoting.Messaging.AsyncResult)ar).AsyncDelegate;
-			d.EndInvoke(ar);
+			try
+			{
+				d.EndInvoke(ar);
+			}
+			catch (Exception ex)
+			{
+				activeControl.OnError("Exception: " + ex.Message);
+			}
 			// parent thread must be responsible for method that changes
 			// page state (see EndProcess)			
-			EndProcess();
+			lock (stateLock)
+				EndProcess();
 		}
 		#endregion
 
+
+		override protected void OnLoad(EventArgs e)
+		{
+			lock (stateLock)
+				base.OnLoad(e);
+		}
 
 		override protected void OnInit(EventArgs e)
 		{
