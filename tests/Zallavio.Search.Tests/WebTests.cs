@@ -371,6 +371,15 @@ namespace Zallavio.Search.Tests
             Assert.Contains("<option value=\"FileSystem\">", page);
             string counted = browser.PostBack(page, "SourcesLB", source.ToString(), "__EVENTTARGET", "SourcesLB");
             Assert.Contains("Number of records: 2", counted);
+
+            // while another program holds the index, a selection shows the page in its locked mode
+            DocumentIndex holder = new DocumentIndex(Config(folder));
+            try
+            {
+                string locked = browser.PostBack(counted, "SourcesLB", "All", "__EVENTTARGET", "SourcesLB");
+                Assert.Contains("The index is locked", locked);
+            }
+            finally { holder.Close(); }
         }
 
         [Fact]

@@ -206,7 +206,7 @@ namespace Zallavio.SearchEngine.Admin
 			IndexableSourceFieldsAttribute att = IndexableSourceFieldsAttribute.GetAttribute((SourceType)Enum.Parse(typeof(SourceType),sourceTypeDD.SelectedItem.ToString(),false));
 			
 			locationLabel.Text = ((att.LocationText == null)?"":att.LocationText);
-			locationLabel.Enabled = (att.LocationText != null);
+			locationTB.Enabled = (att.LocationText != null);
 			
 			queryLabel.Text = (att.QueryText == null)?"":att.QueryText;
 			queryTB.Enabled = (att.QueryText != null);
@@ -221,7 +221,7 @@ namespace Zallavio.SearchEngine.Admin
 				if (resultURLTB.Text == "")
 					resultURLTB.Text = defaultResultURL;				
 			}
-			else defaultResultURL = "";
+			else resultURLTB.Text = "";
 			
 			moreOptionsBT.Enabled = att.MoreOptions;
 			if(att.MoreOptions)
@@ -274,7 +274,8 @@ namespace Zallavio.SearchEngine.Admin
 		#region SourcesLB_SelectedIndexChanged
 		protected void SourcesLB_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
-			UpdateNumberRecords();
+			if (!lockedMode)
+				UpdateNumberRecords();
 		}
 		#endregion;
 
