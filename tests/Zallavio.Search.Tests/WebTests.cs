@@ -285,6 +285,9 @@ namespace Zallavio.Search.Tests
             Browser browser = Open(MakeIndex("http://example.test/docs/a.html"));
             string added = browser.Post("ManageLocationCategories.aspx", "TBLocationName", "Docs", "TBLocationRoot", "http://example.test/docs", "BAddLocation", "Add");
             Assert.Contains("value=\"Docs -> http://example.test/docs\"", added);
+            string unnamed = browser.Post("ManageLocationCategories.aspx", "LBUri", "Docs -> http://example.test/docs", "TBLocationName", "", "TBLocationRoot", "http://example.test/docs", "BEditLocation", "Edit");
+            Assert.Contains("value=\"Docs -> http://example.test/docs\"", unnamed);
+            Assert.Contains("The edited location name is empty", WebUtility.HtmlDecode(unnamed));
 
             string refused = browser.Post("ManageLocationCategories.aspx", "LBUri", "/Unassigned", "BRemoveLocation", "Remove");
             Assert.Contains("The 'Default' location can't be removed", WebUtility.HtmlDecode(refused));
@@ -297,6 +300,9 @@ namespace Zallavio.Search.Tests
             string folder = MakeIndex();
             Browser browser = Open(folder);
             browser.Post("ManageContentCategories.aspx", "TBNewCategory", "News", "BAddCategory", "Add");
+            string unnamed = browser.Post("ManageContentCategories.aspx", "LBContentCategories", "News", "TBNewCategory", "", "BEditCategory", "Edit");
+            Assert.Contains("value=\"News\"", unnamed);
+            Assert.Contains("The edited category name is empty", WebUtility.HtmlDecode(unnamed));
             string renamed = browser.Post("ManageContentCategories.aspx", "LBContentCategories", "News", "TBNewCategory", "Press", "BEditCategory", "Edit");
             Assert.Contains("value=\"Press\"", renamed);
             Assert.DoesNotContain("value=\"News\"", renamed);
@@ -307,6 +313,9 @@ namespace Zallavio.Search.Tests
         {
             Browser browser = Open(MakeIndex("http://example.test/docs/a.html"));
             browser.Post("ManageSecurityGroups.aspx", "TBSecurityName", "Staff", "TBSecurityRoot", "http://example.test/docs", "BAddSecurity", "Add");
+            string unnamed = browser.Post("ManageSecurityGroups.aspx", "LBUri", "Staff -> http://example.test/docs", "TBSecurityName", "", "TBSecurityRoot", "http://example.test/docs", "BEditSecurity", "Edit");
+            Assert.Contains("value=\"Staff -> http://example.test/docs\"", unnamed);
+            Assert.Contains("The edited security group name is empty", WebUtility.HtmlDecode(unnamed));
             browser.Post("ManageSecurityGroups.aspx", "CategoryAutoSet1$AutoAllCB", "on", "CategoryAutoSet1$AutoAssignBT", "Auto assign");
 
             string kept = browser.Post("ManageSecurityGroups.aspx", "LBUri", "Staff -> http://example.test/docs", "BRemoveSecurity", "Remove");

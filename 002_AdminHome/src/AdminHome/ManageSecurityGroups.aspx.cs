@@ -240,7 +240,11 @@ namespace Zallavio.SearchEngine.Admin
             string itemSubstring = "";
             if(LBUri.SelectedItem != null)
             {
-                if (LBUri.SelectedItem.Value != SecurityGroupRecord.EveryoneGroupName)
+                if (TBSecurityName.Text == "")
+                {
+                    LMessage.Text = "The edited security group name is empty, therefore it wasn't saved";
+                }
+                else if (LBUri.SelectedItem.Value != SecurityGroupRecord.EveryoneGroupName)
                 {
                     ListItem item = LBUri.SelectedItem;
                     itemSubstring = LBUri.SelectedItem.Value;                

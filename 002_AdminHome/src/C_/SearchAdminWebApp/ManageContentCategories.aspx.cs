@@ -230,7 +230,11 @@ namespace Zallavio.SearchEngine.Admin
 				dataAccess = (XmlDataAccess) Session["dataAccess"];
 				contentNames = (ArrayList) Session["contentNames"];
 
-				if (_selectedName !=ContentCategoryRecord.DefaultName )
+				if (TBNewCategory.Text == "")
+				{
+					LMessage.Text = "The edited category name is empty, therefore it wasn't saved";
+				}
+				else if (_selectedName !=ContentCategoryRecord.DefaultName )
 				{
                     dataAccess.Open();
 					ContentCategoryRecord _record = dataAccess.GetContentCategoryRecord(_selectedName);

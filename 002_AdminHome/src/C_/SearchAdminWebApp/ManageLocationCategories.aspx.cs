@@ -246,7 +246,11 @@ namespace Zallavio.SearchEngine.Admin
 			string _removedLocationName = "";
 			if (LBUri.SelectedItem != null )
 			{
-				if (LBUri.SelectedItem.Value != Zallavio.SearchEngine.DataAccess.IndexableSourceRecords.UnassignedDocuments.DefaultLocationName)
+				if (TBLocationName.Text == "")
+				{
+					LMessage.Text = "The edited location name is empty, therefore it wasn't saved";
+				}
+				else if (LBUri.SelectedItem.Value != Zallavio.SearchEngine.DataAccess.IndexableSourceRecords.UnassignedDocuments.DefaultLocationName)
 				{
 					_removedLocationName = LBUri.SelectedItem.Value;
 			
