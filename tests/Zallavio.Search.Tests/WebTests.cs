@@ -265,6 +265,10 @@ namespace Zallavio.Search.Tests
             Assert.Equal("Docs", WithIndex(folder, i => i.GetDocument(new Uri("http://example.test/docs/a.html")).LocationCategory.Name));
             Assert.Null(WithIndex(folder, i => i.GetDocument(new Uri("http://example.test/docs/b.html"))));
             Assert.Contains("<option selected=\"selected\" value=\"Docs\">", browser.Get("ManageURIList.aspx?directory=http://example.test/docs"));
+
+            // the directory's list holds the documents of its host with "www." in front
+            Browser other = Open(MakeIndex("http://www.example.test/docs/c.html"));
+            Assert.Contains("http://www.example.test/docs/c.html", other.Get("ManageURIList.aspx?directory=http://example.test/docs"));
         }
 
         [Fact]

@@ -281,7 +281,7 @@ namespace Zallavio.SearchEngine.Admin
 						if (uri.Host.ToString().ToUpper()==locationUrix.Host.ToString().ToUpper())
 							schemeDomain=true;
 						if(uri.Host.ToString().Length>locationUrix.Host.ToString().Length)
-							if(locationUrix.Host.ToString().ToUpper().Insert(0,"WWW")==uri.Host.ToString().ToUpper())
+							if(locationUrix.Host.ToString().ToUpper().Insert(0,"WWW.")==uri.Host.ToString().ToUpper())
 								schemeDomain=true;
 					}
 
