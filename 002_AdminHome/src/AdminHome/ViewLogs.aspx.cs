@@ -105,6 +105,9 @@ namespace Zallavio.SearchEngine.Admin
             try
             {
                 File.Delete(Path.Combine(Configuration.IndexDirectory, currentFile));
+                currentFile = "";
+                LogViewTextBox.Text = "";
+                DeleteBT.Enabled = false;
             }
             catch (Exception ex)
             {

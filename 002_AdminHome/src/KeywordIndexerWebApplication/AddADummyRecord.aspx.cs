@@ -63,8 +63,12 @@ namespace Zallavio.SearchEngine.Admin {
                 }
                 DocumentRecord d = new DocumentRecord(uri, false);
                 
-                di.AddDocument(new Zallavio.SearchEngine.Documents.Document(d, this.Configuration));
-                di.Close();
+                try{
+                    di.AddDocument(new Zallavio.SearchEngine.Documents.Document(d, this.Configuration));
+                }
+                finally{
+                    di.Close();
+                }
 
                 //script to refresh the left frame
 				  int lastSegment = uri.AbsoluteUri.LastIndexOf("/");

@@ -91,18 +91,20 @@ namespace Zallavio.SearchEngine.Admin {
 
         protected void AutoAssignBT_Click(object sender, System.EventArgs e){
             DocumentIndex di = new DocumentIndex(this.Configuration);
-            
-            if (this.Type == CategoryType.Location){
-                di.AutoAssignDocumentLocation(!this.AutoAllCB.Checked);                
+            try{
+                if (this.Type == CategoryType.Location){
+                    di.AutoAssignDocumentLocation(!this.AutoAllCB.Checked);                
+                }
+                else if (this.Type == CategoryType.Content){
+                    di.AutoAssignDocumentContent(!this.AutoAllCB.Checked);
+                }
+                else if (this.Type == CategoryType.Security){
+                    di.AutoAssignDocumentSecurityGroup(!this.AutoAllCB.Checked);
+                }
             }
-            else if (this.Type == CategoryType.Content){
-                di.AutoAssignDocumentContent(!this.AutoAllCB.Checked);
+            finally{
+                di.Close();
             }
-            else if (this.Type == CategoryType.Security){
-                di.AutoAssignDocumentSecurityGroup(!this.AutoAllCB.Checked);
-            }
-
-            di.Close();
              this.LMessage.Text = "Documents have been reassigned.";
         }
 

@@ -63,6 +63,7 @@ namespace Zallavio.SearchEngine.Admin {
                 {
                     sw.WriteLine(path);
                 }
+                canStore = true;
 
             }catch (Exception){
                 canStore = false;
