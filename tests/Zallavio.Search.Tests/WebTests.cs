@@ -248,10 +248,13 @@ namespace Zallavio.Search.Tests
         [Fact]
         public void DirectoriesListsTheDirectoriesOfTheDocuments()
         {
-            Browser browser = Open(MakeIndex("http://example.test/docs/a.html", "http://example.test/other/b.html"));
+            Browser browser = Open(MakeIndex("http://example.test/docs/a.html", "http://example.test/other/b.html", "http://example.test/a&b/c.html"));
             string page = browser.Get("Directories.aspx");
-            Assert.Contains("href=\"ManageURIList.aspx?directory=http://example.test/docs\"", page);
-            Assert.Contains("href=\"ManageURIList.aspx?directory=http://example.test/other\"", page);
+            Assert.Contains("href=\"ManageURIList.aspx?directory=http%3a%2f%2fexample.test%2fdocs\"", page);
+            Assert.Contains("href=\"ManageURIList.aspx?directory=http%3a%2f%2fexample.test%2fother\"", page);
+            // a directory whose name holds an ampersand: its link lists its document
+            string link = Regex.Match(page, "href=\"([^\"]+)\" target=\"right2\">/a&amp;b<").Groups[1].Value;
+            Assert.Contains("http://example.test/a&amp;b/c.html", browser.Get(WebUtility.HtmlDecode(link)));
         }
 
         [Fact]
@@ -269,6 +272,10 @@ namespace Zallavio.Search.Tests
             Assert.Equal("Docs", WithIndex(folder, i => i.GetDocument(new Uri("http://example.test/docs/a.html")).LocationCategory.Name));
             Assert.Null(WithIndex(folder, i => i.GetDocument(new Uri("http://example.test/docs/b.html"))));
             Assert.Contains("<option selected=\"selected\" value=\"Docs\">", browser.Get("ManageURIList.aspx?directory=http://example.test/docs"));
+
+            // the directory's list holds the documents of its host with "www." in front
+            Browser other = Open(MakeIndex("http://www.example.test/docs/c.html"));
+            Assert.Contains("http://www.example.test/docs/c.html", other.Get("ManageURIList.aspx?directory=http://example.test/docs"));
         }
 
         [Fact]
@@ -279,7 +286,7 @@ namespace Zallavio.Search.Tests
             Assert.Contains("does not appear valid", browser.Post("AddADummyRecord.aspx", "AddUrlTB", "not a url", "AddUrlB", "Add"));
 
             string added = browser.Post("AddADummyRecord.aspx", "AddUrlTB", "http://example.test/new/page.html", "AddUrlB", "Add");
-            Assert.Contains("ManageURIList.aspx?directory=http://example.test/new", added);
+            Assert.Contains("ManageURIList.aspx?directory=http%3a%2f%2fexample.test%2fnew", added);
             Assert.NotNull(WithIndex(folder, i => i.GetDocument(new Uri("http://example.test/new/page.html"))));
         }
 
@@ -289,6 +296,9 @@ namespace Zallavio.Search.Tests
             Browser browser = Open(MakeIndex("http://example.test/docs/a.html"));
             string added = browser.Post("ManageLocationCategories.aspx", "TBLocationName", "Docs", "TBLocationRoot", "http://example.test/docs", "BAddLocation", "Add");
             Assert.Contains("value=\"Docs -> http://example.test/docs\"", added);
+            string unnamed = browser.Post("ManageLocationCategories.aspx", "LBUri", "Docs -> http://example.test/docs", "TBLocationName", "", "TBLocationRoot", "http://example.test/docs", "BEditLocation", "Edit");
+            Assert.Contains("value=\"Docs -> http://example.test/docs\"", unnamed);
+            Assert.Contains("The edited location name is empty", WebUtility.HtmlDecode(unnamed));
 
             string refused = browser.Post("ManageLocationCategories.aspx", "LBUri", "/Unassigned", "BRemoveLocation", "Remove");
             Assert.Contains("The 'Default' location can't be removed", WebUtility.HtmlDecode(refused));
@@ -301,6 +311,9 @@ namespace Zallavio.Search.Tests
             string folder = MakeIndex();
             Browser browser = Open(folder);
             browser.Post("ManageContentCategories.aspx", "TBNewCategory", "News", "BAddCategory", "Add");
+            string unnamed = browser.Post("ManageContentCategories.aspx", "LBContentCategories", "News", "TBNewCategory", "", "BEditCategory", "Edit");
+            Assert.Contains("value=\"News\"", unnamed);
+            Assert.Contains("The edited category name is empty", WebUtility.HtmlDecode(unnamed));
             string renamed = browser.Post("ManageContentCategories.aspx", "LBContentCategories", "News", "TBNewCategory", "Press", "BEditCategory", "Edit");
             Assert.Contains("value=\"Press\"", renamed);
             Assert.DoesNotContain("value=\"News\"", renamed);
@@ -311,6 +324,9 @@ namespace Zallavio.Search.Tests
         {
             Browser browser = Open(MakeIndex("http://example.test/docs/a.html"));
             browser.Post("ManageSecurityGroups.aspx", "TBSecurityName", "Staff", "TBSecurityRoot", "http://example.test/docs", "BAddSecurity", "Add");
+            string unnamed = browser.Post("ManageSecurityGroups.aspx", "LBUri", "Staff -> http://example.test/docs", "TBSecurityName", "", "TBSecurityRoot", "http://example.test/docs", "BEditSecurity", "Edit");
+            Assert.Contains("value=\"Staff -> http://example.test/docs\"", unnamed);
+            Assert.Contains("The edited security group name is empty", WebUtility.HtmlDecode(unnamed));
             browser.Post("ManageSecurityGroups.aspx", "CategoryAutoSet1$AutoAllCB", "on", "CategoryAutoSet1$AutoAssignBT", "Auto assign");
 
             string kept = browser.Post("ManageSecurityGroups.aspx", "LBUri", "Staff -> http://example.test/docs", "BRemoveSecurity", "Remove");
@@ -375,6 +391,15 @@ namespace Zallavio.Search.Tests
             Assert.Contains("<option value=\"FileSystem\">", page);
             string counted = browser.PostBack(page, "SourcesLB", source.ToString(), "__EVENTTARGET", "SourcesLB");
             Assert.Contains("Number of records: 2", counted);
+
+            // while another program holds the index, a selection shows the page in its locked mode
+            DocumentIndex holder = new DocumentIndex(Config(folder));
+            try
+            {
+                string locked = browser.PostBack(counted, "SourcesLB", "All", "__EVENTTARGET", "SourcesLB");
+                Assert.Contains("The index is locked", locked);
+            }
+            finally { holder.Close(); }
         }
 
         [Fact]
@@ -393,6 +418,8 @@ namespace Zallavio.Search.Tests
             }
             Assert.Contains("Finished.", page);
             Assert.Contains("<td>Alpha page</td>", page);
+            // reloading the finished page, whose address has no source, runs no test
+            Assert.Contains("No source to test", browser.Get("ImportTestPage.aspx"));
         }
 
         [Fact]

@@ -132,7 +132,7 @@ namespace Zallavio.SearchEngine.Admin
 					hash += ",rt:\"" + ((att.ResultURLText != null)?att.ResultURLText:"") + "\", rte:"  + (att.ResultURLText != null).ToString().ToLower();
 
 					IndexableSourceFieldHelpAttribute att2 = IndexableSourceFieldHelpAttribute.GetAttribute(s);
-					hash += ",lth:\"" + att2.LocationHelp.Replace("\\", "\\\\").Replace("\n", "\\\n<br />").Replace("'", "`") + "\"";
+					hash += ",lth:\"" + att2.LocationHelp.Replace("\\", "\\\\").Replace("\n", " ").Replace("'", "`") + "\"";
 					if(att2.QueryHelp != null) hash += ",qth:\"" + att2.QueryHelp.Replace("\\", "\\\\").Replace("\n", "\\\n") + "\"";
 					else hash += ",qth:\"\"";
 					if(att2.UniqueHelp != null) hash += ",uth:\"" + att2.UniqueHelp.Replace("\\", "\\\\").Replace("\n", "\\\n") + "\"";
@@ -206,7 +206,7 @@ namespace Zallavio.SearchEngine.Admin
 			IndexableSourceFieldsAttribute att = IndexableSourceFieldsAttribute.GetAttribute((SourceType)Enum.Parse(typeof(SourceType),sourceTypeDD.SelectedItem.ToString(),false));
 			
 			locationLabel.Text = ((att.LocationText == null)?"":att.LocationText);
-			locationLabel.Enabled = (att.LocationText != null);
+			locationTB.Enabled = (att.LocationText != null);
 			
 			queryLabel.Text = (att.QueryText == null)?"":att.QueryText;
 			queryTB.Enabled = (att.QueryText != null);
@@ -221,7 +221,7 @@ namespace Zallavio.SearchEngine.Admin
 				if (resultURLTB.Text == "")
 					resultURLTB.Text = defaultResultURL;				
 			}
-			else defaultResultURL = "";
+			else resultURLTB.Text = "";
 			
 			moreOptionsBT.Enabled = att.MoreOptions;
 			if(att.MoreOptions)
@@ -274,7 +274,8 @@ namespace Zallavio.SearchEngine.Admin
 		#region SourcesLB_SelectedIndexChanged
 		protected void SourcesLB_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
-			UpdateNumberRecords();
+			if (!lockedMode)
+				UpdateNumberRecords();
 		}
 		#endregion;
 

@@ -63,8 +63,12 @@ namespace Zallavio.SearchEngine.Admin {
                 }
                 DocumentRecord d = new DocumentRecord(uri, false);
                 
-                di.AddDocument(new Zallavio.SearchEngine.Documents.Document(d, this.Configuration));
-                di.Close();
+                try{
+                    di.AddDocument(new Zallavio.SearchEngine.Documents.Document(d, this.Configuration));
+                }
+                finally{
+                    di.Close();
+                }
 
                 //script to refresh the left frame
 				  int lastSegment = uri.AbsoluteUri.LastIndexOf("/");
@@ -73,7 +77,7 @@ namespace Zallavio.SearchEngine.Admin {
 				  }
                 string s = uri.AbsoluteUri.Substring(0,lastSegment);
                 ScriptRegisterWrapper.RegisterStartupScript(this.Page, "refresh", "<script type='text/javascript'>top.left.location.reload();"+
-                "top.right2.location.href='ManageURIList.aspx?directory="+s+"';</script>");
+                "top.right2.location.href='ManageURIList.aspx?directory="+HttpUtility.UrlEncode(s)+"';</script>");
 
             }
             else{
