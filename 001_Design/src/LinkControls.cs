@@ -6,7 +6,7 @@ namespace LinkControls
 	{
 		protected override bool ProcessMnemonic(char charCode)
 		{
-			if (base.ProcessMnemonic(charCode))
+			if (Visible && Enabled && base.ProcessMnemonic(charCode))
 			{
 				if (base.Links.Count == 0)
 				{
