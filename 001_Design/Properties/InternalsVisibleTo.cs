@@ -1,1 +1,4 @@
-[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Zallavio.Search.Tests")]
+using System.Runtime.CompilerServices;
+
+[assembly: InternalsVisibleTo("Republisher")]
+[assembly: InternalsVisibleTo("Zallavio.Search.Tests")]
