@@ -79,7 +79,7 @@ namespace Zallavio.Search.Tests
             {
                 form.Show();
                 form.presetIndexDir = dir;
-                var locked = Field<tybWEwvtar2ReilbuVu.LockedIDUserControl>(form, "mLockedIDUserControl");
+                var locked = Field<Zallavio.SearchEngine.Web.Design.IMT2.LockedIDUserControl>(form, "mLockedIDUserControl");
                 Assert.True(locked.Visible);
                 Assert.Null(Field<IndexModel>(form, "mIndexingModel"));
                 Call(locked, "unlockButton_Click", null, EventArgs.Empty);

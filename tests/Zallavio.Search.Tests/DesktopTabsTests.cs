@@ -200,7 +200,7 @@ namespace Zallavio.Search.Tests
             string dir = NewDir();
             var model = new IndexModel(dir);
             string message = null;
-            Drive(() => new VKk8eFGzviVD7BEikvG.GUIToolLauncher(null, model, new SearchLogging.CrawlErrorLog()).Start(),
+            Drive(() => new SourceImport.GUIToolLauncher(null, model, new SearchLogging.CrawlErrorLog()).Start(),
                 f => { Field<TextBox>(f, "locationTextBox").Text = "http://127.0.0.1:9/"; Field<TextBox>(f, "secondOptionTextBox").Text = "<!--noindex-->"; return true; },
                 Click("Index"),
                 f => { message = f.Text; return Click("OK")(f); },
@@ -239,7 +239,7 @@ namespace Zallavio.Search.Tests
                     BoxBeside(f, "End:").Text = "<!--b-->";
                     return true;
                 };
-                Drive(() => new VKk8eFGzviVD7BEikvG.GUIToolLauncher(null, model, new SearchLogging.CrawlErrorLog()).Start(),
+                Drive(() => new SourceImport.GUIToolLauncher(null, model, new SearchLogging.CrawlErrorLog()).Start(),
                     new[] { options }.Concat(ImportSteps(url)).ToArray());
             }
             Assert.Null(model.GetDocument(url + "b.html"));
@@ -578,7 +578,7 @@ namespace Zallavio.Search.Tests
                 var unanswered = new List<string>();
                 var watchdog = Watchdog(unanswered);
                 var host = new Form { Size = new System.Drawing.Size(1000, 900) };
-                var tab = new Zallavio.SearchEngine.Web.Design.IMT2.Content.Locations2.Locations { Dock = DockStyle.Fill };
+                var tab = new Zallavio.SearchEngine.Web.Design.IMT2.Content.Locations.Locations { Dock = DockStyle.Fill };
                 host.Controls.Add(tab);
                 host.Show();
                 tab.SetModel(model);

@@ -169,7 +169,7 @@ namespace CategoryEditing
         /// <summary>
         /// Generates a list of items from the provided location category attributes, and attaches the supplied Locations to any listeners to PropertyChanged.
         /// </summary>
-        internal static CustomBindingList<CategoryItem> CreateFromLocationCategories(Zallavio.SearchEngine.DataAccess.LocationCategoryRecord[] a, Zallavio.SearchEngine.Web.Design.IMT2.Content.Locations2.Locations b)
+        internal static CustomBindingList<CategoryItem> CreateFromLocationCategories(Zallavio.SearchEngine.DataAccess.LocationCategoryRecord[] a, Zallavio.SearchEngine.Web.Design.IMT2.Content.Locations.Locations b)
         {
             CustomBindingList<CategoryItem> tree = new CustomBindingList<CategoryItem>();
 

@@ -8,7 +8,7 @@ using Zallavio.SearchEngine.Web.ConfigurationEditor.Windows;
 using Zallavio.SearchEngine.Web.Design;
 using ResourceDecoding;
 using StartupHelpers;
-using VKk8eFGzviVD7BEikvG;
+using SourceImport;
 
 namespace SourceConfigurationEditor
 {

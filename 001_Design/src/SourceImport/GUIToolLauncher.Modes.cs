@@ -1,6 +1,6 @@
 using Zallavio.SearchEngine.DataAccess.IndexableSourceRecords;
 
-namespace VKk8eFGzviVD7BEikvG
+namespace SourceImport
 {
     partial class GUIToolLauncher
     {

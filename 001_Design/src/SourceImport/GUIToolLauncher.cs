@@ -9,7 +9,7 @@ using SearchLogging;
 using SourceConfigurationEditor;
 using SourceTesting;
 
-namespace VKk8eFGzviVD7BEikvG
+namespace SourceImport
 {
     partial class GUIToolLauncher : Wizard.OperationDialogBase
     {

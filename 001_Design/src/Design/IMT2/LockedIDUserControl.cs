@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Zallavio.SearchEngine.Web.Properties;
 
-namespace tybWEwvtar2ReilbuVu
+namespace Zallavio.SearchEngine.Web.Design.IMT2
 {
     /// <summary>
     /// Shown in place of the pages when the index folder is locked (another program writes to it,

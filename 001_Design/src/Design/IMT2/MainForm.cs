@@ -14,12 +14,10 @@ using Zallavio.SearchEngine.Web.Design.IMT2.Content.Publish;
 using Zallavio.SearchEngine.DataAccess;
 using Zallavio.SearchEngine.Web.Design.IMT2.Content.DocumentSecurityGroups;
 using Zallavio.SearchEngine.Web.Design.IMT2.Content.Plugin;
-using Zallavio.SearchEngine.Web.Design.IMT2.Content.Locations2;
+using Zallavio.SearchEngine.Web.Design.IMT2.Content.Locations;
 using Zallavio.SearchEngine.Web.Design.IMT2.Content.Contents;
 using Zallavio.SearchEngine.Web.Design.IMT2.Content.DeleteIndex;
 using Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService;
-using ff4iO5CHGaXCIu30iCI;
-using tybWEwvtar2ReilbuVu;
 
 namespace Zallavio.SearchEngine.Web.Design.IMT2
 {

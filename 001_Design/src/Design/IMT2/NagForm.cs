@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Zallavio.SearchEngine.Web.Properties;
 
-namespace tybWEwvtar2ReilbuVu
+namespace Zallavio.SearchEngine.Web.Design.IMT2
 {
     /// <summary>
     /// Shown at start when the evaluation licence has expired.

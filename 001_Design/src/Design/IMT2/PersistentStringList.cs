@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 
-namespace ff4iO5CHGaXCIu30iCI
+namespace Zallavio.SearchEngine.Web.Design.IMT2
 {
     /// <summary>
     /// A list of strings kept between runs of the program, in the user's application data folder,

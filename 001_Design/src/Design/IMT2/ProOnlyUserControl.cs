@@ -2,7 +2,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-namespace tybWEwvtar2ReilbuVu
+namespace Zallavio.SearchEngine.Web.Design.IMT2
 {
     /// <summary>
     /// Shown in place of a page that the installed licence does not cover.

@@ -127,19 +127,19 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.IndexedSources
 			string selectedOption = e.SelectedOption;
 			if (selectedOption == ResourceDecoding.ResourceCipher.GetString(1582589318 >> 4 ^ 98955758))
 			{
-				dialog = new VKk8eFGzviVD7BEikvG.GUIToolLauncher(base.ParentForm, base.model, crawlErrorLog);
+				dialog = new SourceImport.GUIToolLauncher(base.ParentForm, base.model, crawlErrorLog);
 				dialog.Start();
 				UpdateView(dialog.IsCompleted() ? null : sourcesList.SelectedSource, dialog.IsCompleted(), dialog.IsCompleted(), dialog.IsCompleted());
 			}
 			else if (selectedOption == ResourceDecoding.ResourceCipher.GetString(unchecked(1424914860 + -1628344719) ^ -203464765))
 			{
-				dialog = new VKk8eFGzviVD7BEikvG.GUIToolLauncher(base.ParentForm, base.model, crawlErrorLog, VKk8eFGzviVD7BEikvG.GUIToolLauncher.EditMode.RefreshContent, sourcesList.SelectedSource);
+				dialog = new SourceImport.GUIToolLauncher(base.ParentForm, base.model, crawlErrorLog, SourceImport.GUIToolLauncher.EditMode.RefreshContent, sourcesList.SelectedSource);
 				dialog.Start();
 				UpdateView(sourcesList.SelectedSource, false, true, false);
 			}
 			else if (selectedOption == ResourceDecoding.ResourceCipher.GetString(-531151974 ^ -531104834))
 			{
-				dialog = new VKk8eFGzviVD7BEikvG.GUIToolLauncher(base.ParentForm, base.model, crawlErrorLog, VKk8eFGzviVD7BEikvG.GUIToolLauncher.EditMode.EditSource, sourcesList.SelectedSource);
+				dialog = new SourceImport.GUIToolLauncher(base.ParentForm, base.model, crawlErrorLog, SourceImport.GUIToolLauncher.EditMode.EditSource, sourcesList.SelectedSource);
 				dialog.Start();
 				UpdateView(sourcesList.SelectedSource, true, false, false);
 			}

@@ -8,7 +8,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.Locations2
+namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.Locations
 {
     public class Locations : ContentControl
     {
@@ -24,7 +24,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.Locations2
             locationsEditor.SideBarText = "Manage locations";
             locationsEditor.SideImage = Zallavio.SearchEngine.Web.Properties.Resources.Locations_Main;
             locationsEditor.ItemListProvider = BindLocations;
-            locationsEditor.ColumnProvider = Locations2Columns;
+            locationsEditor.ColumnProvider = LocationsColumns;
             locationsEditor.AttributeSelected += LocationsEditor_DocumentTypeSelected;
             locationsEditor.DeleteAttributeRequested += LocationsEditor_DeleteDocumentTypeRequested;
             locationsEditor.UserDeletingRow += LocationsEditor_UserDeletingRow;
@@ -253,7 +253,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.Locations2
             return false;
         }
 
-        private System.Windows.Forms.DataGridViewColumn[] Locations2Columns()
+        private System.Windows.Forms.DataGridViewColumn[] LocationsColumns()
         {
             DataGridViewImageColumn dataGridViewImageColumn2 = new DataGridViewImageColumn();
             dataGridViewImageColumn2.Image = Zallavio.SearchEngine.Web.Properties.Resources.Locations_Small;
@@ -330,12 +330,12 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.Locations2
             this.locationsEditor.Size = new System.Drawing.Size(1152, 783);
             this.locationsEditor.TabIndex = 0;
             //
-            // Locations2Content
+            // LocationsContent
             //
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.Controls.Add(this.locationsEditor);
-            this.Name = "Locations2Content";
+            this.Name = "LocationsContent";
             this.Size = new System.Drawing.Size(1152, 786);
             this.ResumeLayout(false);
         }
