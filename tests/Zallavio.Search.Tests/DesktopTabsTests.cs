@@ -169,12 +169,12 @@ namespace Zallavio.Search.Tests
                 lock (pages) pages["/"] = pages["/"].Replace("zebra", "okapi");
                 Field<IndexedSourcesListControl>(tab, "sourcesList").SelectRecord(source);
                 Drive(() => Option(tab, LinkText(tab, "refreshContentLink")), ImportSteps(null));
-                Assert.Contains("okapi", model.GetDocumentText2(model.GetDocument(url)));
+                Assert.Contains("okapi", model.GetDocumentText(model.GetDocument(url)));
 
                 lock (pages) pages["/"] = pages["/"].Replace("okapi", "quokka");
                 Field<IndexedSourcesListControl>(tab, "sourcesList").SelectAllSourcesItem();
                 Drive(() => Option(tab, LinkText(tab, "refreshContentLink")), ImportSteps(null));
-                Assert.Contains("quokka", model.GetDocumentText2(model.GetDocument(url)));
+                Assert.Contains("quokka", model.GetDocumentText(model.GetDocument(url)));
                 Field<IndexedSourcesListControl>(tab, "sourcesList").SelectRecord(source);
 
                 Drive(() => Option(tab, LinkText(tab, "editSourceLink")),
@@ -243,7 +243,7 @@ namespace Zallavio.Search.Tests
                     new[] { options }.Concat(ImportSteps(url)).ToArray());
             }
             Assert.Null(model.GetDocument(url + "b.html"));
-            Assert.DoesNotContain("secret", model.GetDocumentText2(model.GetDocument(url)));
+            Assert.DoesNotContain("secret", model.GetDocumentText(model.GetDocument(url)));
             Assert.Empty(Directory.GetFiles(dir, "*.txt"));
             model.Close();
         }
@@ -435,7 +435,7 @@ namespace Zallavio.Search.Tests
                 var result = new Republish.RepublishImporter(dir, logger).Import(url);
                 Assert.True(result.Success, result.Message);
                 var model = new IndexModel(dir);
-                Assert.Contains("okapi", model.GetDocumentText2(model.GetDocument(url)));
+                Assert.Contains("okapi", model.GetDocumentText(model.GetDocument(url)));
                 Assert.Equal(2, model.GetIndexedSources().Count);
                 model.Close();
             }

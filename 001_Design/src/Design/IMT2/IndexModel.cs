@@ -612,7 +612,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2
             return indexer.GetDocument(new Uri(docLoc));
         }
 
-        internal string GetDocumentText2(Zallavio.SearchEngine.Documents.Document doc)
+        internal string GetDocumentText(Zallavio.SearchEngine.Documents.Document doc)
         {
             Zallavio.SearchEngine.Search.SearchAgent agent = new Zallavio.SearchEngine.Search.SearchAgent("datumBOX", this.Configuration);
             return agent.GetDocumentText(doc.Uri.AbsoluteUri);

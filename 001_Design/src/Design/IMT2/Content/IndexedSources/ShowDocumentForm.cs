@@ -27,7 +27,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.IndexedSources
             }
             Text = "Document - " + document.Uri.AbsoluteUri;
             fieldsTextBox.Text = GetFields(document);
-            indexedTextBox.Text = model.GetDocumentText2(document);
+            indexedTextBox.Text = model.GetDocumentText(document);
         }
 
         private static string GetFields(Document document)
