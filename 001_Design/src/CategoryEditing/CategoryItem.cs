@@ -60,19 +60,19 @@ namespace CategoryEditing
         /// <summary>
         /// Constructor for CategoryItem that sets the attribute to the supplied one, as well as name and root from the LocationCategoryRecord.
         /// </summary>
-        public CategoryItem(Zallavio.SearchEngine.DataAccess.LocationCategoryRecord a)
+        public CategoryItem(Zallavio.SearchEngine.DataAccess.LocationCategoryRecord record)
         {          
-            _Data = a;
-            _Name = a.Name;
-            _Root = a.Root;
+            _Data = record;
+            _Name = record.Name;
+            _Root = record.Root;
         }
         /// <summary>
         /// Constructor for CategoryItem that sets the attribute to the supplied one, as well as name from the ContentCategoryRecord. It also sets the root to null.
         /// </summary>
-        public CategoryItem(Zallavio.SearchEngine.DataAccess.ContentCategoryRecord a)
+        public CategoryItem(Zallavio.SearchEngine.DataAccess.ContentCategoryRecord record)
         {
-            _Data = a;
-            _Name = a.Name;
+            _Data = record;
+            _Name = record.Name;
             _Root = null;
         }
         /// <summary>
@@ -82,23 +82,23 @@ namespace CategoryEditing
         {
             get { return _Name; }
             set {
-                var temp = _Name;
+                var oldName = _Name;
                 _Name = value;
-                CancellablePropertyChangedEventArgs a = new CancellablePropertyChangedEventArgs("Name");
+                CancellablePropertyChangedEventArgs args = new CancellablePropertyChangedEventArgs("Name");
                 if (_Data != null && _Data is Zallavio.SearchEngine.DataAccess.SecurityGroupRecord)
-                    ((Zallavio.SearchEngine.DataAccess.LocationCategoryRecord)GetSecurityGroupRecord()).Name = _Name;
+                    GetSecurityGroupRecord().Name = _Name;
                 if (_Data != null && _Data is Zallavio.SearchEngine.DataAccess.LocationCategoryRecord)
                     GetLocationCategoryRecord().Name = _Name;
                 if (_Data != null && _Data is Zallavio.SearchEngine.DataAccess.ContentCategoryRecord)
                     GetContentCategoryRecord().Name = _Name;
 
-                if (_Name != temp)
-                    RaisePropertyChanged(this, a);
-                if (a.Cancelled)
+                if (_Name != oldName)
+                    RaisePropertyChanged(this, args);
+                if (args.Cancelled)
                 {
-                    _Name = temp;
+                    _Name = oldName;
                     if (_Data != null && _Data is Zallavio.SearchEngine.DataAccess.SecurityGroupRecord)
-                        ((Zallavio.SearchEngine.DataAccess.LocationCategoryRecord)GetSecurityGroupRecord()).Name = _Name;
+                        GetSecurityGroupRecord().Name = _Name;
                     if (_Data != null && _Data is Zallavio.SearchEngine.DataAccess.LocationCategoryRecord)
                         GetLocationCategoryRecord().Name = _Name;
                     if (_Data != null && _Data is Zallavio.SearchEngine.DataAccess.ContentCategoryRecord)
@@ -114,21 +114,21 @@ namespace CategoryEditing
         {
             get { return _Root; }
             set {
-                var temp = _Root;
+                var oldRoot = _Root;
                 _Root = value;
-                CancellablePropertyChangedEventArgs a = new CancellablePropertyChangedEventArgs("Root");
+                CancellablePropertyChangedEventArgs args = new CancellablePropertyChangedEventArgs("Root");
                 if (_Data != null && _Data is Zallavio.SearchEngine.DataAccess.SecurityGroupRecord)
-                    ((Zallavio.SearchEngine.DataAccess.LocationCategoryRecord)GetSecurityGroupRecord()).Root = _Root;
+                    GetSecurityGroupRecord().Root = _Root;
                 if (_Data != null && _Data is Zallavio.SearchEngine.DataAccess.LocationCategoryRecord)
                     GetLocationCategoryRecord().Root = _Root;
 
-                if (_Root != temp)
-                    RaisePropertyChanged(this, a);
-                if (a.Cancelled)
+                if (_Root != oldRoot)
+                    RaisePropertyChanged(this, args);
+                if (args.Cancelled)
                 {
-                    _Root = temp;
+                    _Root = oldRoot;
                     if (_Data != null && _Data is Zallavio.SearchEngine.DataAccess.SecurityGroupRecord)
-                        ((Zallavio.SearchEngine.DataAccess.LocationCategoryRecord)GetSecurityGroupRecord()).Root = _Root;
+                        GetSecurityGroupRecord().Root = _Root;
                     if (_Data != null && _Data is Zallavio.SearchEngine.DataAccess.LocationCategoryRecord)
                         GetLocationCategoryRecord().Root = _Root;
                 }
@@ -138,30 +138,30 @@ namespace CategoryEditing
         /// <summary>
         /// Generates a list of items from the provided security group records, and attaches the supplied DocumentSecurityGroups to any listeners to PropertyChanged.
         /// </summary>
-        internal static CustomBindingList<CategoryItem> CreateFromSecurityGroups(Zallavio.SearchEngine.Utils.SecurityGroupRecordList a, Zallavio.SearchEngine.Web.Design.IMT2.Content.DocumentSecurityGroups.DocumentSecurityGroups b)
+        internal static CustomBindingList<CategoryItem> CreateFromSecurityGroups(Zallavio.SearchEngine.Utils.SecurityGroupRecordList groups, Zallavio.SearchEngine.Web.Design.IMT2.Content.DocumentSecurityGroups.DocumentSecurityGroups listener)
         {
             CustomBindingList<CategoryItem> tree = new CustomBindingList<CategoryItem>();
 
-            foreach (Zallavio.SearchEngine.DataAccess.SecurityGroupRecord c in a)
+            foreach (Zallavio.SearchEngine.DataAccess.SecurityGroupRecord group in groups)
             {
-                CategoryItem nd = new CategoryItem((Zallavio.SearchEngine.DataAccess.LocationCategoryRecord)c);
-                nd.PropertyChanged += b.OnGroupPropertyChanged;
-                tree.Add(nd); 
+                CategoryItem item = new CategoryItem(group);
+                item.PropertyChanged += listener.OnGroupPropertyChanged;
+                tree.Add(item); 
             }
             return tree;
         }
         /// <summary>
         /// Generates a list of items from the provided content category attributes, and attaches the supplied ContentsEditor to any listeners to PropertyChanged.
         /// </summary>
-        internal static CustomBindingList<CategoryItem> CreateFromContentCategories(Zallavio.SearchEngine.DataAccess.ContentCategoryRecord[] a, Zallavio.SearchEngine.Web.Design.IMT2.Content.Contents.ContentsEditor b)
+        internal static CustomBindingList<CategoryItem> CreateFromContentCategories(Zallavio.SearchEngine.DataAccess.ContentCategoryRecord[] categories, Zallavio.SearchEngine.Web.Design.IMT2.Content.Contents.ContentsEditor listener)
         {
             CustomBindingList<CategoryItem> tree = new CustomBindingList<CategoryItem>();
 
-            foreach (var c in a)
+            foreach (var category in categories)
             {
-                CategoryItem nd = new CategoryItem((Zallavio.SearchEngine.DataAccess.ContentCategoryRecord)c);
-                nd.PropertyChanged += b.OnCategoryPropertyChanged;
-                tree.Add(nd);
+                CategoryItem item = new CategoryItem(category);
+                item.PropertyChanged += listener.OnCategoryPropertyChanged;
+                tree.Add(item);
             }
             return tree;
         }
@@ -169,15 +169,15 @@ namespace CategoryEditing
         /// <summary>
         /// Generates a list of items from the provided location category attributes, and attaches the supplied Locations to any listeners to PropertyChanged.
         /// </summary>
-        internal static CustomBindingList<CategoryItem> CreateFromLocationCategories(Zallavio.SearchEngine.DataAccess.LocationCategoryRecord[] a, Zallavio.SearchEngine.Web.Design.IMT2.Content.Locations.Locations b)
+        internal static CustomBindingList<CategoryItem> CreateFromLocationCategories(Zallavio.SearchEngine.DataAccess.LocationCategoryRecord[] locations, Zallavio.SearchEngine.Web.Design.IMT2.Content.Locations.Locations listener)
         {
             CustomBindingList<CategoryItem> tree = new CustomBindingList<CategoryItem>();
 
-            foreach (var c in a)
+            foreach (var location in locations)
             {
-                CategoryItem nd = new CategoryItem((Zallavio.SearchEngine.DataAccess.LocationCategoryRecord)c);
-                nd.PropertyChanged += b.OnItemPropertyChanged;
-                tree.Add(nd);
+                CategoryItem item = new CategoryItem(location);
+                item.PropertyChanged += listener.OnItemPropertyChanged;
+                tree.Add(item);
             }
             return tree;
         }

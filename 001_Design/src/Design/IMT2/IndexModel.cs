@@ -818,11 +818,11 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2
                 }));
         }
 
-        void WriteStringToPublishConfigFile(string v)
+        void WriteStringToPublishConfigFile(string text)
         {
             using (StreamWriter outputFile = new StreamWriter(Path.Combine(Configuration.IndexDirectory, Properties.Resources.PublishXMLFilename),false))
             {
-                outputFile.WriteLine(v);
+                outputFile.WriteLine(text);
             }
         }
 

@@ -31,13 +31,13 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.Locations
 
             assignerControl = new AttributeAssignerControl(LocationCategoryRecord.CreateDefaultLocationCategoryRecord().Name);
             assignerControl.Dock = DockStyle.Fill;
-            assignerControl.AssignRequested += MltsiEditor_AssignRequested;
-            assignerControl.UnassignRequested += MltsiEditor_UnassignRequested;
-            assignerControl.AutoAssignRequested += MltsiEditor_AutoAssignRequested;
+            assignerControl.AssignRequested += assignerControl_AssignRequested;
+            assignerControl.UnassignRequested += assignerControl_UnassignRequested;
+            assignerControl.AutoAssignRequested += assignerControl_AutoAssignRequested;
             locationsEditor.ToolbarPanel.Controls.Add(assignerControl);
         }
 
-        void MltsiEditor_AutoAssignRequested(object sender, EventArgs e)
+        void assignerControl_AutoAssignRequested(object sender, EventArgs e)
         {
             locationsEditor.ShowLoading();
             DisableAutoAssign();
@@ -68,8 +68,8 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.Locations
         {
             if (model.IsLocationUsed(locationList[e.Row.Index].GetLocationCategoryRecord()))
             {
-                DialogResult a = MessageBox.Show(this, "This location is used in some documents. If you delete it, they will be approved for indexing. Are you sure you want to do this?", "Locations", MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
-                if (a == DialogResult.OK)
+                DialogResult answer = MessageBox.Show(this, "This location is used in some documents. If you delete it, they will be approved for indexing. Are you sure you want to do this?", "Locations", MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
+                if (answer == DialogResult.OK)
                 {
                     model.ReassignLocation(locationList[e.Row.Index].GetLocationCategoryRecord());
                     model.ReopenIndex();
@@ -87,8 +87,8 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.Locations
             //do a pre-check if any are assigned
             if (model.IsLocationUsed(locationsEditor.SelectedAttribute.GetLocationCategoryRecord()))
             {
-                DialogResult a = MessageBox.Show(this, "Some Documents have this location assigned. If you delete it, they will be approved for indexing. Are you sure you want to delete this location?", "Locations", MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
-                if (a == DialogResult.OK)
+                DialogResult answer = MessageBox.Show(this, "Some Documents have this location assigned. If you delete it, they will be approved for indexing. Are you sure you want to delete this location?", "Locations", MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
+                if (answer == DialogResult.OK)
                 {
                     canDelete = true;
                     model.ReassignLocation(locationsEditor.SelectedAttribute.GetLocationCategoryRecord());                   
@@ -106,30 +106,30 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.Locations
           
         }
 
-        void MltsiEditor_UnassignRequested(object sender, EventArgs e)
+        void assignerControl_UnassignRequested(object sender, EventArgs e)
         {           
             foreach (string path in locationsEditor.GetDocumentPaths())
             {
-                Zallavio.SearchEngine.Documents.Document d = model.GetDocument(path);
-                if (d.LocationCategory.Name == assignerControl.GetSelectedAttribute().GetLocationCategoryRecord().Name)
+                Zallavio.SearchEngine.Documents.Document document = model.GetDocument(path);
+                if (document.LocationCategory.Name == assignerControl.GetSelectedAttribute().GetLocationCategoryRecord().Name)
                 {
-                    d.LocationCategory = Zallavio.SearchEngine.DataAccess.LocationCategoryRecord.CreateDefaultLocationCategoryRecord();
-                    model.UpdateDocumentCategory(d);
+                    document.LocationCategory = Zallavio.SearchEngine.DataAccess.LocationCategoryRecord.CreateDefaultLocationCategoryRecord();
+                    model.UpdateDocumentCategory(document);
                     locationsEditor.DocumentList.RefreshList(false, true);
                 }
             }
             model.ReopenIndex();
         }
 
-        void MltsiEditor_AssignRequested(object sender, EventArgs e)
+        void assignerControl_AssignRequested(object sender, EventArgs e)
         {           
             foreach (string path in locationsEditor.GetDocumentPaths())
             {
-                Zallavio.SearchEngine.Documents.Document d = model.GetDocument(path);
-                if (!d.LocationCategory.Equals(assignerControl.GetComboSelectedAttribute().GetLocationCategoryRecord()))
+                Zallavio.SearchEngine.Documents.Document document = model.GetDocument(path);
+                if (!document.LocationCategory.Equals(assignerControl.GetComboSelectedAttribute().GetLocationCategoryRecord()))
                 {
-                    d.LocationCategory = assignerControl.GetComboSelectedAttribute().GetLocationCategoryRecord();
-                    model.UpdateDocumentCategory(d);
+                    document.LocationCategory = assignerControl.GetComboSelectedAttribute().GetLocationCategoryRecord();
+                    model.UpdateDocumentCategory(document);
                     locationsEditor.DocumentList.RefreshList(false, true);
                 }
             }
