@@ -178,7 +178,6 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2
 
         public void DeleteSource(Zallavio.SearchEngine.DataAccess.IndexableSourceRecords.IndexableSourceRecord record, UpdateProgressDelegate updateProgress, MessageDelegate message)
         {
-            UpdateProgressDelegate progressDelegate = updateProgress;
             bool deleteEnded = false;
 
             new System.Threading.Thread(
@@ -188,25 +187,25 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2
                     {
                         if (indexer != null)
                         {
-                            progressDelegate((int)(indexer.PercentItemsDeleted * 0.9), -1, "");
+                            updateProgress((int)(indexer.PercentItemsDeleted * 0.9), -1, "");
                         }
                         if (!deleteEnded) System.Threading.Thread.Sleep(100);
                     }
-                    progressDelegate(-1, -1, "");
+                    updateProgress(-1, -1, "");
                 }).Start();
 
             System.Threading.ThreadPool.QueueUserWorkItem(new WaitCallback(
             delegate(object delegateState)
             {
-                string str = "";
+                string location = "";
                 try
                 {
                     if (record.Location == "All Locations")
                     {
-                        foreach (Zallavio.SearchEngine.DataAccess.IndexableSourceRecords.IndexableSourceRecord rec1 in indexer.GetIndexableSourceRecords())
+                        foreach (Zallavio.SearchEngine.DataAccess.IndexableSourceRecords.IndexableSourceRecord source in indexer.GetIndexableSourceRecords())
                         {
-                            str = rec1.Location;
-                            indexer.RemoveSource(rec1);
+                            location = source.Location;
+                            indexer.RemoveSource(source);
                         }
                     }
                     else
@@ -216,22 +215,22 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2
 
                     message("The document source was deleted");
                     indexer.Close();
-                    progressDelegate(100, -1, "");
+                    updateProgress(100, -1, "");
                     ConnectToIndex();
                     InvalidateDocList();
                     message("The index was refreshed");
                 }
-                catch (Exception exp)
+                catch (Exception ex)
                 {
-                    string st = "";
+                    string text = "";
 
                     if (record.Location != "All Locations")
-                        st = "Error deleting indexable source location : " + record.Location + "\nException : " + exp.Message + "\n";
-                    else if (str != "")
-                        st = "Error deleting indexable source location : " + str + "\nException : " + exp.Message + "\n";
+                        text = "Error deleting indexable source location : " + record.Location + "\nException : " + ex.Message + "\n";
+                    else if (location != "")
+                        text = "Error deleting indexable source location : " + location + "\nException : " + ex.Message + "\n";
                     else
-                        st = "Exception : " + exp.Message + "\n";
-                    message(st);
+                        text = "Exception : " + ex.Message + "\n";
+                    message(text);
                 }
                 deleteEnded = true;
             }));
@@ -288,7 +287,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2
                 first = false;
                 if (contents)
                 {
-                    if (doc.LocationCategory.ID != 1)
+                    if (doc.LocationCategory.ID != Zallavio.SearchEngine.DataAccess.CategoryRecord.DefaultID)
                     {
                         loc = doc.LocationCategory.Name;
                     }
@@ -302,9 +301,9 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2
                     for (int i = 0; i < doc.ContentCategories.Count; i++)
                     {
                         Zallavio.SearchEngine.DataAccess.ContentCategoryRecord rec = doc.ContentCategories[i] as Zallavio.SearchEngine.DataAccess.ContentCategoryRecord;
-                        if (i == 0 && rec.ID == 1) { first = true; }
+                        if (i == 0 && rec.ID == Zallavio.SearchEngine.DataAccess.CategoryRecord.DefaultID) { first = true; }
 
-                        if (rec.ID != 1)
+                        if (rec.ID != Zallavio.SearchEngine.DataAccess.CategoryRecord.DefaultID)
                         {
                             cont += rec.Name;
                             if (i < doc.ContentCategories.Count - 1 || !first)
@@ -321,9 +320,9 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2
                     for (int i = 0; i < doc.SecurityGroups.Count; i++)
                     {
                         Zallavio.SearchEngine.DataAccess.SecurityGroupRecord sg = doc.SecurityGroups[i];
-                        if (i == 0 && sg.ID == 1) { first = true; }
+                        if (i == 0 && sg.ID == Zallavio.SearchEngine.DataAccess.CategoryRecord.DefaultID) { first = true; }
 
-                        if (sg.ID != 1)
+                        if (sg.ID != Zallavio.SearchEngine.DataAccess.CategoryRecord.DefaultID)
                         {
                             sgs += sg.Name;
                             if (i < doc.SecurityGroups.Count - 1)
@@ -478,7 +477,6 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2
 
         internal void Import(Zallavio.SearchEngine.DataAccess.IndexableSourceRecords.IndexableSourceRecord newSourceRecord, UpdateProgressDelegate updateProgress, MessageDelegate message)
         {
-            UpdateProgressDelegate innerDelegate = updateProgress;
             InvalidateDocList();
             this.importMessage = message;
             importEnded = false;
@@ -489,7 +487,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2
                     if (!importEnded) System.Threading.Thread.Sleep(500);
                     if (indexer != null && !importEnded)
                     {
-                        innerDelegate(indexer.ItemsImported, indexer.ItemsToImportTotal, indexer.CurrentAddingDocumentUrl);
+                        updateProgress(indexer.ItemsImported, indexer.ItemsToImportTotal, indexer.CurrentAddingDocumentUrl);
                     }
                 }
             }).Start();
@@ -513,17 +511,17 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2
                                 if (indexer.Cancelled) break;
                                 result.AddRange(indexer.Import(rec));
                             }
-                            catch (Zallavio.SearchEngine.Documents.ReaderException ex6)
+                            catch (Zallavio.SearchEngine.Documents.ReaderException ex)
                             {
-                                if (ImportError != null) { ImportError(this, new ExceptionEventArgs(ex6)); }
+                                if (ImportError != null) { ImportError(this, new ExceptionEventArgs(ex)); }
                             }
-                            catch (ZallavioFatalException aa)
+                            catch (ZallavioFatalException ex)
                             {
-                                if (ImportError != null) { ImportError(this, new ExceptionEventArgs(aa)); }
+                                if (ImportError != null) { ImportError(this, new ExceptionEventArgs(ex)); }
                             }
-                            catch (Zallavio.SearchEngine.Index.CommunityIndexLimitExceededException ba)
+                            catch (Zallavio.SearchEngine.Index.CommunityIndexLimitExceededException ex)
                             {
-                                if (ImportError != null) { ImportError(this, new ExceptionEventArgs(ba)); }
+                                if (ImportError != null) { ImportError(this, new ExceptionEventArgs(ex)); }
                             }
                         }
                     }
@@ -547,17 +545,17 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2
                     if (ImportWebsiteStartURLCannotBeRead != null) ImportWebsiteStartURLCannotBeRead(this, EventArgs.Empty);
                     cannotReadStartURL = true;
                 }
-                catch (Zallavio.SearchEngine.Documents.ReaderException ex4)
+                catch (Zallavio.SearchEngine.Documents.ReaderException ex)
                 {
-                    if (ImportError != null) { ImportError(this, new ExceptionEventArgs(ex4)); }
+                    if (ImportError != null) { ImportError(this, new ExceptionEventArgs(ex)); }
                 }
-                catch (ZallavioFatalException ex5)
+                catch (ZallavioFatalException ex)
                 {
-                    if (ImportError != null) { ImportError(this, new ExceptionEventArgs(ex5)); }
+                    if (ImportError != null) { ImportError(this, new ExceptionEventArgs(ex)); }
                 }
-                catch (Zallavio.SearchEngine.Index.CommunityIndexLimitExceededException ba)
+                catch (Zallavio.SearchEngine.Index.CommunityIndexLimitExceededException ex)
                 {
-                    if (ImportError != null) { ImportError(this, new ExceptionEventArgs(ba)); }
+                    if (ImportError != null) { ImportError(this, new ExceptionEventArgs(ex)); }
                 }
                 finally
                 {

@@ -192,11 +192,11 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2
                 verticalMenuBar1.SwitchModel(mIndexingModel);
                 if (!mIndexPaths.Contains(cmbIndexPath.Text))
                 {
-                    string s = cmbIndexPath.Text;
-                    mIndexPaths.Insert(0, s);
+                    string path = cmbIndexPath.Text;
+                    mIndexPaths.Insert(0, path);
                     cmbIndexPath.DataSource = null;
                     cmbIndexPath.DataSource = mIndexPaths;
-                    cmbIndexPath.Text = s;
+                    cmbIndexPath.Text = path;
 
                 }
                 else

@@ -51,27 +51,27 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Menu
         public event EventHandler Selected {
             add
             {
-                EventHandler eventHandler = this.mSelected;
-                EventHandler eventHandler2;
+                EventHandler current = this.mSelected;
+                EventHandler previous;
                 do
                 {
-                    eventHandler2 = eventHandler;
-                    EventHandler value2 = (EventHandler)Delegate.Combine(eventHandler2, value);
-                    eventHandler = Interlocked.CompareExchange<EventHandler>(ref this.mSelected, value2, eventHandler2);
+                    previous = current;
+                    EventHandler updated = (EventHandler)Delegate.Combine(previous, value);
+                    current = Interlocked.CompareExchange<EventHandler>(ref this.mSelected, updated, previous);
                 }
-                while (eventHandler != eventHandler2);
+                while (current != previous);
             }
             remove
             {
-                EventHandler eventHandler = this.mSelected;
-                EventHandler eventHandler2;
+                EventHandler current = this.mSelected;
+                EventHandler previous;
                 do
                 {
-                    eventHandler2 = eventHandler;
-                    EventHandler value2 = (EventHandler)Delegate.Remove(eventHandler2, value);
-                    eventHandler = Interlocked.CompareExchange<EventHandler>(ref this.mSelected, value2, eventHandler2);
+                    previous = current;
+                    EventHandler updated = (EventHandler)Delegate.Remove(previous, value);
+                    current = Interlocked.CompareExchange<EventHandler>(ref this.mSelected, updated, previous);
                 }
-                while (eventHandler != eventHandler2);
+                while (current != previous);
             }
         }
 

@@ -67,7 +67,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.IndexedSources
 
             listViewLocations.LargeImageList = new ImageList();
             listViewLocations.LargeImageList.ColorDepth = ColorDepth.Depth32Bit;
-            listViewLocations.LargeImageList.Images.Add(Zallavio.SearchEngine.Web.Properties.Resources.ResourceManager.GetObject("table1".Replace(' ', '_')) as Image);
+            listViewLocations.LargeImageList.Images.Add(Zallavio.SearchEngine.Web.Properties.Resources.ResourceManager.GetObject("table1") as Image);
             listViewLocations.LargeImageList.ImageSize = new Size(35, 28);
             indexedSourcesAllItemControl1.SourceSelect += new SourceSelectEventHandler(allItemControl_SourceSelect);
             indexedSourcesAllItemControl1.OptionSelected += new OptionsPanel.OptionSelectedEventHandler(allItemControl_OptionSelected);

@@ -192,10 +192,10 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.Locations
         {
             if (locationsEditor.IsLoadingData) return;
 
-            CategoryItem b1 = sender as CategoryItem;
-            if (!b1.isActive && e.PropertyName == "Name")
+            CategoryItem item = sender as CategoryItem;
+            if (!item.isActive && e.PropertyName == "Name")
             {
-                if (b1.Name == null || b1.Name.Trim().Length == 0)
+                if (item.Name == null || item.Name.Trim().Length == 0)
                 {
                     DisplayEmptyNameError();
                     (e as CancellablePropertyChangedEventArgs).Cancelled = true;
@@ -205,7 +205,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.Locations
             }
             if (e.PropertyName == "Root")
             {
-                if (b1.Name == null || b1.Name.Trim().Length == 0)
+                if (item.Name == null || item.Name.Trim().Length == 0)
                 {
                     DisplayEmptyNameError();
                     (e as CancellablePropertyChangedEventArgs).Cancelled = true;
@@ -214,7 +214,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.Locations
                 }
             }
 
-            if (e.PropertyName == "Name" && UsAlreadyNameExists(b1))
+            if (e.PropertyName == "Name" && LocationNameExists(item))
             {
                 MessageBox.Show(this, "A location with this name already exists.", "Location Name", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 (e as CancellablePropertyChangedEventArgs).Cancelled = true;
@@ -222,19 +222,19 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.Locations
                 return;
             }
 
-            if (b1.GetLocationCategoryRecord().ID < 0)
+            if (item.GetLocationCategoryRecord().ID < 0)
             {
-                if (b1.Name != null && b1.Name.Trim().Length > 0)
+                if (item.Name != null && item.Name.Trim().Length > 0)
                 {
-                    model.AddLocation(b1.GetLocationCategoryRecord());
-                    locationList.EndNew(locationList.IndexOf(b1));
+                    model.AddLocation(item.GetLocationCategoryRecord());
+                    locationList.EndNew(locationList.IndexOf(item));
                     //do a full reload:
-                    LocationsEditor_DocumentTypeSelected(this, b1.GetLocationCategoryRecord().Name);
+                    LocationsEditor_DocumentTypeSelected(this, item.GetLocationCategoryRecord().Name);
                 }
             }
-            else if (b1.GetLocationCategoryRecord().ID >= 0)
+            else if (item.GetLocationCategoryRecord().ID >= 0)
             {
-                model.UpdateLocationCategory(b1.GetLocationCategoryRecord());
+                model.UpdateLocationCategory(item.GetLocationCategoryRecord());
                 locationsEditor.DocumentList.RefreshList(false, false);
             }
             _ExitCalled = false;
@@ -245,10 +245,10 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.Locations
             MessageBox.Show(this, "Please enter a name for the location.", "Location Name", MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
 
-        private bool UsAlreadyNameExists(CategoryItem value)
+        private bool LocationNameExists(CategoryItem value)
         {
-            foreach (CategoryItem b1 in locationList)
-                if (b1.Name == value.Name && b1 != value)
+            foreach (CategoryItem item in locationList)
+                if (item.Name == value.Name && item != value)
                     return true;
             return false;
         }
