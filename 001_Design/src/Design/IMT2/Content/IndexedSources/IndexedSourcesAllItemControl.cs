@@ -52,7 +52,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.IndexedSources
 
             listView1.LargeImageList = new ImageList();
             listView1.LargeImageList.ColorDepth = ColorDepth.Depth32Bit;
-            listView1.LargeImageList.Images.Add(Zallavio.SearchEngine.Web.Properties.Resources.ResourceManager.GetObject("table".Replace(' ', '_')) as Image);
+            listView1.LargeImageList.Images.Add(Zallavio.SearchEngine.Web.Properties.Resources.ResourceManager.GetObject("table") as Image);
             listView1.Items.Add(Strings.AllSources, 0);
             listView1.LargeImageList.ImageSize = new Size(45,50);
         }
