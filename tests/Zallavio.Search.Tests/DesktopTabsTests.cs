@@ -734,7 +734,7 @@ namespace Zallavio.Search.Tests
                 var list = Field<Zallavio.SearchEngine.Web.Design.IMT2.AttributeEditor.CustomBindingList<CategoryEditing.CategoryItem>>(tab, "Categories");
                 var assigner = Field<Zallavio.SearchEngine.Web.Design.IMT2.Content.AttributeEditor.AttributeAssignerControl>(tab, "AttributeAssigner");
                 Assert.Equal(Zallavio.SearchEngine.DataAccess.ContentCategoryRecord.DefaultName, list[0].Name);
-                Assert.False(Field<ToolStripItem>(assigner, "_assingToUnassignedPagesButton").Enabled);
+                Assert.False(Field<ToolStripItem>(assigner, "_assignToUnassignedPagesButton").Enabled);
 
                 CategoryEditing.CategoryItem news = AddThroughGrid(editor, "News");
                 AddThroughGrid(editor, "Blog");

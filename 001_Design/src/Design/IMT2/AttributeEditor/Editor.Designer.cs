@@ -1,4 +1,3 @@
-#pragma warning disable IDE0002, IDE0004, IDE0016, IDE0017, IDE0021, IDE0029, IDE0040, IDE0049, IDE0066, IDE1006
 namespace Zallavio.SearchEngine.Web.Design.IMT2.AttributeEditor
 {
     partial class Editor
@@ -142,7 +141,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.AttributeEditor
             this.labelSideBarText.Name = "labelSideBarText";
             this.labelSideBarText.Size = new System.Drawing.Size(245, 166);
             this.labelSideBarText.TabIndex = 6;
-            this.labelSideBarText.Text = "labelThoroughMettimeDirectionHint";
+            this.labelSideBarText.Text = "labelSideBarText";
             // 
             // dataGridViewAttributes
             // 
@@ -189,7 +188,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.AttributeEditor
             | System.Windows.Forms.AnchorStyles.Right)));
             this.ToolbarPanel.BackColor = System.Drawing.Color.Transparent;
             this.ToolbarPanel.Location = new System.Drawing.Point(3, 312);
-            this.ToolbarPanel.Name = "panelOutputTypeControlContainer";
+            this.ToolbarPanel.Name = "ToolbarPanel";
             this.ToolbarPanel.Size = new System.Drawing.Size(1144, 26);
             this.ToolbarPanel.TabIndex = 5;
             // 
@@ -227,4 +226,3 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.AttributeEditor
         #endregion
     }
 }
-#pragma warning restore IDE0002, IDE0004, IDE0016, IDE0017, IDE0021, IDE0029, IDE0040, IDE0049, IDE0066, IDE1006

@@ -48,9 +48,9 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.AttributeEditor
 
 		internal ToolStripComboBox attributeComboBox;
 
-		private ToolStripSplitButton _assingToUnassignedPagesButton;
+		private ToolStripSplitButton _assignToUnassignedPagesButton;
 
-		private ToolStripMenuItem assingToAllPagesToolStripMenuItem;
+		private ToolStripMenuItem assignToAllPagesToolStripMenuItem;
 
 		#endregion
 
@@ -316,7 +316,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.AttributeEditor
 			get { return this._onlyUnassigned; }
 		}
 
-		private void assingToAllPagesToolStripMenuItem_Click(object sender, EventArgs e)
+		private void assignToAllPagesToolStripMenuItem_Click(object sender, EventArgs e)
 		{
 			this.OnlyUnassigned = false;
 			if (this._onAutoAssignRequested != null)
@@ -324,7 +324,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.AttributeEditor
 					this, EventArgs.Empty);
 		}
 
-		private void _assingToUnassignedPagesButton_Click(object sender, EventArgs e)
+		private void _assignToUnassignedPagesButton_Click(object sender, EventArgs e)
 		{
 			this.OnlyUnassigned = true;
 			if (this._onAutoAssignRequested != null)
@@ -336,7 +336,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.AttributeEditor
 		{
 			set
 			{
-				_assingToUnassignedPagesButton.Enabled = value;
+				_assignToUnassignedPagesButton.Enabled = value;
 			}
 		}
 
@@ -357,8 +357,8 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.AttributeEditor
 			this._toLabel = new System.Windows.Forms.ToolStripLabel();
 			this.attributeComboBox = new System.Windows.Forms.ToolStripComboBox();
 			this._separator1 = new System.Windows.Forms.ToolStripSeparator();
-			this._assingToUnassignedPagesButton = new System.Windows.Forms.ToolStripSplitButton();
-			this.assingToAllPagesToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+			this._assignToUnassignedPagesButton = new System.Windows.Forms.ToolStripSplitButton();
+			this.assignToAllPagesToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this._separator2 = new System.Windows.Forms.ToolStripSeparator();
 			this._openAttributeButton = new System.Windows.Forms.ToolStripButton();
 			this._toolStrip.SuspendLayout();
@@ -371,7 +371,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.AttributeEditor
 				this._toLabel,
 				this.attributeComboBox,
 				this._separator1,
-				this._assingToUnassignedPagesButton,
+				this._assignToUnassignedPagesButton,
 				this._separator2,
 				this._openAttributeButton});
 			this._toolStrip.Location = new System.Drawing.Point(0, 0);
@@ -414,26 +414,26 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.AttributeEditor
 			this._separator1.Name = "_separator1";
 			this._separator1.Size = new System.Drawing.Size(6, 25);
 			// 
-			// _assingToUnassignedPagesButton
+			// _assignToUnassignedPagesButton
 			// 
-			this._assingToUnassignedPagesButton.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
-			this._assingToUnassignedPagesButton.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-				this.assingToAllPagesToolStripMenuItem});
-			this._assingToUnassignedPagesButton.Image = ((System.Drawing.Image)(resources.GetObject("_assingToUnassignedPagesButton.Image")));
-			this._assingToUnassignedPagesButton.ImageTransparentColor = System.Drawing.Color.Magenta;
-			this._assingToUnassignedPagesButton.Name = "_assingToUnassignedPagesButton";
-			this._assingToUnassignedPagesButton.Size = new System.Drawing.Size(151, 22);
-			this._assingToUnassignedPagesButton.Text = "Auto assign unassigned";
-			this._assingToUnassignedPagesButton.ToolTipText = "Automatically assign unassigned pages";
-			this._assingToUnassignedPagesButton.ButtonClick += new System.EventHandler(this._assingToUnassignedPagesButton_Click);
+			this._assignToUnassignedPagesButton.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
+			this._assignToUnassignedPagesButton.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+				this.assignToAllPagesToolStripMenuItem});
+			this._assignToUnassignedPagesButton.Image = ((System.Drawing.Image)(resources.GetObject("_assignToUnassignedPagesButton.Image")));
+			this._assignToUnassignedPagesButton.ImageTransparentColor = System.Drawing.Color.Magenta;
+			this._assignToUnassignedPagesButton.Name = "_assignToUnassignedPagesButton";
+			this._assignToUnassignedPagesButton.Size = new System.Drawing.Size(151, 22);
+			this._assignToUnassignedPagesButton.Text = "Auto assign unassigned";
+			this._assignToUnassignedPagesButton.ToolTipText = "Automatically assign unassigned pages";
+			this._assignToUnassignedPagesButton.ButtonClick += new System.EventHandler(this._assignToUnassignedPagesButton_Click);
 			// 
-			// assingToAllPagesToolStripMenuItem
+			// assignToAllPagesToolStripMenuItem
 			// 
-			this.assingToAllPagesToolStripMenuItem.Name = "assingToAllPagesToolStripMenuItem";
-			this.assingToAllPagesToolStripMenuItem.Size = new System.Drawing.Size(230, 22);
-			this.assingToAllPagesToolStripMenuItem.Text = "Auto assign all pages";
-			this.assingToAllPagesToolStripMenuItem.ToolTipText = "Automatically assign all pages";
-			this.assingToAllPagesToolStripMenuItem.Click += new System.EventHandler(this.assingToAllPagesToolStripMenuItem_Click);
+			this.assignToAllPagesToolStripMenuItem.Name = "assignToAllPagesToolStripMenuItem";
+			this.assignToAllPagesToolStripMenuItem.Size = new System.Drawing.Size(230, 22);
+			this.assignToAllPagesToolStripMenuItem.Text = "Auto assign all pages";
+			this.assignToAllPagesToolStripMenuItem.ToolTipText = "Automatically assign all pages";
+			this.assignToAllPagesToolStripMenuItem.Click += new System.EventHandler(this.assignToAllPagesToolStripMenuItem_Click);
 			// 
 			// _separator2
 			// 
