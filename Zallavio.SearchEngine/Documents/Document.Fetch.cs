@@ -15,7 +15,7 @@ namespace Zallavio.SearchEngine.Documents
     /// </summary>
     public partial class Document
     {
-        private const int RequestTimeout = 30000;
+        internal const int RequestTimeout = 30000;
         private const int SummaryLength = 200;
 
         private static readonly Regex TitlePattern = new Regex(@"<title[^>]*>(.*?)</title\s*>", RegexOptions.IgnoreCase | RegexOptions.Singleline);

@@ -48,7 +48,7 @@ namespace Zallavio.SearchEngine.Index
             {
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(robotsUri);
                 request.UserAgent = UserAgent;
-                request.Timeout = 30000;
+                request.Timeout = Documents.Document.RequestTimeout;
                 if (configuration.WebProxySet)
                     request.Proxy = configuration.WebProxy;
                 using (WebResponse response = request.GetResponse())
