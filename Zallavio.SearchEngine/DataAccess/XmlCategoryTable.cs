@@ -55,8 +55,8 @@ namespace Zallavio.SearchEngine.DataAccess
                     T record = CreateRecord();
                     record.ID = int.Parse(element.GetAttribute("id"));
                     record.Name = element.GetAttribute("name");
-                    if (record is LocationCategoryRecord)
-                        ((LocationCategoryRecord)(object)record).Root = element.GetAttribute("root");
+                    if (record is LocationCategoryRecord location)
+                        location.Root = element.GetAttribute("root");
                     records.Add(record);
                 }
             }
@@ -75,8 +75,8 @@ namespace Zallavio.SearchEngine.DataAccess
                 XmlElement element = document.CreateElement("record");
                 element.SetAttribute("id", record.ID.ToString());
                 element.SetAttribute("name", record.Name);
-                if (record is LocationCategoryRecord)
-                    element.SetAttribute("root", ((LocationCategoryRecord)(object)record).Root);
+                if (record is LocationCategoryRecord location)
+                    element.SetAttribute("root", location.Root);
                 root.AppendChild(element);
             }
             Directory.CreateDirectory(Path.GetDirectoryName(path));
