@@ -251,8 +251,7 @@ namespace Zallavio.SearchEngine.Index
                         }
                     }
                 }
-                bool added = kept == null;
-                if (added)
+                if (kept == null)
                 {
                     record.ID = nextID;
                     nextID++;
