@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using Zallavio.SearchEngine.Web.IndexManagerTool2.Content.Publish.Republisher;
 
 namespace Republish
@@ -32,16 +33,16 @@ namespace Republish
                 if (args.Length == 1)
                 {
                     // The task keeps its log in the index folder: print what this run added to it.
-                    string logFile = System.IO.Path.Combine(indexDir, Logger.logFileName);
-                    long logStart = System.IO.File.Exists(logFile) ? new System.IO.FileInfo(logFile).Length : 0;
+                    string logFile = Path.Combine(indexDir, Logger.logFileName);
+                    long logStart = File.Exists(logFile) ? new FileInfo(logFile).Length : 0;
                     new RepublishTask().Run(indexDir);
                     string log = "";
-                    if (System.IO.File.Exists(logFile))
+                    if (File.Exists(logFile))
                     {
-                        using (System.IO.FileStream stream = System.IO.File.OpenRead(logFile))
+                        using (FileStream stream = File.OpenRead(logFile))
                         {
-                            stream.Seek(logStart, System.IO.SeekOrigin.Begin);
-                            log = new System.IO.StreamReader(stream).ReadToEnd();
+                            stream.Seek(logStart, SeekOrigin.Begin);
+                            log = new StreamReader(stream).ReadToEnd();
                         }
                     }
                     Console.WriteLine(log.Length > 0 ? log : "The republish task could not start; see the log of the index folder.");
