@@ -26,7 +26,7 @@ namespace Zallavio.Stubs.SqlServer
         /// <summary>SQL_Latin1_General_CP1_CI_AS: LCID 0x0409, case-insensitive, sort ID 52 (code page 1252).</summary>
         public static readonly byte[] Collation = { 0x09, 0x04, 0xD0, 0x00, 0x34 };
 
-        private static string odbc;
+        private static string connectionString;
 
         public static int Main(string[] args)
         {
@@ -42,7 +42,7 @@ namespace Zallavio.Stubs.SqlServer
                 Console.Error.WriteLine("No such database file: " + file);
                 return 2;
             }
-            odbc = "Driver=SQLite3;Database=" + file;
+            connectionString = "Driver=SQLite3;Database=" + file;
 
             TcpListener listener = new TcpListener(IPAddress.Loopback, port);
             listener.Start();
@@ -177,7 +177,7 @@ namespace Zallavio.Stubs.SqlServer
             long rows = 0;
             try
             {
-                using (OdbcConnection connection = new OdbcConnection(odbc))
+                using (OdbcConnection connection = new OdbcConnection(connectionString))
                 {
                     connection.Open();
                     using (OdbcCommand command = new OdbcCommand(query, connection))
