@@ -299,9 +299,9 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.Contents
 		private DataGridViewColumn[] Categories_ColumnProvider()
 		{
 			//Configure the image column
-			DataGridViewImageColumn trafficCol = new DataGridViewImageColumn();
-			trafficCol.Image = Properties.Resources.Locations_Small;
-			trafficCol.Width = 30;
+			DataGridViewImageColumn imageCol = new DataGridViewImageColumn();
+			imageCol.Image = Properties.Resources.Locations_Small;
+			imageCol.Width = 30;
 
 			//Configure the name column
 			DataGridViewTextBoxColumn nameCol = new DataGridViewTextBoxColumn();
@@ -310,7 +310,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.Contents
 			nameCol.Name = "Name";
 			nameCol.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
 
-			return new DataGridViewColumn[] {trafficCol, nameCol};
+			return new DataGridViewColumn[] {imageCol, nameCol};
 		}
 
 		#endregion

@@ -296,13 +296,13 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.DocumentSecurityGroups
             nameCol.Name = "Name";
             nameCol.Width = 200; 
 
-            DataGridViewTextBoxColumn senddateCol = new DataGridViewTextBoxColumn();
-            senddateCol.DataPropertyName = "Root";
-            senddateCol.Name = "Tag";
-            senddateCol.HeaderText = Strings.SECURITY_GROUP_TAG_HEADER;    
-            senddateCol.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
+            DataGridViewTextBoxColumn rootCol = new DataGridViewTextBoxColumn();
+            rootCol.DataPropertyName = "Root";
+            rootCol.Name = "Tag";
+            rootCol.HeaderText = Strings.SECURITY_GROUP_TAG_HEADER;    
+            rootCol.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
 
-            return new DataGridViewColumn[] { imagecol,  nameCol, senddateCol };
+            return new DataGridViewColumn[] { imagecol,  nameCol, rootCol };
             
         }
 

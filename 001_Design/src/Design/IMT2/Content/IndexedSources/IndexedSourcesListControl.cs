@@ -269,11 +269,11 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.IndexedSources
         private void InitializeComponent()
         {
             this.listViewLocations = new System.Windows.Forms.ListView();
-            this.namPanel1 = new System.Windows.Forms.Panel();
-            this.namPanel2 = new System.Windows.Forms.Panel();
+            this.listPanel = new System.Windows.Forms.Panel();
+            this.borderPanel = new System.Windows.Forms.Panel();
             this.indexedSourcesAllItemControl1 = new Zallavio.SearchEngine.Web.Design.IMT2.Content.IndexedSources.IndexedSourcesAllItemControl();
-            this.namPanel1.SuspendLayout();
-            this.namPanel2.SuspendLayout();
+            this.listPanel.SuspendLayout();
+            this.borderPanel.SuspendLayout();
             this.SuspendLayout();
             // 
             // listViewLocations
@@ -294,30 +294,30 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.IndexedSources
             this.listViewLocations.SelectedIndexChanged += new System.EventHandler(this.listViewLocations_SelectedIndexChanged);
             this.listViewLocations.MouseDown += new System.Windows.Forms.MouseEventHandler(this.listViewLocations_MouseDown);
             // 
-            // namPanel1
+            // listPanel
             // 
-            this.namPanel1.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
+            this.listPanel.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
             | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
-            this.namPanel1.BackColor = System.Drawing.Color.White;
-            this.namPanel1.Controls.Add(this.listViewLocations);
-            this.namPanel1.Font = new System.Drawing.Font("Verdana", 8F);
-            this.namPanel1.Location = new System.Drawing.Point(3, 3);
-            this.namPanel1.Name = "namPanel1";
-            this.namPanel1.Size = new System.Drawing.Size(777, 458);
-            this.namPanel1.TabIndex = 1;
+            this.listPanel.BackColor = System.Drawing.Color.White;
+            this.listPanel.Controls.Add(this.listViewLocations);
+            this.listPanel.Font = new System.Drawing.Font("Verdana", 8F);
+            this.listPanel.Location = new System.Drawing.Point(3, 3);
+            this.listPanel.Name = "listPanel";
+            this.listPanel.Size = new System.Drawing.Size(777, 458);
+            this.listPanel.TabIndex = 1;
             // 
-            // namPanel2
+            // borderPanel
             // 
-            this.namPanel2.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
+            this.borderPanel.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
             | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
-            this.namPanel2.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(165)))), ((int)(((byte)(195)))), ((int)(((byte)(223)))));
-            this.namPanel2.Controls.Add(this.namPanel1);
-            this.namPanel2.Location = new System.Drawing.Point(17, 57);
-            this.namPanel2.Name = "namPanel2";
-            this.namPanel2.Size = new System.Drawing.Size(784, 464);
-            this.namPanel2.TabIndex = 2;
+            this.borderPanel.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(165)))), ((int)(((byte)(195)))), ((int)(((byte)(223)))));
+            this.borderPanel.Controls.Add(this.listPanel);
+            this.borderPanel.Location = new System.Drawing.Point(17, 57);
+            this.borderPanel.Name = "borderPanel";
+            this.borderPanel.Size = new System.Drawing.Size(784, 464);
+            this.borderPanel.TabIndex = 2;
             // 
             // indexedSourcesAllItemControl1
             // 
@@ -334,11 +334,11 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.IndexedSources
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.BackColor = System.Drawing.Color.Transparent;
             this.Controls.Add(this.indexedSourcesAllItemControl1);
-            this.Controls.Add(this.namPanel2);
+            this.Controls.Add(this.borderPanel);
             this.Name = "IndexedSourcesListControl";
             this.Size = new System.Drawing.Size(818, 542);
-            this.namPanel1.ResumeLayout(false);
-            this.namPanel2.ResumeLayout(false);
+            this.listPanel.ResumeLayout(false);
+            this.borderPanel.ResumeLayout(false);
             this.ResumeLayout(false);
 
         }
@@ -350,8 +350,8 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.IndexedSources
         /// </summary>
 		private IContainer components;
 		private ListView listViewLocations;
-		private System.Windows.Forms.Panel namPanel1;
-        private System.Windows.Forms.Panel namPanel2;
+		private System.Windows.Forms.Panel listPanel;
+        private System.Windows.Forms.Panel borderPanel;
         private IndexedSourcesAllItemControl indexedSourcesAllItemControl1;
         #endregion
 
