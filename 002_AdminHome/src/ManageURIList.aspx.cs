@@ -40,24 +40,24 @@ namespace Zallavio.SearchEngine.Admin
 						Session["directory"]=dir;
 						this.DataAccess.Open();
 						documents=this.GetViewDocuments();
-						ArrayList contentCategories=(DataAccess.GetLocationCategories());
+						ArrayList locationCategories=(DataAccess.GetLocationCategories());
 						locationNames=new ArrayList();
-						foreach(LocationCategoryRecord rec in contentCategories)
+						foreach(LocationCategoryRecord rec in locationCategories)
 							locationNames.Add(rec.Name);
-						Session["locationRecords"]=contentCategories;
+						Session["locationRecords"]=locationCategories;
 						Session["locationNames"]=locationNames;
-						SecurityGroupRecordList categories=(DataAccess.GetSecurityGroups());
+						SecurityGroupRecordList securityGroups=(DataAccess.GetSecurityGroups());
 						securityNames=new ArrayList();
-						foreach(SecurityGroupRecord rec in categories)
+						foreach(SecurityGroupRecord rec in securityGroups)
 							securityNames.Add(rec.Name);
-						Session["securityRecords"]=categories;
+						Session["securityRecords"]=securityGroups;
 						Session["securityNames"]=securityNames;
-						ArrayList securityCategories=(DataAccess.GetContentCategories());
+						ArrayList contentCategories=(DataAccess.GetContentCategories());
 						contentNames=new ArrayList();
-						foreach(ContentCategoryRecord rec in securityCategories)
+						foreach(ContentCategoryRecord rec in contentCategories)
 							contentNames.Add(rec.Name);
 						Session["contentNames"]=contentNames;						
-						Session["contentRecords"]=securityCategories;
+						Session["contentRecords"]=contentCategories;
 						dataAccess.Close();						
 						this.DocList.GridLines=GridLines.Both;
 						this.DocList.RepeatDirection=RepeatDirection.Vertical;
@@ -69,18 +69,15 @@ namespace Zallavio.SearchEngine.Admin
 						Page.DataBind();
 					}
 				}
-				catch(Exception a)
+				catch(Exception ex)
 				{
-					string messageP=a.Message;
-					throw a;
+					throw ex;
 				}
 			}
 			else
 			{
-				ArrayList securityCategories=(ArrayList)Session["locationRecords"];   
 				locationNames=(ArrayList)Session["locationNames"];
 				contentNames=(ArrayList)Session["contentNames"];
-				SecurityGroupRecordList categories=(SecurityGroupRecordList)Session["securityRecords"];   
 				securityNames=(ArrayList)Session["securityNames"];
 			}
 			ScriptRegisterWrapper.RegisterStartupScript(this.Page, "setDir",
@@ -113,9 +110,9 @@ namespace Zallavio.SearchEngine.Admin
             DocumentIndex index = null;
 			try
 			{
-                ArrayList docsUpdated=new ArrayList();				
+                ArrayList changedDocuments=new ArrayList();				
                 ArrayList uriToRemove = new ArrayList();
-				ArrayList updatedDocs=GetViewDocuments();
+				ArrayList viewDocuments=GetViewDocuments();
 
 				index = new DocumentIndex(Configuration);
 				foreach(DataListItem item in DocList.Items)
@@ -127,49 +124,49 @@ namespace Zallavio.SearchEngine.Admin
                 }
 				else 
 				{	
-					Zallavio.SearchEngine.Documents.Document docUpdated = null;
-					Zallavio.SearchEngine.Documents.Document rec=((DocumentRow)(item.FindControl("dataRow"))).DocRec;
-					foreach(Zallavio.SearchEngine.Documents.Document dd in updatedDocs)
-						if(rec.Uri.AbsoluteUri==dd.Uri.AbsoluteUri)
-							if(rec.DontIndex!=dd.DontIndex || rec.LocationCategory.Name!=dd.LocationCategory.Name ||
-                                !AllContentsMatching(rec, dd) || !AllSecurityGroupsMatching(rec, dd))
-									docUpdated=dd;
+					Zallavio.SearchEngine.Documents.Document changedDocument = null;
+					Zallavio.SearchEngine.Documents.Document editedDocument=((DocumentRow)(item.FindControl("dataRow"))).DocRec;
+					foreach(Zallavio.SearchEngine.Documents.Document viewDocument in viewDocuments)
+						if(editedDocument.Uri.AbsoluteUri==viewDocument.Uri.AbsoluteUri)
+							if(editedDocument.DontIndex!=viewDocument.DontIndex || editedDocument.LocationCategory.Name!=viewDocument.LocationCategory.Name ||
+                                !AllContentsMatching(editedDocument, viewDocument) || !AllSecurityGroupsMatching(editedDocument, viewDocument))
+									changedDocument=viewDocument;
 
-                    if (docUpdated != null)
+                    if (changedDocument != null)
                     {
-                        docUpdated.LocationCategory = rec.LocationCategory;
-                        docUpdated.DontIndex = rec.DontIndex;
-						docUpdated.ContentCategories.Clear();
-						docUpdated.ContentCategories.AddRange(rec.ContentCategories);
-						docUpdated.SecurityGroups.Clear();
-						docUpdated.SecurityGroups.AddRange(rec.SecurityGroups);
-                        docsUpdated.Add(docUpdated);
+                        changedDocument.LocationCategory = editedDocument.LocationCategory;
+                        changedDocument.DontIndex = editedDocument.DontIndex;
+						changedDocument.ContentCategories.Clear();
+						changedDocument.ContentCategories.AddRange(editedDocument.ContentCategories);
+						changedDocument.SecurityGroups.Clear();
+						changedDocument.SecurityGroups.AddRange(editedDocument.SecurityGroups);
+                        changedDocuments.Add(changedDocument);
                     }
 				}
 				}
 
-				int docsCount=updatedDocs.Count;
+				int docsCount=viewDocuments.Count;
 				for(int i=0; i<uriToRemove.Count; i++)
 				{
 					Uri uri=((Uri)uriToRemove[i]);
 					index.RemoveDocument(uri.AbsoluteUri);
-					for(int j=0; j<updatedDocs.Count; j++)
-						if(uri.AbsoluteUri == ((Zallavio.SearchEngine.Documents.Document)updatedDocs[j]).Uri.AbsoluteUri)
+					for(int j=0; j<viewDocuments.Count; j++)
+						if(uri.AbsoluteUri == ((Zallavio.SearchEngine.Documents.Document)viewDocuments[j]).Uri.AbsoluteUri)
 						{
-							updatedDocs.RemoveAt(j);
+							viewDocuments.RemoveAt(j);
 							break;
 						}
 				}
                 if(uriToRemove.Count == docsCount)
                     NoDocLabel.Text = "No documents";
 
-				foreach(Zallavio.SearchEngine.Documents.Document doc in docsUpdated)
+				foreach(Zallavio.SearchEngine.Documents.Document doc in changedDocuments)
                 {
                     index.UpdateDocumentCategories(doc);
                     index.UpdateDocumentSecurityGroups(doc);
                 }
 
-				DocList.DataSource=updatedDocs;
+				DocList.DataSource=viewDocuments;
 				DocList.DataBind();
 				statusLB.Text="Saved.";
 				ScriptRegisterWrapper.RegisterStartupScript(this.Page, "refresh",
@@ -255,8 +252,8 @@ namespace Zallavio.SearchEngine.Admin
 			string scheme;
 			string uriScheme;
 			string host;
-			string locationUri;
-			string uriPathify;
+			string directoryPath;
+			string documentPath;
 			DocumentIndex di=new DocumentIndex(this.Configuration);
 			try
 			{
@@ -264,24 +261,24 @@ namespace Zallavio.SearchEngine.Admin
 				ArrayList docs=di.GetIndexedDocuments();
 				if (dir.StartsWith("file://") && dir.EndsWith(":"))
 					dir = dir + "/";
-				Uri locationUrix=new Uri(dir);
-				scheme=locationUrix.Scheme;
+				Uri directoryUri=new Uri(dir);
+				scheme=directoryUri.Scheme;
 				foreach(Zallavio.SearchEngine.Documents.Document doc in docs)
 				{
 					schemeDomain=false;
 					uriPathOrEmpty=false;
 					Uri uri=doc.Uri;
 					uriScheme=uri.Scheme;
-					locationUri=locationUrix.PathAndQuery.ToString().ToUpper();
-					uriPathify=uri.PathAndQuery.ToString().ToUpper();
+					directoryPath=directoryUri.PathAndQuery.ToString().ToUpper();
+					documentPath=uri.PathAndQuery.ToString().ToUpper();
 					uriSegments=doc.Uri.Segments;
 					dirSegments=new Uri(dir).Segments;
 					if (scheme == uriScheme && scheme != "file")
 					{
-						if (uri.Host.ToString().ToUpper()==locationUrix.Host.ToString().ToUpper())
+						if (uri.Host.ToString().ToUpper()==directoryUri.Host.ToString().ToUpper())
 							schemeDomain=true;
-						if(uri.Host.ToString().Length>locationUrix.Host.ToString().Length)
-							if(locationUrix.Host.ToString().ToUpper().Insert(0,"WWW.")==uri.Host.ToString().ToUpper())
+						if(uri.Host.ToString().Length>directoryUri.Host.ToString().Length)
+							if(directoryUri.Host.ToString().ToUpper().Insert(0,"WWW.")==uri.Host.ToString().ToUpper())
 								schemeDomain=true;
 					}
 
@@ -290,7 +287,7 @@ namespace Zallavio.SearchEngine.Admin
 
 					if(schemeDomain)
 					{
-						if(locationUri==uriPathify)
+						if(directoryPath==documentPath)
 							uriPathOrEmpty=true;
 						else if(dirSegments.Length==uriSegments.Length || dirSegments.Length == uriSegments.Length-1)
 						{
