@@ -97,8 +97,8 @@ namespace Zallavio.SearchEngine.Admin
 			{
 				contentNames = (ArrayList) Session["contentNames"];
 				
-				foreach (object _name in contentNames)
-					if ((string) _name == TBNewCategory.Text)
+				foreach (string _name in contentNames)
+					if (_name == TBNewCategory.Text)
 						_recordExists = true;
 
                 dataAccess.Open();
@@ -131,8 +131,8 @@ namespace Zallavio.SearchEngine.Admin
             try
             {
                 LMessage.Text = "";
-                ArrayList _cannotBeRemoved = new ArrayList();
-                StringBuilder _removedMessages = new StringBuilder();
+                ArrayList _toBeRemoved = new ArrayList();
+                StringBuilder _categoriesInUse = new StringBuilder();
 
                 dataAccess = (XmlDataAccess)Session["dataAccess"];
                 contentNames = (ArrayList)Session["contentNames"];
@@ -147,7 +147,7 @@ namespace Zallavio.SearchEngine.Admin
                     bool _containsDefault = false;
                     if (_item.Value != ContentCategoryRecord.DefaultName)
                     {
-                        _cannotBeRemoved.Add(_item);
+                        _toBeRemoved.Add(_item);
                     }
                     else
                         _containsDefault = true;
@@ -159,7 +159,7 @@ namespace Zallavio.SearchEngine.Admin
                         {
                             if (_item.Value != ContentCategoryRecord.DefaultName)
                             {
-                                _cannotBeRemoved.Add(_item);
+                                _toBeRemoved.Add(_item);
                             }
                             else
                                 _containsDefault = true;
@@ -174,7 +174,7 @@ namespace Zallavio.SearchEngine.Admin
 
                     //remove those gathered that are not used for anything.
                     int _ind;
-                    foreach (ListItem _it in _cannotBeRemoved)
+                    foreach (ListItem _it in _toBeRemoved)
                     {
                         if (!_doci.IsContentUsed(_it.Value))
                         {
@@ -193,12 +193,12 @@ namespace Zallavio.SearchEngine.Admin
                         }
                         else
                         {
-                            _removedMessages.Append(_it.Value);
-                            _removedMessages.Append(",");
+                            _categoriesInUse.Append(_it.Value);
+                            _categoriesInUse.Append(",");
                         }
                     }
-                    if (_removedMessages.Length > 0)
-                        LMessage.Text += "The content categories: " + _removedMessages.ToString().Substring(0, _removedMessages.Length - 1) + " can only be removed after removing the documents assigned to them (from the Manage Indexed Documents page).";
+                    if (_categoriesInUse.Length > 0)
+                        LMessage.Text += "The content categories: " + _categoriesInUse.ToString().Substring(0, _categoriesInUse.Length - 1) + " can only be removed after removing the documents assigned to them (from the Manage Indexed Documents page).";
 
 
                     dataAccess.Close();

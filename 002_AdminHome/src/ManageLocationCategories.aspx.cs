@@ -108,8 +108,8 @@ namespace Zallavio.SearchEngine.Admin
 				ArrayList _loadedLocations = dataAccess.GetLocationCategories();
 				bool _locationExists = false;
 				// Check for existence.
-				foreach ( object _name in _loadedLocations )
-					if (((LocationCategoryRecord) _name).Name == TBLocationName.Text)
+				foreach ( LocationCategoryRecord _location in _loadedLocations )
+					if (_location.Name == TBLocationName.Text)
 						_locationExists = true;
 
 				if ((! _locationExists))
@@ -153,28 +153,28 @@ namespace Zallavio.SearchEngine.Admin
                 int _index = LBUri.SelectedIndex;
 
                 //gather all the locations to be removed
-                Hashtable _indsAndLocNamesAndSelIndexes = new Hashtable();
+                Hashtable _locationsToRemove = new Hashtable();
                 bool _containsDefault = false;
-                string _cn = GetCategoryNameFromValue(LBUri.SelectedItem.Value);
-                if (_cn != Zallavio.SearchEngine.DataAccess.IndexableSourceRecords.UnassignedDocuments.DefaultLocationName)
-                    _indsAndLocNamesAndSelIndexes.Add(_cn, _index);
+                string _locationName = GetCategoryNameFromValue(LBUri.SelectedItem.Value);
+                if (_locationName != Zallavio.SearchEngine.DataAccess.IndexableSourceRecords.UnassignedDocuments.DefaultLocationName)
+                    _locationsToRemove.Add(_locationName, _index);
                 else
                     _containsDefault = true;
 
                 while (_index++ < (LBUri.Items.Count - 1))
                 {
                     ListItem _item = LBUri.Items[_index];
-                    _cn = GetCategoryNameFromValue(_item.Value);
+                    _locationName = GetCategoryNameFromValue(_item.Value);
                     if (_item.Selected)
                     {
-                        if (_cn != Zallavio.SearchEngine.DataAccess.IndexableSourceRecords.UnassignedDocuments.DefaultLocationName)
-                            _indsAndLocNamesAndSelIndexes.Add(_cn, _index);
+                        if (_locationName != Zallavio.SearchEngine.DataAccess.IndexableSourceRecords.UnassignedDocuments.DefaultLocationName)
+                            _locationsToRemove.Add(_locationName, _index);
                         else
                             _containsDefault = true;
                     }
 
                 }
-                RemoveSelectedLocations(_indsAndLocNamesAndSelIndexes);
+                RemoveSelectedLocations(_locationsToRemove);
 
                 if (_containsDefault)
                 {
@@ -195,7 +195,7 @@ namespace Zallavio.SearchEngine.Admin
 		}
         private void RemoveSelectedLocations(Hashtable locAndIndexesToBeRemoved)
         {
-            StringBuilder _removedMessages = new StringBuilder();
+            StringBuilder _locationsInUse = new StringBuilder();
             ArrayList _removed = new ArrayList();
             DocumentIndex _doci = new Zallavio.SearchEngine.Index.DocumentIndex(this.Configuration);
             try
@@ -210,15 +210,15 @@ namespace Zallavio.SearchEngine.Admin
                     }
                     else
                     {
-                        _removedMessages.Append(_locName);
-                        _removedMessages.Append(",");
+                        _locationsInUse.Append(_locName);
+                        _locationsInUse.Append(",");
                     }
                 }
                 _removed.Sort();
                 for (int i = (_removed.Count - 1); i >= 0; i--)
                     locationNameRoot.RemoveAt(Convert.ToInt32(_removed[i]));
-                if (_removedMessages.Length > 0)
-                    LMessage.Text += "The location category(s): '" + _removedMessages.ToString().Substring(0, _removedMessages.Length - 1) + "' can only be removed after documents assigned to them are reassigned.";
+                if (_locationsInUse.Length > 0)
+                    LMessage.Text += "The location category(s): '" + _locationsInUse.ToString().Substring(0, _locationsInUse.Length - 1) + "' can only be removed after documents assigned to them are reassigned.";
             }
             finally
             {
@@ -243,7 +243,7 @@ namespace Zallavio.SearchEngine.Admin
 		protected void BEditLocation_Click(object sender, System.EventArgs e)
 		{
 			LMessage.Text = "";
-			string _removedLocationName = "";
+			string _selectedValue = "";
 			if (LBUri.SelectedItem != null )
 			{
 				if (TBLocationName.Text == "")
@@ -252,13 +252,13 @@ namespace Zallavio.SearchEngine.Admin
 				}
 				else if (LBUri.SelectedItem.Value != Zallavio.SearchEngine.DataAccess.IndexableSourceRecords.UnassignedDocuments.DefaultLocationName)
 				{
-					_removedLocationName = LBUri.SelectedItem.Value;
+					_selectedValue = LBUri.SelectedItem.Value;
 			
 					dataAccess = (XmlDataAccess) Session["dataAccess"];
 					locationNameRoot = (ArrayList) Session["locationNameRoot"];
 
                     this.DataAccess.Open();
-					LocationCategoryRecord _record = this.DataAccess.GetLocationCategoryRecord(GetCategoryNameFromValue(_removedLocationName));
+					LocationCategoryRecord _record = this.DataAccess.GetLocationCategoryRecord(GetCategoryNameFromValue(_selectedValue));
 					_record.Name = TBLocationName.Text;
 					_record.Root = TBLocationRoot.Text;
 										
@@ -270,7 +270,7 @@ namespace Zallavio.SearchEngine.Admin
 
 						for (int i=0; i<locationNameRoot.Count; i++)
 						{
-							if (locationNameRoot[i].ToString() == _removedLocationName)
+							if (locationNameRoot[i].ToString() == _selectedValue)
 							{
 								_ind = i;
 							}

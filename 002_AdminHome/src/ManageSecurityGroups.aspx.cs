@@ -52,10 +52,10 @@ namespace Zallavio.SearchEngine.Admin
 			{
 				Session["dataAccess"]=DataAccess;
 				DataAccess.Open();
-				SecurityGroupRecordList locCats = DataAccess.GetSecurityGroups();
-				locCats.Sort();
+				SecurityGroupRecordList securityGroups = DataAccess.GetSecurityGroups();
+				securityGroups.Sort();
                 
-				foreach(SecurityGroupRecord s in locCats)
+				foreach(SecurityGroupRecord s in securityGroups)
 				{
                     if (s.Name != SecurityGroupRecord.EveryoneGroupName)
                         securityGroupNameRoot.Add (s.Name+" -> "+s.Root);
@@ -133,7 +133,7 @@ namespace Zallavio.SearchEngine.Admin
             }
 		}
 
-		private void RemoveSelectedSecurityGroups(Hashtable locAndIndexesToBeRemoved)   
+		private void RemoveSelectedSecurityGroups(Hashtable groupsAndIndexesToBeRemoved)   
 		{
             StringBuilder inUseButNotEmptySecGroups = new StringBuilder();
             ArrayList indexesToRemove = new ArrayList();
@@ -142,12 +142,12 @@ namespace Zallavio.SearchEngine.Admin
             try
             {                
                 DataAccess.Open();
-                foreach(string securityGroup in locAndIndexesToBeRemoved.Keys)
+                foreach(string securityGroup in groupsAndIndexesToBeRemoved.Keys)
                 {
                     if(!di.IsSecurityGroupUsed(securityGroup))
                     {
                         di.RemoveSecurityGroup(securityGroup, false);
-                        indexesToRemove.Add(locAndIndexesToBeRemoved[securityGroup]);
+                        indexesToRemove.Add(groupsAndIndexesToBeRemoved[securityGroup]);
                     }
                     else
                     {
@@ -172,7 +172,7 @@ namespace Zallavio.SearchEngine.Admin
         
 		protected void BRemoveSecurity_Click(object sender, System.EventArgs e)
 		{
-            Hashtable locAndIndexesToBeRemoved = new Hashtable();
+            Hashtable groupsAndIndexesToBeRemoved = new Hashtable();
             bool defaultToBeRemoved = false;
             
 			LMessage.Text="";
@@ -184,9 +184,9 @@ namespace Zallavio.SearchEngine.Admin
             if(LBUri.SelectedItem != null)
             {
                 int i = LBUri.SelectedIndex;
-                string val = GetCategoryNameFromValue(LBUri.SelectedItem.Value);
-                if (val != SecurityGroupRecord.EveryoneGroupName)
-                    locAndIndexesToBeRemoved.Add(val, i);
+                string groupName = GetCategoryNameFromValue(LBUri.SelectedItem.Value);
+                if (groupName != SecurityGroupRecord.EveryoneGroupName)
+                    groupsAndIndexesToBeRemoved.Add(groupName, i);
                 else
                     defaultToBeRemoved = true;
 
@@ -196,18 +196,18 @@ namespace Zallavio.SearchEngine.Admin
                     if (i < LBUri.Items.Count)
                     {
                         ListItem item = LBUri.Items[i];
-                        val = GetCategoryNameFromValue(item.Value);
+                        groupName = GetCategoryNameFromValue(item.Value);
                         if (item.Selected)
                         {
-                            if (val != SecurityGroupRecord.EveryoneGroupName)
-                                locAndIndexesToBeRemoved.Add(val, i);
+                            if (groupName != SecurityGroupRecord.EveryoneGroupName)
+                                groupsAndIndexesToBeRemoved.Add(groupName, i);
                             else
                                 defaultToBeRemoved = true;
                         }
                     }
                 } while (i < LBUri.Items.Count - 1);
 
-                RemoveSelectedSecurityGroups(locAndIndexesToBeRemoved);
+                RemoveSelectedSecurityGroups(groupsAndIndexesToBeRemoved);
                 if (defaultToBeRemoved)
                     LMessage.Text += "The 'Default' location can't be removed";
 
@@ -237,7 +237,7 @@ namespace Zallavio.SearchEngine.Admin
         protected void BEditSecurity_Click(object sender, System.EventArgs e)
         {
             LMessage.Text="";
-            string itemSubstring = "";
+            string selectedValue = "";
             if(LBUri.SelectedItem != null)
             {
                 if (TBSecurityName.Text == "")
@@ -246,12 +246,11 @@ namespace Zallavio.SearchEngine.Admin
                 }
                 else if (LBUri.SelectedItem.Value != SecurityGroupRecord.EveryoneGroupName)
                 {
-                    ListItem item = LBUri.SelectedItem;
-                    itemSubstring = LBUri.SelectedItem.Value;                
+                    selectedValue = LBUri.SelectedItem.Value;                
                     dataAccess=(XmlDataAccess)Session["dataAccess"];
                     securityGroupNameRoot=(ArrayList)Session["securityGroupNameRoot"];
                     DataAccess.Open();
-                    SecurityGroupRecord rec=this.DataAccess.GetSecurityGroupRecord(GetCategoryNameFromValue(itemSubstring));
+                    SecurityGroupRecord rec=this.DataAccess.GetSecurityGroupRecord(GetCategoryNameFromValue(selectedValue));
                     rec.Name=TBSecurityName.Text;
                     rec.Root=TBSecurityRoot.Text;
                     bool updateSucceed=this.DataAccess.UpdateSecurityGroup(rec);
@@ -260,7 +259,7 @@ namespace Zallavio.SearchEngine.Admin
                         //update the list in the session variable
                         int indexToRemove=-1;
                         for(int i=0; i<securityGroupNameRoot.Count; i++)
-                            if(securityGroupNameRoot[i].ToString()==itemSubstring) 
+                            if(securityGroupNameRoot[i].ToString()==selectedValue) 
                                 indexToRemove=i;
                         if(indexToRemove>-1) 
                         {
