@@ -105,7 +105,7 @@ namespace Zallavio.SearchEngine.Admin
 
 			if(!IsPostBack)
 			{
-				InitDBTypes();
+				InitSourceTypes();
 			}
 		}
 		#endregion
@@ -121,23 +121,23 @@ namespace Zallavio.SearchEngine.Admin
 			SourceType[] values = ((SourceType[])Enum.GetValues(typeof(SourceType)));
 			for(int i = 0; i < values.Length ; i++)
 			{
-				SourceType s = values[i];
-				IndexableSourceFieldsAttribute att = IndexableSourceFieldsAttribute.GetAttribute(s);
+				SourceType sourceType = values[i];
+				IndexableSourceFieldsAttribute att = IndexableSourceFieldsAttribute.GetAttribute(sourceType);
 				if(att != null)
 				{				
-					hash += s.ToString() + ":{";
+					hash += sourceType.ToString() + ":{";
 					hash += "lt:\"" + ((att.LocationText != null)?att.LocationText.Replace("\\", "\\\\"):"") + "\", lte:" + (att.LocationText != null).ToString().ToLower();
 					hash += ",qt:\"" + ((att.QueryText != null)?att.QueryText.Replace("\\", "\\\\"):"") + "\", qte:"  + (att.QueryText != null).ToString().ToLower();
 					hash += ",ut:\"" + ((att.UniqueText != null)?att.UniqueText:"") + "\", ute:"  + (att.UniqueText != null).ToString().ToLower();
 					hash += ",rt:\"" + ((att.ResultURLText != null)?att.ResultURLText:"") + "\", rte:"  + (att.ResultURLText != null).ToString().ToLower();
 
-					IndexableSourceFieldHelpAttribute att2 = IndexableSourceFieldHelpAttribute.GetAttribute(s);
-					hash += ",lth:\"" + att2.LocationHelp.Replace("\\", "\\\\").Replace("\n", " ").Replace("'", "`") + "\"";
-					if(att2.QueryHelp != null) hash += ",qth:\"" + att2.QueryHelp.Replace("\\", "\\\\").Replace("\n", "\\\n") + "\"";
+					IndexableSourceFieldHelpAttribute helpAtt = IndexableSourceFieldHelpAttribute.GetAttribute(sourceType);
+					hash += ",lth:\"" + helpAtt.LocationHelp.Replace("\\", "\\\\").Replace("\n", " ").Replace("'", "`") + "\"";
+					if(helpAtt.QueryHelp != null) hash += ",qth:\"" + helpAtt.QueryHelp.Replace("\\", "\\\\").Replace("\n", "\\\n") + "\"";
 					else hash += ",qth:\"\"";
-					if(att2.UniqueHelp != null) hash += ",uth:\"" + att2.UniqueHelp.Replace("\\", "\\\\").Replace("\n", "\\\n") + "\"";
+					if(helpAtt.UniqueHelp != null) hash += ",uth:\"" + helpAtt.UniqueHelp.Replace("\\", "\\\\").Replace("\n", "\\\n") + "\"";
 					else hash += ",uth:\"\"";
-					if(att2.ResultURLHelp != null) hash += ",rth:\"" + att2.ResultURLHelp.Replace("\\", "\\\\").Replace("\n", "\\\n") + "\"";
+					if(helpAtt.ResultURLHelp != null) hash += ",rth:\"" + helpAtt.ResultURLHelp.Replace("\\", "\\\\").Replace("\n", "\\\n") + "\"";
 					else hash += ",rth:\"\"";
 
 					hash += ", me:" + att.MoreOptions.ToString().ToLower();
@@ -150,8 +150,8 @@ namespace Zallavio.SearchEngine.Admin
 		}
 		#endregion
 
-		#region InitDBTypes()
-		public void InitDBTypes()
+		#region InitSourceTypes()
+		public void InitSourceTypes()
 		{
 			System.Type enumType = typeof(SourceType);
 			sourceTypeDD.Items.Clear();
@@ -260,8 +260,6 @@ namespace Zallavio.SearchEngine.Admin
 		#region SetHelpTexts
 		private void SetHelpTexts()
 		{
-			IndexableSourceFieldHelpAttribute att2 = IndexableSourceFieldHelpAttribute.GetAttribute((SourceType)Enum.Parse(typeof(SourceType),sourceTypeDD.SelectedItem.ToString(),false));
-			
 			helpPopUpLocation.HelpText = "..";
 			helpPopUpQuery.HelpText = "..";
 			helpPopUpUnique.HelpText = "..";
@@ -325,7 +323,6 @@ namespace Zallavio.SearchEngine.Admin
 		private void FillSourceList()
 		{
 			SourcesLB.Items.Clear();
-			IndexableSourceRecord r = IndexableSourceRecordFactory.CreateRecord(KeywordIndexableSourceRecord.SourceType, "All", "", "", "");
 			SourcesLB.Items.Add("All");
 			foreach(IndexableSourceRecord record in existingSources)
 			{

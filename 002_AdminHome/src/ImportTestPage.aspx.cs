@@ -200,10 +200,10 @@ namespace Zallavio.SearchEngine.Admin
 		private IAsyncResult StartAsync()
 		{
 			StartDelegate d = new StartDelegate(activeControl.DoProcess);
-			return d.BeginInvoke(RunnableProcesses.Import, MyCallback, null);
+			return d.BeginInvoke(RunnableProcesses.Import, EndAsync, null);
 		}
 
-		void MyCallback(IAsyncResult ar)
+		void EndAsync(IAsyncResult ar)
 		{
 			StartDelegate d = (StartDelegate)((System.Runtime.Remoting.Messaging.AsyncResult)ar).AsyncDelegate;
 			try

@@ -141,7 +141,7 @@ namespace Zallavio.SearchEngine.Admin
 				IndexableSourceRecord record = IndexableSourceRecordFactory.CreateRecord(testType, location, query, uniqueField, resultURL);
 				record.SetExtensionData(extensionData);
 
-				di.ReaderExceptionOccurred += new ReaderExceptionOccurredEventHandler(dsDisco_ExceptionOccurred);
+				di.ReaderExceptionOccurred += new ReaderExceptionOccurredEventHandler(DocumentIndex_ReaderExceptionOccurred);
 
 				di.GetImportSample(record, TestSet, 10, null);
 			}
@@ -159,7 +159,6 @@ namespace Zallavio.SearchEngine.Admin
 			{
 				if(di != null)
 				{
-					int numItems = di.ItemsImported;
 					di.Close();
 				}
 
@@ -168,7 +167,7 @@ namespace Zallavio.SearchEngine.Admin
 			}
 		}
 
-		private void dsDisco_ExceptionOccurred(object sender, ReaderExceptionOccurredEventArgs e)
+		private void DocumentIndex_ReaderExceptionOccurred(object sender, ReaderExceptionOccurredEventArgs e)
 		{
 			if (ImportExceptionOccurred != null)
 				ImportExceptionOccurred(this, e);

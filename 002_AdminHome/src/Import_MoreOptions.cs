@@ -23,7 +23,7 @@ namespace Zallavio.SearchEngine.Admin
 		
 		#endregion
 
-		private Hashtable _extension
+		private Hashtable extensionData
 		{
 			get {return Zallavio.SearchEngine.Web.ConfigurationEditor.Web.MoreOptionsControl.GetData(controlID,Page);}
 		}
@@ -52,54 +52,53 @@ namespace Zallavio.SearchEngine.Admin
 		#region AddEditors()
 		private void AddEditors()
 		{
-			ArrayList keys = new ArrayList(_extension.Keys);
+			ArrayList keys = new ArrayList(extensionData.Keys);
 			keys.Sort();
-			foreach(string s in keys)
+			foreach(string name in keys)
 			{
-				object o = _extension[s];
+				object value = extensionData[name];
 
-				ConfigurationPropertyAttribute att;
-				if(o is System.Collections.ArrayList)
+				ConfigurationPropertyAttribute attribute;
+				if(value is System.Collections.ArrayList)
 				{
-					att = new ConfigurationPropertyAttribute("",null,"",ConfigurationPropertyAttribute.DataType.LIST,null,null,null,typeof(string));
+					attribute = new ConfigurationPropertyAttribute("",null,"",ConfigurationPropertyAttribute.DataType.LIST,null,null,null,typeof(string));
 				}
 				else
 				{
-					att = new ConfigurationPropertyAttribute("",null,"",ConfigurationPropertyAttribute.DataType.LITERAL,null,null,null,null);
+					attribute = new ConfigurationPropertyAttribute("",null,"",ConfigurationPropertyAttribute.DataType.LITERAL,null,null,null,null);
 				}
-				Control retVal=null;
-				retVal=null;
+				Control editor=null;
 				
 				
 				#region determine type of property value and add editor
-				if(TextValueEditor.IsEditorForType(o.GetType()))
+				if(TextValueEditor.IsEditorForType(value.GetType()))
 				{
-					retVal = new TextValueEditor(att);
+					editor = new TextValueEditor(attribute);
 				}
-				else if (BooleanValueEditor.IsEditorForType(o.GetType()))
+				else if (BooleanValueEditor.IsEditorForType(value.GetType()))
 				{
-					retVal = new BooleanValueEditor(att);
+					editor = new BooleanValueEditor(attribute);
 				}
-				else if (ListValueEditor.IsEditorForType(o.GetType()))
+				else if (ListValueEditor.IsEditorForType(value.GetType()))
 				{
-					retVal = new ListValueEditor(att);
+					editor = new ListValueEditor(attribute);
 				}
-				else if (HashtableValueEditor.IsEditorForType(o.GetType()))
+				else if (HashtableValueEditor.IsEditorForType(value.GetType()))
 				{
-					retVal = new HashtableValueEditor(att);
+					editor = new HashtableValueEditor(attribute);
 				}
-				else if (EnumValueEditor.IsEditorForType(o.GetType()))
+				else if (EnumValueEditor.IsEditorForType(value.GetType()))
 				{
-					retVal = new EnumValueEditor(Enum.GetNames(o.GetType()),o.GetType(), null);
+					editor = new EnumValueEditor(Enum.GetNames(value.GetType()),value.GetType(), null);
 				}
 				#endregion
 				
-				if(retVal != null)
+				if(editor != null)
 				{
-					propertyControls.Add(s,retVal);
-					((IValueEditor)retVal).LabelText = s;
-					((IValueEditor)retVal).Value = o;
-					Page.FindControl("Form1").Controls.Add(retVal);
+					propertyControls.Add(name,editor);
+					((IValueEditor)editor).LabelText = name;
+					((IValueEditor)editor).Value = value;
+					Page.FindControl("Form1").Controls.Add(editor);
 				}					
 			}
 		}
