@@ -22,10 +22,10 @@ namespace Zallavio.SearchEngine.Admin {
             Setup();
 
             //add the help pop up control and set the text
-            Zallavio.SearchEngine.Web.ConfigurationEditor.Web.HelpPopUp h = new Zallavio.SearchEngine.Web.ConfigurationEditor.Web.HelpPopUp();
-            h.HelpText = "Document URLs can be added manually to the index here.  They will be indexed with the next build index operation.";
+            Zallavio.SearchEngine.Web.ConfigurationEditor.Web.HelpPopUp helpPopUp = new Zallavio.SearchEngine.Web.ConfigurationEditor.Web.HelpPopUp();
+            helpPopUp.HelpText = "Document URLs can be added manually to the index here.  They will be indexed with the next build index operation.";
 
-            HelpPH.Controls.Add( h);
+            HelpPH.Controls.Add( helpPopUp);
         }
 
         #region Web Form Designer generated code
@@ -61,23 +61,23 @@ namespace Zallavio.SearchEngine.Admin {
                     di.Close();
                     return;
                 }
-                DocumentRecord d = new DocumentRecord(uri, false);
+                DocumentRecord record = new DocumentRecord(uri, false);
                 
                 try{
-                    di.AddDocument(new Zallavio.SearchEngine.Documents.Document(d, this.Configuration));
+                    di.AddDocument(new Zallavio.SearchEngine.Documents.Document(record, this.Configuration));
                 }
                 finally{
                     di.Close();
                 }
 
                 //script to refresh the left frame
-				  int lastSegment = uri.AbsoluteUri.LastIndexOf("/");
-				  if (lastSegment <= 8){ //it's the domain
-						lastSegment = uri.AbsoluteUri.Length;
+				  int lastSlash = uri.AbsoluteUri.LastIndexOf("/");
+				  if (lastSlash <= 8){ //it's the domain
+						lastSlash = uri.AbsoluteUri.Length;
 				  }
-                string s = uri.AbsoluteUri.Substring(0,lastSegment);
+                string directory = uri.AbsoluteUri.Substring(0,lastSlash);
                 ScriptRegisterWrapper.RegisterStartupScript(this.Page, "refresh", "<script type='text/javascript'>top.left.location.reload();"+
-                "top.right2.location.href='ManageURIList.aspx?directory="+HttpUtility.UrlEncode(s)+"';</script>");
+                "top.right2.location.href='ManageURIList.aspx?directory="+HttpUtility.UrlEncode(directory)+"';</script>");
 
             }
             else{

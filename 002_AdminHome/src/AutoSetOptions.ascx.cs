@@ -54,21 +54,21 @@ namespace Zallavio.SearchEngine.Admin {
 
         protected void Page_Load(object sender, System.EventArgs e){
             //add the help pop up control and set the text
-            Zallavio.SearchEngine.Web.ConfigurationEditor.Web.HelpPopUp h = new Zallavio.SearchEngine.Web.ConfigurationEditor.Web.HelpPopUp();
+            Zallavio.SearchEngine.Web.ConfigurationEditor.Web.HelpPopUp helpPopUp = new Zallavio.SearchEngine.Web.ConfigurationEditor.Web.HelpPopUp();
             if(this.Type == CategoryType.Location){
-                 h.HelpText = "Automatically assigns documents to location categories, based on the location root (and any plug-in specified).  Useful when a category has been added after documents have already been imported.  Check the check box to reassign documents that have already been assigned to a category, leave it unchecked to only assign documents that are currently in the default category.";
+                 helpPopUp.HelpText = "Automatically assigns documents to location categories, based on the location root (and any plug-in specified).  Useful when a category has been added after documents have already been imported.  Check the check box to reassign documents that have already been assigned to a category, leave it unchecked to only assign documents that are currently in the default category.";
                  this.LTitle.Text ="Auto assign documents to locations";
             }
             else if (this.Type == CategoryType.Content){
-                h.HelpText = "Automatically assigns documents to content categories, based on logic from a plug-in specified.  Useful when a category has been added after documents have already been imported.  Check the check box to reassign documents that have already been assigned to a category, leave it unchecked to only assign documents that are currently in the default category.";
+                helpPopUp.HelpText = "Automatically assigns documents to content categories, based on logic from a plug-in specified.  Useful when a category has been added after documents have already been imported.  Check the check box to reassign documents that have already been assigned to a category, leave it unchecked to only assign documents that are currently in the default category.";
 				 this.LTitle.Text ="Auto assign documents to contents";
             }
             else{
 					 this.LTitle.Text ="Auto assign documents to security groups";
-                h.HelpText = "Automatically assigns documents to security groups, based on the root (and any plug-in specified).  Useful when a group has been added after documents have already been imported.  Check the check box to reassign documents that have already been assigned to a group, leave it unchecked to only assign documents that are currently in the default group.";
+                helpPopUp.HelpText = "Automatically assigns documents to security groups, based on the root (and any plug-in specified).  Useful when a group has been added after documents have already been imported.  Check the check box to reassign documents that have already been assigned to a group, leave it unchecked to only assign documents that are currently in the default group.";
             }
 
-            HelpAutoPH.Controls.Add(h);
+            HelpAutoPH.Controls.Add(helpPopUp);
         }
 
         #region Web Form Designer generated code

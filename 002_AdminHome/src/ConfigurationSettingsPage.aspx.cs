@@ -51,13 +51,11 @@ namespace Zallavio.SearchEngine.Admin {
             //there are SearchUnit level passwords that need to be kept
             //even if empty strings are specified.
             System.Collections.Hashtable valueEditorSet = editor.GetValueEditorSet();
-            ICollection passwordKeys = valueEditorSet.Keys;
+            ICollection editedProperties = valueEditorSet.Keys;
 
             Hashtable originalPasswordValues = new Hashtable();
-            foreach(System.Reflection.PropertyInfo pi in passwordKeys) {
-               object value;
+            foreach(System.Reflection.PropertyInfo pi in editedProperties) {
                if(((ConfigurationPropertyAttribute)pi.GetCustomAttributes(typeof(ConfigurationPropertyAttribute),true)[0]).IsPassword){
-                  value = valueEditorSet[pi];
                   originalPasswordValues[pi] = pi.GetValue(this.Configuration, null);
                }
             }
@@ -71,8 +69,8 @@ namespace Zallavio.SearchEngine.Admin {
                }
             }
 
-            ConfigurationManager m = new ConfigurationManager(IndexDirectory.AbsoluteFilePath);
-            m.SaveSettings(this.Configuration);
+            ConfigurationManager cm = new ConfigurationManager(IndexDirectory.AbsoluteFilePath);
+            cm.SaveSettings(this.Configuration);
             this.mesgLabel.Text = "Settings saved.";
          }
          catch(UnableToParseException ex) {

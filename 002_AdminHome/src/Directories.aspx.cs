@@ -85,13 +85,13 @@ namespace Zallavio.SearchEngine.Admin {
             if (URIs.Count > 0){
                 URIs.Sort();
 
-                int previ = 0;
+                int lastDirIndex = 0;
                 dirs.Add(URIs[0]);
                 for (int i=1; i<URIs.Count; i++){        
-                    if (URIs[i].ToString().ToUpper() != dirs[previ].ToString().ToUpper()){        
+                    if (URIs[i].ToString().ToUpper() != dirs[lastDirIndex].ToString().ToUpper()){        
                         // we treat uris as non-case significant - don't want duplicates because of case
                         dirs.Add(URIs[i]);
-                        previ++;
+                        lastDirIndex++;
                     } 
                 }
 
@@ -111,8 +111,8 @@ namespace Zallavio.SearchEngine.Admin {
                     string linkText = currHost;
                     Uri uri = new Uri(currHost);
                     if(IndexableSourceUri.UriIsIndexableSource(uri)){
-                        IndexableSourceRecord r = this.FindRecordById(IndexableSourceUri.GetSourceID(uri),sourceRecords);
-                        linkText = r.Location + " " + r.Query;
+                        IndexableSourceRecord source = this.FindRecordById(IndexableSourceUri.GetSourceID(uri),sourceRecords);
+                        linkText = source.Location + " " + source.Query;
                     }
                     this.PlaceHolder1.Controls.Add(new LiteralControl("<br><b>" + linkText+ "</b><br>"));
                     previousHost=currHost;

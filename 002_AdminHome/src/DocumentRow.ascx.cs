@@ -109,13 +109,13 @@ namespace Zallavio.SearchEngine.Admin {
 
             }
             set{
-                Zallavio.SearchEngine.Documents.Document doc = (Zallavio.SearchEngine.Documents.Document)value;
+                Zallavio.SearchEngine.Documents.Document doc = value;
                 this.HLuri.Target = "pageViewer";
                 this.HLuri.NavigateUrl = doc.Uri.AbsoluteUri;
                 this.HLuri.Text = doc.Uri.AbsoluteUri;
-                int s;
-                if ((s=HLuri.Text.IndexOf(Session["directory"].ToString()))>-1)
-                        HLuri.Text = "..."+HLuri.Text.Remove(0,s+Session["directory"].ToString().Length);
+                int directoryStart;
+                if ((directoryStart=HLuri.Text.IndexOf(Session["directory"].ToString()))>-1)
+                        HLuri.Text = "..."+HLuri.Text.Remove(0,directoryStart+Session["directory"].ToString().Length);
                 else if (HLuri.Text.IndexOf("/")>-1)
                     HLuri.Text = "..."+this.HLuri.Text.Substring( this.HLuri.Text.LastIndexOf("/"));
 

@@ -52,8 +52,8 @@ namespace Zallavio.SearchEngine.Admin {
         public void AddPath(string path){
             try{
                 string[] alreadyInFile = this.GetPaths();
-                foreach (string existingcp in alreadyInFile){
-                    if (existingcp.ToLower() == path.ToLower())
+                foreach (string existingPath in alreadyInFile){
+                    if (existingPath.ToLower() == path.ToLower())
                     {
                         return;
                     }

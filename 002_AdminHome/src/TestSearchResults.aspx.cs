@@ -21,9 +21,9 @@ namespace Zallavio.SearchEngine.Admin
 		protected void Page_Load(object sender, System.EventArgs e)
 		{
             Setup();
-            Zallavio.SearchEngine.Web.SearchResult sr = new Zallavio.SearchEngine.Web.SearchResult();
-			PlaceHolder1.Controls.Add(sr);
-			sr.IndexDirectory = IndexDirectory.AbsoluteFilePath;
+            Zallavio.SearchEngine.Web.SearchResult searchResult = new Zallavio.SearchEngine.Web.SearchResult();
+			PlaceHolder1.Controls.Add(searchResult);
+			searchResult.IndexDirectory = IndexDirectory.AbsoluteFilePath;
 		    
 		}
 

@@ -35,16 +35,16 @@ namespace Zallavio.SearchEngine.Admin
 				if (logFile.IndexOf('.') > -1 && logFile.Substring(logFile.LastIndexOf('.') + 1) == "txt")
 				{
                     LogListPlaceHolder.Controls.Add(new LiteralControl("<br>"));
-					LinkButton lb = new LinkButton();
-					string logText;
+					LinkButton logLink = new LinkButton();
+					string logName;
 					if (logFile.LastIndexOf(Path.DirectorySeparatorChar) > -1)
-						logText = logFile.Substring(logFile.LastIndexOf(Path.DirectorySeparatorChar) + 1);
+						logName = logFile.Substring(logFile.LastIndexOf(Path.DirectorySeparatorChar) + 1);
 					else
-						logText = logFile;
-					lb.Text = logText;
-					lb.Enabled = true;
-					lb.Command += new CommandEventHandler(linkB_Command);
-                    LogListPlaceHolder.Controls.Add(lb);
+						logName = logFile;
+					logLink.Text = logName;
+					logLink.Enabled = true;
+					logLink.Command += new CommandEventHandler(LogLink_Command);
+                    LogListPlaceHolder.Controls.Add(logLink);
 				}
 			}
 		}
@@ -83,16 +83,16 @@ namespace Zallavio.SearchEngine.Admin
             }
         }
 
-        private void linkB_Command(object sender, CommandEventArgs e)
+        private void LogLink_Command(object sender, CommandEventArgs e)
         {
             foreach (Control control in LogListPlaceHolder.Controls)
             {
                 if (control is LinkButton)
                     (control as LinkButton).Enabled = true;
             }
-            LinkButton bb = (LinkButton)sender;
-            currentFile = bb.Text;
-            bb.Enabled = false;
+            LinkButton clickedLink = (LinkButton)sender;
+            currentFile = clickedLink.Text;
+            clickedLink.Enabled = false;
             using (StreamReader r = new StreamReader(Path.Combine(Configuration.IndexDirectory, currentFile)))
             {
                 LogViewTextBox.Text = r.ReadToEnd();
