@@ -597,7 +597,7 @@ namespace Zallavio.Search.Tests
 
                 var assigner = Field<Zallavio.SearchEngine.Web.Design.IMT2.Content.AttributeEditor.AttributeAssignerControl>(tab, "assignerControl");
                 assigner.OnlyUnassigned = true;
-                Drive(() => { Call(tab, "MltsiEditor_AutoAssignRequested", null, EventArgs.Empty); WaitFor(() => assigner.Enabled); }, Click("OK"));
+                Drive(() => { Call(tab, "assignerControl_AutoAssignRequested", null, EventArgs.Empty); WaitFor(() => assigner.Enabled); }, Click("OK"));
                 Assert.Equal("/site", model.GetDocument(url).LocationCategory.Name);
                 Assert.Empty(unanswered);
 
@@ -608,13 +608,13 @@ namespace Zallavio.Search.Tests
                 Call(tab, "LocationsEditor_DocumentTypeSelected", null, "/home");
                 SelectAllDocuments(editor);
                 Assert.Equal(2, editor.GetDocumentPaths().Count);
-                Call(tab, "MltsiEditor_UnassignRequested", null, EventArgs.Empty);
+                Call(tab, "assignerControl_UnassignRequested", null, EventArgs.Empty);
                 Assert.Equal(UnassignedDocuments.DefaultLocationName, model.GetDocument(url).LocationCategory.Name);
 
                 Call(tab, "LocationsEditor_DocumentTypeSelected", null, UnassignedDocuments.DefaultLocationName);
                 SelectAllDocuments(editor);
                 assigner.attributeComboBox.ComboBox.SelectedItem = site;
-                Call(tab, "MltsiEditor_AssignRequested", null, EventArgs.Empty);
+                Call(tab, "assignerControl_AssignRequested", null, EventArgs.Empty);
                 Assert.Equal("/home", model.GetDocument(url).LocationCategory.Name);
 
                 editor.SelectedAttribute = site;
