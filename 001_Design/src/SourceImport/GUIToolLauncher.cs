@@ -13,12 +13,12 @@ namespace SourceImport
 {
     partial class GUIToolLauncher : Wizard.OperationDialogBase
     {
-        private CrawlErrorLog CollectionUI;
+        private CrawlErrorLog log;
         private IndexModel model;
-        private IndexableSourceEditorForm viewIndexFormController;
+        private IndexableSourceEditorForm editorForm;
         private Form parent;
         private EditMode mode;
-        private IndexableSourceRecord Record;
+        private IndexableSourceRecord sourceRecord;
         bool Finished = false;
 
         public EditMode Mode
@@ -29,8 +29,8 @@ namespace SourceImport
 
         public IndexableSourceRecord SourceRecord
         {
-            get { return Record; }
-            set { Record = value; }
+            get { return sourceRecord; }
+            set { sourceRecord = value; }
         }
 
         public bool IsImported
@@ -38,7 +38,7 @@ namespace SourceImport
             get { return Finished; }
         }
 
-        public GUIToolLauncher(Form parent, IndexModel model, CrawlErrorLog CollectionUI) : this(parent, model, CollectionUI, EditMode.New, null)
+        public GUIToolLauncher(Form parent, IndexModel model, CrawlErrorLog log) : this(parent, model, log, EditMode.New, null)
         {
 
         }
@@ -49,168 +49,167 @@ namespace SourceImport
 /// </summary>
 /// <param name="parent"></param>
 /// <param name="model"></param>
-/// <param name="CollectionUI"></param>
-/// <param name="choice"></param>
+/// <param name="log"></param>
+/// <param name="mode"></param>
 /// <param name="record"></param>
-        public GUIToolLauncher(Form parent, IndexModel model, CrawlErrorLog CollectionUI, EditMode choice, IndexableSourceRecord record)
+        public GUIToolLauncher(Form parent, IndexModel model, CrawlErrorLog log, EditMode mode, IndexableSourceRecord record)
         {
             this.parent = parent;
             this.model = model;
-            this.CollectionUI = CollectionUI;
-            Mode = choice;
+            this.log = log;
+            Mode = mode;
             SourceRecord = record;
         }
 
         public void Start()
         {
-            viewIndexFormController = new IndexableSourceEditorForm(FormMode);
+            editorForm = new IndexableSourceEditorForm(FormMode);
             if (Mode != EditMode.New)
             {
-                viewIndexFormController.SetSourceRecord(SourceRecord);
+                editorForm.SetSourceRecord(SourceRecord);
             }
             model.ReaderExceptionOccurred += new ReaderExceptionOccurredEventHandler(model_ReaderExceptionOccurred);
             model.ImportFinished += new EventHandler(model_ImportFinished);
 
-            viewIndexFormController.secondOptionCheckBox.Checked = model.Configuration.RespectsRobotsTXT;
-            viewIndexFormController.firstOptionCheckBox.Checked = model.Configuration.Logging;
-            viewIndexFormController.thirdOptionCheckBox.Checked = !model.Configuration.IgnoreLastModifiedDate;
-            viewIndexFormController.fourthOptionCheckBox.Checked = model.Configuration.UseFileSizeToIdentifyChange;
-            viewIndexFormController.secondOptionTextBox.Text = model.Configuration.IgnoreBlockBeginPattern;
-            viewIndexFormController.optionTextBox.Text = model.Configuration.IgnoreBlockEndPattern;
-            viewIndexFormController.moreOptionsCheckBox.Checked = model.Configuration.CrawlSubdomains;
-            viewIndexFormController.Save += new EventHandler(viewIndexFormController_Save);
-            viewIndexFormController.AddIndexingStarted(new EventHandler(viewIndexFormController_PreviewIndexableContentButton_Click));
+            editorForm.secondOptionCheckBox.Checked = model.Configuration.RespectsRobotsTXT;
+            editorForm.firstOptionCheckBox.Checked = model.Configuration.Logging;
+            editorForm.thirdOptionCheckBox.Checked = !model.Configuration.IgnoreLastModifiedDate;
+            editorForm.fourthOptionCheckBox.Checked = model.Configuration.UseFileSizeToIdentifyChange;
+            editorForm.secondOptionTextBox.Text = model.Configuration.IgnoreBlockBeginPattern;
+            editorForm.optionTextBox.Text = model.Configuration.IgnoreBlockEndPattern;
+            editorForm.moreOptionsCheckBox.Checked = model.Configuration.CrawlSubdomains;
+            editorForm.Save += new EventHandler(editorForm_Save);
+            editorForm.AddIndexingStarted(new EventHandler(editorForm_IndexingStarted));
 
-            viewIndexFormController.AddPauseChanged(new EventHandler(viewIndexFormController_PauseChanged));
+            editorForm.AddPauseChanged(new EventHandler(editorForm_PauseChanged));
 
-            viewIndexFormController.AddSelectRequested(new EventHandler(viewIndexFormController_CancelImport));
-            viewIndexFormController.AddTestRequested(new EventHandler(viewIndexFormController_PreviewRecordButton_Click));
-            viewIndexFormController.AddOkHandler(new EventHandler(viewIndexFormController_ShowLog));
-            viewIndexFormController.ShowDialog();
+            editorForm.AddSelectRequested(new EventHandler(editorForm_CancelImport));
+            editorForm.AddTestRequested(new EventHandler(editorForm_TestRequested));
+            editorForm.AddOkHandler(new EventHandler(editorForm_ShowLog));
+            editorForm.ShowDialog();
             
-            viewIndexFormController.Dispose();
+            editorForm.Dispose();
 
             model.ReaderExceptionOccurred -= new ReaderExceptionOccurredEventHandler(model_ReaderExceptionOccurred);
             model.ImportFinished -= new EventHandler(model_ImportFinished);
             
-            viewIndexFormController.RemovePauseChanged(new EventHandler(viewIndexFormController_PauseChanged));
-            viewIndexFormController.Save -= new EventHandler(viewIndexFormController_Save);
-            viewIndexFormController.RemoveIndexingStarted(new EventHandler(viewIndexFormController_PreviewIndexableContentButton_Click));
-            viewIndexFormController.RemoveSelectRequested(new EventHandler(viewIndexFormController_CancelImport));
-            viewIndexFormController.RemoveTestRequested(new EventHandler(viewIndexFormController_PreviewRecordButton_Click));
-            viewIndexFormController.RemoveOkHandler(new EventHandler(viewIndexFormController_ShowLog));
+            editorForm.RemovePauseChanged(new EventHandler(editorForm_PauseChanged));
+            editorForm.Save -= new EventHandler(editorForm_Save);
+            editorForm.RemoveIndexingStarted(new EventHandler(editorForm_IndexingStarted));
+            editorForm.RemoveSelectRequested(new EventHandler(editorForm_CancelImport));
+            editorForm.RemoveTestRequested(new EventHandler(editorForm_TestRequested));
+            editorForm.RemoveOkHandler(new EventHandler(editorForm_ShowLog));
 
         }
 
-        private void viewIndexFormController_PauseChanged(object sender, EventArgs e)
+        private void editorForm_PauseChanged(object sender, EventArgs e)
         {
             model.TogglePause();
         }
 
-        private void viewIndexFormController_Save(object sender, EventArgs e)
+        private void editorForm_Save(object sender, EventArgs e)
         {
 
-            if ((viewIndexFormController.secondOptionTextBox.TextLength > 0 && viewIndexFormController.optionTextBox.TextLength == 0) || (viewIndexFormController.secondOptionTextBox.TextLength == 0 && viewIndexFormController.optionTextBox.TextLength > 0))
+            if ((editorForm.secondOptionTextBox.TextLength > 0 && editorForm.optionTextBox.TextLength == 0) || (editorForm.secondOptionTextBox.TextLength == 0 && editorForm.optionTextBox.TextLength > 0))
             {
-                MessageBox.Show(viewIndexFormController, "If you provide one ignore block string, please provide the other as well.", "Error in ignore pattern entry", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(editorForm, "If you provide one ignore block string, please provide the other as well.", "Error in ignore pattern entry", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             else
             {
                 CopyControlsToConfiguration();
 
                 IndexableSourceRecord record = GetRecordCreated();
-                model.UpdateSourceRecord(Record, record);
+                model.UpdateSourceRecord(sourceRecord, record);
 
-                viewIndexFormController.Close();
+                editorForm.Close();
             }
         }
 
         private void model_ImportFinished(object sender, EventArgs e)
         {
             Finished = true;
-            viewIndexFormController.ShowIdleState();
-            viewIndexFormController.SetOkEnabled(CollectionUI.logText.Length > 0);
+            editorForm.ShowIdleState();
+            editorForm.SetOkEnabled(log.logText.Length > 0);
 
         }
 
         private void model_ReaderExceptionOccurred(object sender, ReaderExceptionOccurredEventArgs e)
         {
-            CollectionUI.OnReaderExceptionOccurred(sender, e);
+            log.OnReaderExceptionOccurred(sender, e);
             
         }
 
-        private void viewIndexFormController_ShowLog(object sender, EventArgs e)
+        private void editorForm_ShowLog(object sender, EventArgs e)
         {
-            CollectionUI.ShowLog(viewIndexFormController);
+            log.ShowLog(editorForm);
         }
 
-        private void viewIndexFormController_PreviewRecordButton_Click(object sender, EventArgs e)
+        private void editorForm_TestRequested(object sender, EventArgs e)
         {
-            SourceTestPresenter d = new SourceTestPresenter(viewIndexFormController, model, CollectionUI, GetRecordCreated());
-            d.Start();
+            new SourceTestPresenter(editorForm, model, log, GetRecordCreated()).Start();
         }
 
         private IndexableSourceRecord GetRecordCreated()
         {
-            SourceType SourceType = (SourceType)Enum.Parse(typeof(SourceType), viewIndexFormController.GetSelectedSourceName(), true);
+            SourceType sourceType = (SourceType)Enum.Parse(typeof(SourceType), editorForm.GetSelectedSourceName(), true);
             
             IndexableSourceRecord record = null;
 
-            if(viewIndexFormController.GetLocation() == "All Locations")
+            if(editorForm.GetLocation() == "All Locations")
             {
                 record = new AllIndexableSourceRecords();
             }
-            else if(viewIndexFormController.GetLocation() == UnassignedDocuments.DefaultLocationName)
+            else if(editorForm.GetLocation() == UnassignedDocuments.DefaultLocationName)
             {
                 record = new UnassignedDocuments();
             }
             else
             {
-                record = IndexableSourceRecordFactory.CreateRecord(SourceType, viewIndexFormController.GetLocation(), viewIndexFormController.Query, viewIndexFormController.GetUniqueColumn(), viewIndexFormController.GetResultUrl(), viewIndexFormController.GetExtensionData());
+                record = IndexableSourceRecordFactory.CreateRecord(sourceType, editorForm.GetLocation(), editorForm.Query, editorForm.GetUniqueColumn(), editorForm.GetResultUrl(), editorForm.GetExtensionData());
             }
 
             return record;
         }
 
-        private void viewIndexFormController_PreviewIndexableContentButton_Click(object sender, EventArgs e)
+        private void editorForm_IndexingStarted(object sender, EventArgs e)
         {
-            if ((viewIndexFormController.secondOptionTextBox.TextLength > 0 && viewIndexFormController.optionTextBox.TextLength == 0) || (viewIndexFormController.secondOptionTextBox.TextLength == 0 && viewIndexFormController.optionTextBox.TextLength > 0))
+            if ((editorForm.secondOptionTextBox.TextLength > 0 && editorForm.optionTextBox.TextLength == 0) || (editorForm.secondOptionTextBox.TextLength == 0 && editorForm.optionTextBox.TextLength > 0))
             {
-                MessageBox.Show(viewIndexFormController, "If you provide one ignore block string, please provide the other as well.", "Error in ignore pattern entry", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                viewIndexFormController.ShowIdleState();
+                MessageBox.Show(editorForm, "If you provide one ignore block string, please provide the other as well.", "Error in ignore pattern entry", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                editorForm.ShowIdleState();
                 return;
             }
 
             CopyControlsToConfiguration();
 
             IndexableSourceRecord record = GetRecordCreated();
-            if (Record != null)
-                record.ID = Record.ID;
+            if (sourceRecord != null)
+                record.ID = sourceRecord.ID;
             if (record.SourceType == SourceType.WebSite && !System.Uri.IsWellFormedUriString(((WebsiteBasedIndexableSourceRecord)record).GetWebsiteStartUrl(), UriKind.Absolute) ||
                     (record.SourceType == SourceType.FileSystem && !System.Uri.IsWellFormedUriString(((FileSystemFolderBasedSourceRecord)record).GetVirtualPath(), UriKind.Absolute)))
             {
-                MessageBox.Show(viewIndexFormController, "Please enter an absolute url with http or https.", "Error in Url", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                viewIndexFormController.ShowIdleState();
+                MessageBox.Show(editorForm, "Please enter an absolute url with http or https.", "Error in Url", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                editorForm.ShowIdleState();
                 return;
             }
-            model.Import(record, new IndexModel.UpdateProgressDelegate(viewIndexFormController.SetProgressStatus), new IndexModel.MessageDelegate(viewIndexFormController.SetStatusText));
+            model.Import(record, new IndexModel.UpdateProgressDelegate(editorForm.SetProgressStatus), new IndexModel.MessageDelegate(editorForm.SetStatusText));
         }
 
         private void CopyControlsToConfiguration()
         {
             // copies control values to configuration
-            model.Configuration.RespectsRobotsTXT = viewIndexFormController.secondOptionCheckBox.Checked;
-            model.Configuration.Logging = viewIndexFormController.firstOptionCheckBox.Checked;
-            model.Configuration.CrawlSubdomains = viewIndexFormController.moreOptionsCheckBox.Checked;
-            model.Configuration.IgnoreLastModifiedDate = !viewIndexFormController.thirdOptionCheckBox.Checked;
-            model.Configuration.UseFileSizeToIdentifyChange = viewIndexFormController.fourthOptionCheckBox.Checked;
-            model.Configuration.IgnoreBlockBeginPattern = viewIndexFormController.secondOptionTextBox.Text;
-            model.Configuration.IgnoreBlockEndPattern = viewIndexFormController.optionTextBox.Text;
+            model.Configuration.RespectsRobotsTXT = editorForm.secondOptionCheckBox.Checked;
+            model.Configuration.Logging = editorForm.firstOptionCheckBox.Checked;
+            model.Configuration.CrawlSubdomains = editorForm.moreOptionsCheckBox.Checked;
+            model.Configuration.IgnoreLastModifiedDate = !editorForm.thirdOptionCheckBox.Checked;
+            model.Configuration.UseFileSizeToIdentifyChange = editorForm.fourthOptionCheckBox.Checked;
+            model.Configuration.IgnoreBlockBeginPattern = editorForm.secondOptionTextBox.Text;
+            model.Configuration.IgnoreBlockEndPattern = editorForm.optionTextBox.Text;
 
             model.ApplyConfiguration(model.Configuration);
         }
 
-        private void viewIndexFormController_CancelImport(object sender, EventArgs e)
+        private void editorForm_CancelImport(object sender, EventArgs e)
         {
             model.CancelImport();
         }
