@@ -8,17 +8,17 @@ namespace Download
 {
     internal class RemoteIndexDownloader
     {
-        private Publishing.IRemoteStore indexManager;
+        private Publishing.IRemoteStore remoteStore;
         private string directoryWhereFilesAreStored;
         private Zallavio.SearchEngine.Web.IndexManagerTool2.Content.Publish.Republisher.Logger logger;
         private bool checkedFilesUpToDate;
-        private bool upToDate = true;
+        private bool filesMissing = true;
         private string[] filesInIndex;
 
-        public RemoteIndexDownloader(Publishing.IRemoteStore ftpIndexManager, string directoryWhereFilesAreStored,
+        public RemoteIndexDownloader(Publishing.IRemoteStore remoteStore, string directoryWhereFilesAreStored,
             Zallavio.SearchEngine.Web.IndexManagerTool2.Content.Publish.Republisher.Logger logger)
         {
-            this.indexManager = ftpIndexManager;
+            this.remoteStore = remoteStore;
             this.directoryWhereFilesAreStored = directoryWhereFilesAreStored;
             this.logger = logger;
         }
@@ -27,7 +27,7 @@ namespace Download
         {
             //get remote index directory listing:
             logger.Log("Opening connection to uploadWebpage and getting directory listing...");
-            filesInIndex = this.indexManager.GetRemoteIndexDirectoryList();
+            filesInIndex = this.remoteStore.GetRemoteIndexDirectoryList();
             string[] localFiles = Directory.GetFiles(directoryWhereFilesAreStored);
 
             //check that all files are there
@@ -46,7 +46,7 @@ namespace Download
                     break; //there are as yet undownloaded files, so no need to check further.
             }
             checkedFilesUpToDate = true;
-            this.upToDate = !upToDate;
+            filesMissing = !upToDate;
             return upToDate;
         }
 
@@ -61,10 +61,10 @@ namespace Download
                 return true;
             }
 
-            if (upToDate)
+            if (filesMissing)
             {
                 logger.Log("Downloading all the files");
-                return indexManager.Download(filesInIndex);
+                return remoteStore.Download(filesInIndex);
             }
             else
             {
@@ -75,11 +75,11 @@ namespace Download
                     if (remoteFile.ToLowerInvariant().EndsWith("idx")) //the only idx file should be the updated one from import, rest are unchanged, we only need this one.
                         idxFiles.Add(remoteFile);
                 }
-                return indexManager.Download(idxFiles.ToArray());
+                return remoteStore.Download(idxFiles.ToArray());
             }
         }
 
-        public string[] GetNumericDirectories()
+        public string[] GetOlderIndexFiles()
         {
             if(!checkedFilesUpToDate)
                 CheckRemoteDirectoriesPresent();

@@ -90,7 +90,7 @@ namespace Zallavio.SearchEngine.Web.IndexManagerTool2.Content.Publish.Republishe
                     logger.Log("Downloading index from remote");
                     try
                     {
-                        success = uploader.Upload(downloader.GetNumericDirectories());
+                        success = uploader.Upload(downloader.GetOlderIndexFiles());
                     }
                     catch (Exception e1)
                     {
@@ -110,7 +110,7 @@ namespace Zallavio.SearchEngine.Web.IndexManagerTool2.Content.Publish.Republishe
                                     {
                                         logger.Log("Test Passed.");
                                         logger.Log("Deleting previous index.");
-                                        DeleteIndex(logger, uploader, downloader.GetNumericDirectories());
+                                        DeleteIndex(logger, uploader, downloader.GetOlderIndexFiles());
                                     }
                                     else
                                     {
