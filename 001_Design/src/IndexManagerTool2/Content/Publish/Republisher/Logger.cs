@@ -66,9 +66,9 @@ namespace Zallavio.SearchEngine.Web.IndexManagerTool2.Content.Publish.Republishe
             }
         }
 
-        private void SendEmail(string v1, string v2)
+        private void SendEmail(string subject, string body)
         {
-            Zallavio.SearchEngine.WindowsService.Task.SendEmail(v1, v2, conf, -1);
+            Zallavio.SearchEngine.WindowsService.Task.SendEmail(subject, body, conf, -1);
         }
     }
 }

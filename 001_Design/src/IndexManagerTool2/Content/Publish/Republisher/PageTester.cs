@@ -18,7 +18,7 @@ namespace Zallavio.SearchEngine.Web.IndexManagerTool2.Content.Publish.Republishe
             {
                 if (System.Configuration.ConfigurationManager.AppSettings["publicationCredentials"] != null)
                 {
-                    string[] parts = ((string)System.Configuration.ConfigurationManager.AppSettings["publicationCredentials"]).Split(' ');
+                    string[] parts = System.Configuration.ConfigurationManager.AppSettings["publicationCredentials"].Split(' ');
                     wc.Credentials = new NetworkCredential(parts[0], parts[1]);
                 }
 

@@ -21,17 +21,17 @@ namespace Zallavio.SearchEngine.Web.IndexManagerTool2.Content.Publish.Republishe
 
                 string[] publishingInfos = model.ReadPublishConfig() ?? new string[] { "" }; 
               
-                bool printLog = false;
+                bool emailLog = false;
                 string uploadAddress = null;
-                string pubWebpage = null;
-                string unpubWebpage = null;
+                string ftpUsername = null;
+                string ftpPassword = null;
                 string localDir = null;
                 string testURL = null;
 
                 if (publishingInfos[0] == "FTP")
                 {
                     localDir = publishingInfos[1];
-                    printLog = publishingInfos[2] == "True";
+                    emailLog = publishingInfos[2] == "True";
                     testURL = publishingInfos[3];
                 }
                 else if (publishingInfos[0] == "FlexiApi")
@@ -39,9 +39,9 @@ namespace Zallavio.SearchEngine.Web.IndexManagerTool2.Content.Publish.Republishe
                     uploadAddress = publishingInfos[1];
                     uploadAddress = uploadAddress + ":" + publishingInfos[2];
                     uploadAddress = uploadAddress + "@" + publishingInfos[3];
-                    pubWebpage = publishingInfos[4];
-                    unpubWebpage = publishingInfos[5];
-                    printLog = publishingInfos[6] == "True";
+                    ftpUsername = publishingInfos[4];
+                    ftpPassword = publishingInfos[5];
+                    emailLog = publishingInfos[6] == "True";
                     testURL = publishingInfos[7];
                 }
                 else
@@ -53,12 +53,12 @@ namespace Zallavio.SearchEngine.Web.IndexManagerTool2.Content.Publish.Republishe
                     return;
                 }
 
-                logger = new Logger((bool)printLog,true, conf);
+                logger = new Logger(emailLog,true, conf);
 
                 IRemoteStore uploader = null;
                 if (publishingInfos[0] == "FlexiApi")
                 {
-                    uploader = new Zallavio.SearchEngine.Web.Design.IMT2.Content.Publish.FTPUploader(uploadAddress, conf.IndexDirectory, pubWebpage, unpubWebpage,
+                    uploader = new Zallavio.SearchEngine.Web.Design.IMT2.Content.Publish.FTPUploader(uploadAddress, conf.IndexDirectory, ftpUsername, ftpPassword,
                         new IndexModel.OneStringDelegate(logger.Log));
 
                 }
@@ -158,9 +158,9 @@ namespace Zallavio.SearchEngine.Web.IndexManagerTool2.Content.Publish.Republishe
             }
         }
 
-        private static void DeleteIndex(Logger logger, IRemoteStore uploader, string[] fileNameIndex)
+        private static void DeleteIndex(Logger logger, IRemoteStore uploader, string[] olderFiles)
         {
-            if (uploader.Delete(fileNameIndex))
+            if (uploader.Delete(olderFiles))
             {
                 logger.Log("Deleted successfully.");
             }else
