@@ -36,8 +36,8 @@ namespace Republish
 
             if (System.Configuration.ConfigurationManager.AppSettings["websiteCredentials"] != null)
             {
-                string[] parts = ((string)System.Configuration.ConfigurationManager.AppSettings["websiteCredentials"]).Split(' ');
-                conf.WebsiteCredentials.Add((string)System.Configuration.ConfigurationManager.AppSettings["site"],
+                string[] parts = System.Configuration.ConfigurationManager.AppSettings["websiteCredentials"].Split(' ');
+                conf.WebsiteCredentials.Add(System.Configuration.ConfigurationManager.AppSettings["site"],
                     new Zallavio.SearchEngine.Utils.ResourceCredentials(parts[0],parts[1]));
             }
 
@@ -59,8 +59,8 @@ namespace Republish
 
                 if (!Console.IsInputRedirected) new Thread(CheckConsoleCancelKey) { IsBackground = true }.Start(); //starts keyboard to allow cancel
 
-                ArrayList srs = _index.GetIndexableSourceRecords();
-                Zallavio.SearchEngine.DataAccess.IndexableSourceRecords.IndexableSourceRecord isr = null;
+                ArrayList sources = _index.GetIndexableSourceRecords();
+                Zallavio.SearchEngine.DataAccess.IndexableSourceRecords.IndexableSourceRecord matchingSource = null;
                 int resultsImported = 0;
 
                 if (System.Configuration.ConfigurationManager.AppSettings["pubCreateAction"] == "indexFolder")
@@ -68,25 +68,25 @@ namespace Republish
                     logger.Log("Had to import all the websites and files because of configuration in webconfig");
 
                     //do this for each indexablesource:
-                    foreach (Zallavio.SearchEngine.DataAccess.IndexableSourceRecords.IndexableSourceRecord  isr1 in srs)
+                    foreach (Zallavio.SearchEngine.DataAccess.IndexableSourceRecords.IndexableSourceRecord  source in sources)
                     {
-                        logger.Log("Importing resource: "+isr1.ToString());
-                        resultsImported += _index.Import(isr1).Count;
+                        logger.Log("Importing resource: "+source.ToString());
+                        resultsImported += _index.Import(source).Count;
                     }
                 }
                 else
                 {
-                    foreach (Zallavio.SearchEngine.DataAccess.IndexableSourceRecords.IndexableSourceRecord  isr2 in srs)
+                    foreach (Zallavio.SearchEngine.DataAccess.IndexableSourceRecords.IndexableSourceRecord  source in sources)
                     {
-                        if (isr2.Location == url)
+                        if (source.Location == url)
                         {                      
-                            isr = isr2;
+                            matchingSource = source;
                             break;
                         }
                     }
 
 
-                    if (isr == null)
+                    if (matchingSource == null)
                     {
                         logger.Log("Import did not recognise URL or Path, so it is interpreting new source '" + url + "' as a website and queuing from start page...");
                         resultsImported += _index.ImportWebsite(url).Count;
@@ -94,7 +94,7 @@ namespace Republish
                     else
                     {
                         logger.Log("Importing website or directory: " + url+"...");
-                        resultsImported += _index.Import(isr).Count;
+                        resultsImported += _index.Import(matchingSource).Count;
                     }
                 }
 
@@ -143,9 +143,9 @@ namespace Republish
 
         private void CheckConsoleCancelKey()
         {
-           var line  = Console.ReadKey();           
+           var keyInfo  = Console.ReadKey();           
 
-           if (line.Key == ConsoleKey.Escape)
+           if (keyInfo.Key == ConsoleKey.Escape)
            {
                 logger.Log("Cancelling import...");
                 cancelled = true;
