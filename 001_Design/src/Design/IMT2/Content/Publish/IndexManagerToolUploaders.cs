@@ -57,7 +57,7 @@ namespace LocalIndexPublishing
             }
         }
 
-        public static void CopyDirectory(string src, string dest, IndexModel.OneStringDelegate _Logger, string[] existingSlices, string destinationFolder)
+        public static void CopyDirectory(string src, string dest, IndexModel.OneStringDelegate logger, string[] existingSlices, string destinationFolder)
         {
             if(src.EndsWith(@"\"))
             {
@@ -74,7 +74,7 @@ namespace LocalIndexPublishing
 
             var dir=new DirectoryInfo(src);
             int copyAttempts = 0;
-            bool copied = true;
+            bool retry = true;
             foreach(var entry in dir.GetFileSystemInfos())
             {
                 if(entry.FullName.ToLower().IndexOf(@"ftputil.exe")==-1
@@ -88,36 +88,36 @@ namespace LocalIndexPublishing
                         if(entry is FileInfo)
                         {
                             copyAttempts = 0;
-                            copied = true;
-                            while(copied && copyAttempts++ < 20)
+                            retry = true;
+                            while(retry && copyAttempts++ < 20)
                             {
                                 try
                                 {
-                                    _Logger("Copying "+entry.Name);
+                                    logger("Copying "+entry.Name);
                                     File.Copy(entry.FullName,newDestination,true);
-                                    copied=false;
+                                    retry=false;
                                 }
                                 catch(Exception e)
                                 {
-                                    _Logger("Copying "+entry.Name+" exception: "+e.Message);
+                                    logger("Copying "+entry.Name+" exception: "+e.Message);
                                     if(copyAttempts==20)
                                         throw;
                                     Thread.Sleep(100);
-                                    copied=true;
+                                    retry=true;
                                 }
                             }
                         }
                         else if(Path.GetDirectoryName(src.ToLower()) != Path.GetDirectoryName(destinationFolder.ToLower()))
                         {
                             Directory.CreateDirectory(newDestination);
-                            CopyDirectory(entry.FullName, newDestination, _Logger, existingSlices, destinationFolder);
+                            CopyDirectory(entry.FullName, newDestination, logger, existingSlices, destinationFolder);
                         }
                     }
                 }
             }
         }
 
-        public bool Download(string[] a)
+        public bool Download(string[] filesToGet)
         {
             throw new NotSupportedException();
         }
@@ -153,11 +153,11 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.Publish
             _Logger = logger;
         }
 
-        bool Contains(string s, string[] arr)
+        bool Contains(string fileName, string[] fileNames)
         {
-            foreach(string a in arr)
+            foreach(string name in fileNames)
             {
-                if(a==s)
+                if(name==fileName)
                 {
                     return true;
                 }
@@ -196,9 +196,9 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.Publish
                 {
                     if(Path.GetFileName(_Files[i])==@"index.ics"&&i<_Files.Length-1)
                     {
-                        string t = _Files[_Files.Length-1];
+                        string lastFile = _Files[_Files.Length-1];
                         _Files[_Files.Length-1]=_Files[i];
-                        _Files[i]=t;
+                        _Files[i]=lastFile;
                         break;
                     }
                 }
