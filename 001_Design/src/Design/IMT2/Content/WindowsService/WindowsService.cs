@@ -185,10 +185,10 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService
 					sb.Append("Mail server\n");
 				}
 
-                string toValidate = sb.ToString();
-				if (toValidate.Length > 0)
+                string missingFields = sb.ToString();
+				if (missingFields.Length > 0)
 				{
-					MessageBox.Show(this, "You need to enter a value for the following fields before saving: \n" + toValidate, "More details required", MessageBoxButtons.OK, MessageBoxIcon.Information);
+					MessageBox.Show(this, "You need to enter a value for the following fields before saving: \n" + missingFields, "More details required", MessageBoxButtons.OK, MessageBoxIcon.Information);
 					return false;
 				}
 			}
@@ -266,14 +266,14 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService
 				}
 				else
 				{
-					int val = System.Reflection.Assembly.GetExecutingAssembly().FullName.IndexOf('.');
+					int firstDot = System.Reflection.Assembly.GetExecutingAssembly().FullName.IndexOf('.');
 
-                    char c = System.Reflection.Assembly.GetExecutingAssembly().FullName[val - 1];
-					if (c == 'i')
+                    char suffix = System.Reflection.Assembly.GetExecutingAssembly().FullName[firstDot - 1];
+					if (suffix == 'i')
 					{
-						c = '1';
+						suffix = '1';
 					}
-					System.Diagnostics.Process.Start(Path.Combine(Zallavio.SearchEngine.Configuration.ReadGlobalConfigKey("InstallDir"), "ServiceFiles" + c + "\\Zallavio.Manage.Index.Service" + c + ".exe"));
+					System.Diagnostics.Process.Start(Path.Combine(Zallavio.SearchEngine.Configuration.ReadGlobalConfigKey("InstallDir"), "ServiceFiles" + suffix + "\\Zallavio.Manage.Index.Service" + suffix + ".exe"));
 				}
 			}
 			catch (Exception)
@@ -343,14 +343,14 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService
 
 		private bool StopPreparingTheIndex()
 		{
-			bool res = false;
+			bool restarted = false;
 			if (ServiceStatusChecker.Checks.IsSupported() && !ServiceStatusChecker.Checks.IsElevated() && MessageBox.Show(this, "Sorry, not possible while preparing the Index. Do you want to cancel preparing the Index now?", "Cancel preparing the Index?", MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) == DialogResult.Yes)
 			{
 				IndexLogic.RestartApplication(true, this, model.Configuration.IndexDirectory);
-				res = true;
+				restarted = true;
 			}
 
-			return res;
+			return restarted;
 		}
 
 		private void BtnStop_Click(object sender, EventArgs e)
@@ -361,10 +361,10 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService
 				{
 					service.Stop();
 				}
-				catch (InvalidOperationException ex2)
+				catch (InvalidOperationException ex)
 				{
-					MessageBox.Show(this, ex2.Message);
-					statusLabel.Text = ex2.Message;
+					MessageBox.Show(this, ex.Message);
+					statusLabel.Text = ex.Message;
 				}
 				UpdateLabelOfStatus();
 			}
