@@ -5,11 +5,11 @@ namespace Zallavio.SearchEngine.Web.ConfigurationEditor
 {
     public class ValueEditorConvertor
     {
-        public static void ConvertSetToConfiguration(Hashtable iValueEditorSet, Configuration configuration)
+        public static void ConvertSetToConfiguration(Hashtable valueEditorSet, Configuration configuration)
         {
-            foreach (PropertyInfo info in iValueEditorSet.Keys)
+            foreach (PropertyInfo info in valueEditorSet.Keys)
             {
-                IValueEditor editor = iValueEditorSet[info] as IValueEditor;
+                IValueEditor editor = valueEditorSet[info] as IValueEditor;
                 info.SetValue(configuration, editor.Value, null);
             }
         }

@@ -124,7 +124,7 @@ namespace Zallavio.SearchEngine.Web.ConfigurationEditor.Windows
             this.valueCheckBox.Name = "valueCheckBox";
             this.valueCheckBox.Size = new System.Drawing.Size(104, 24);
             this.valueCheckBox.TabIndex = 2;
-            this.valueCheckBox.CheckedChanged += new System.EventHandler(this.OnChenged);
+            this.valueCheckBox.CheckedChanged += new System.EventHandler(this.OnChanged);
             // 
             // helpPopUp1
             // 
@@ -157,7 +157,7 @@ namespace Zallavio.SearchEngine.Web.ConfigurationEditor.Windows
 
 		}
 
-		private void OnChenged(object sender, EventArgs e)
+		private void OnChanged(object sender, EventArgs e)
 		{
 			if (this.Changed != null)
 				this.Changed(this, EventArgs.Empty);
