@@ -901,7 +901,7 @@ namespace SourceConfigurationEditor
             this.instructionsLabel.TabIndex = 5;
             this.instructionsLabel.Text = resources.GetString(ResourceCipher.Decode(901669630 ^ -1050419603 ^ -186802935));
             this.helpPictureBox.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
-            this.helpPictureBox.Image = (Image)Zallavio.SearchEngine.Web.Properties.Resources.Help_Large;
+            this.helpPictureBox.Image = Zallavio.SearchEngine.Web.Properties.Resources.Help_Large;
             this.helpPictureBox.Location = new Point(23, 474);
             this.helpPictureBox.Name = ResourceCipher.Decode(253233173 ^ 253241701);
             this.helpPictureBox.Size = new Size(38, 43);
@@ -1056,7 +1056,7 @@ namespace SourceConfigurationEditor
 
         private delegate void SetOkEnabledDelegate(bool enabled);
 
-        public delegate void MessageDelegate2(string message);
+        public delegate void MessageDelegate(string message);
 
         private delegate void SetStatusTextDelegate(string text);
 

@@ -67,7 +67,7 @@ namespace SourceTesting
         {
             if (testForm.InvokeRequired)
             {
-                testForm.Invoke(new MessageDelegate2(ShowMessage), new object[] { message, title });
+                testForm.Invoke(new ShowMessageDelegate(ShowMessage), new object[] { message, title });
                 return;
             }
             MessageBox.Show(testForm, message, title);
@@ -95,6 +95,6 @@ namespace SourceTesting
 
         internal delegate void ParentFormDelegate(Form parent);
 
-        private delegate void MessageDelegate2(string message, string title);
+        private delegate void ShowMessageDelegate(string message, string title);
     }
 }
