@@ -288,9 +288,8 @@ namespace SourceConfigurationEditor
 
         internal void PopulateSourceTypes()
         {
-            Type sourceTypeType = typeof(SourceType);
             this.sourceTypeComboBox.Items.Clear();
-            foreach (string name in Enum.GetNames(sourceTypeType))
+            foreach (string name in Enum.GetNames(typeof(SourceType)))
             {
                 bool persisted = true;
                 try
