@@ -201,7 +201,7 @@ namespace Zallavio.Search.Tests
             var model = new IndexModel(dir);
             string message = null;
             Drive(() => new SourceImport.GUIToolLauncher(null, model, new SearchLogging.CrawlErrorLog()).Start(),
-                f => { Field<TextBox>(f, "locationTextBox").Text = "http://127.0.0.1:9/"; Field<TextBox>(f, "secondOptionTextBox").Text = "<!--noindex-->"; return true; },
+                f => { Field<TextBox>(f, "locationTextBox").Text = "http://127.0.0.1:9/"; Field<TextBox>(f, "ignoreBlockBeginTextBox").Text = "<!--noindex-->"; return true; },
                 Click("Index"),
                 f => { message = f.Text; return Click("OK")(f); },
                 Click("Close"));
@@ -448,7 +448,7 @@ namespace Zallavio.Search.Tests
             var model = new IndexModel(dir);
             var tab = new Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService.WindowsService();
             tab.SetModel(model);
-            Field<NumericUpDown>(tab, "startTime").Value = 3;
+            Field<NumericUpDown>(tab, "rebuildFrequency").Value = 3;
             Field<NumericUpDown>(tab, "numericUpDown1").Value = 5;
             Field<CheckBox>(tab, "chkSendEmail").Checked = true;
             Field<TextBox>(tab, "txtEmailFrom").Text = "index@example.org";

@@ -104,29 +104,29 @@ namespace SourceConfigurationEditor
 
         private GroupBox optionsGroupBox;
 
-        internal CheckBox firstOptionCheckBox;
+        internal CheckBox loggingCheckBox;
 
         internal Label optionLabel;
 
-        internal CheckBox secondOptionCheckBox;
+        internal CheckBox robotsTxtCheckBox;
 
-        internal TextBox optionTextBox;
+        internal TextBox ignoreBlockEndTextBox;
 
         internal Label optionTextLabel;
 
-        internal TextBox secondOptionTextBox;
+        internal TextBox ignoreBlockBeginTextBox;
 
         internal Label secondOptionTextLabel;
 
-        internal CheckBox thirdOptionCheckBox;
+        internal CheckBox lastModifiedCheckBox;
 
-        internal CheckBox fourthOptionCheckBox;
+        internal CheckBox fileSizeCheckBox;
 
         private HelpPopUp thirdOptionHelp;
 
         private HelpPopUp fourthOptionHelp;
 
-        internal CheckBox moreOptionsCheckBox;
+        internal CheckBox crawlSubdomainsCheckBox;
 
         public void AddIndexingStarted(EventHandler handler)
         {
@@ -667,19 +667,19 @@ namespace SourceConfigurationEditor
             this.helpPictureBox = new PictureBox();
             this.saveButton = new Button();
             this.folderBrowserDialog = new FolderBrowserDialog();
-            this.firstOptionCheckBox = new CheckBox();
+            this.loggingCheckBox = new CheckBox();
             this.optionsGroupBox = new GroupBox();
-            this.moreOptionsCheckBox = new CheckBox();
+            this.crawlSubdomainsCheckBox = new CheckBox();
             this.thirdOptionHelp = new HelpPopUp();
             this.fourthOptionHelp = new HelpPopUp();
-            this.fourthOptionCheckBox = new CheckBox();
+            this.fileSizeCheckBox = new CheckBox();
             this.optionLabel = new Label();
-            this.secondOptionCheckBox = new CheckBox();
-            this.optionTextBox = new TextBox();
+            this.robotsTxtCheckBox = new CheckBox();
+            this.ignoreBlockEndTextBox = new TextBox();
             this.optionTextLabel = new Label();
-            this.secondOptionTextBox = new TextBox();
+            this.ignoreBlockBeginTextBox = new TextBox();
             this.secondOptionTextLabel = new Label();
-            this.thirdOptionCheckBox = new CheckBox();
+            this.lastModifiedCheckBox = new CheckBox();
             this.sourceGroupBox.SuspendLayout();
             this.fieldsPanel.SuspendLayout();
             this.labelsPanel.SuspendLayout();
@@ -916,27 +916,27 @@ namespace SourceConfigurationEditor
             this.saveButton.Visible = false;
             this.saveButton.Click += new EventHandler(this.saveButton_Click);
             this.folderBrowserDialog.RootFolder = Environment.SpecialFolder.MyComputer;
-            this.firstOptionCheckBox.AutoSize = true;
-            this.firstOptionCheckBox.Font = new Font(ResourceCipher.Decode(unchecked(-1944443511 + -530445572) ^ 1820066137), 8.25f);
-            this.firstOptionCheckBox.Location = new Point(30, 21);
-            this.firstOptionCheckBox.Name = ResourceCipher.Decode(1205725354 ^ 1205683138);
-            this.firstOptionCheckBox.Size = new Size(69, 17);
-            this.firstOptionCheckBox.TabIndex = 0;
-            this.firstOptionCheckBox.Text = ResourceCipher.Decode(1275278153 ^ 1275304137);
-            this.firstOptionCheckBox.UseVisualStyleBackColor = true;
+            this.loggingCheckBox.AutoSize = true;
+            this.loggingCheckBox.Font = new Font(ResourceCipher.Decode(unchecked(-1944443511 + -530445572) ^ 1820066137), 8.25f);
+            this.loggingCheckBox.Location = new Point(30, 21);
+            this.loggingCheckBox.Name = ResourceCipher.Decode(1205725354 ^ 1205683138);
+            this.loggingCheckBox.Size = new Size(69, 17);
+            this.loggingCheckBox.TabIndex = 0;
+            this.loggingCheckBox.Text = ResourceCipher.Decode(1275278153 ^ 1275304137);
+            this.loggingCheckBox.UseVisualStyleBackColor = true;
             this.optionsGroupBox.Anchor = AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-            this.optionsGroupBox.Controls.Add(this.moreOptionsCheckBox);
+            this.optionsGroupBox.Controls.Add(this.crawlSubdomainsCheckBox);
             this.optionsGroupBox.Controls.Add(this.thirdOptionHelp);
             this.optionsGroupBox.Controls.Add(this.fourthOptionHelp);
-            this.optionsGroupBox.Controls.Add(this.fourthOptionCheckBox);
+            this.optionsGroupBox.Controls.Add(this.fileSizeCheckBox);
             this.optionsGroupBox.Controls.Add(this.optionLabel);
-            this.optionsGroupBox.Controls.Add(this.secondOptionCheckBox);
-            this.optionsGroupBox.Controls.Add(this.optionTextBox);
+            this.optionsGroupBox.Controls.Add(this.robotsTxtCheckBox);
+            this.optionsGroupBox.Controls.Add(this.ignoreBlockEndTextBox);
             this.optionsGroupBox.Controls.Add(this.optionTextLabel);
-            this.optionsGroupBox.Controls.Add(this.secondOptionTextBox);
+            this.optionsGroupBox.Controls.Add(this.ignoreBlockBeginTextBox);
             this.optionsGroupBox.Controls.Add(this.secondOptionTextLabel);
-            this.optionsGroupBox.Controls.Add(this.thirdOptionCheckBox);
-            this.optionsGroupBox.Controls.Add(this.firstOptionCheckBox);
+            this.optionsGroupBox.Controls.Add(this.lastModifiedCheckBox);
+            this.optionsGroupBox.Controls.Add(this.loggingCheckBox);
             this.optionsGroupBox.Font = new Font(ResourceCipher.Decode(460711868 ^ 460707424), 8.25f, FontStyle.Bold, GraphicsUnit.Point, 0);
             this.optionsGroupBox.Location = new Point(12, 322);
             this.optionsGroupBox.Name = ResourceCipher.Decode(253233173 ^ 253253065);
@@ -944,14 +944,14 @@ namespace SourceConfigurationEditor
             this.optionsGroupBox.TabIndex = 1;
             this.optionsGroupBox.TabStop = false;
             this.optionsGroupBox.Text = ResourceCipher.Decode(-1868782712 ^ -1868822502);
-            this.moreOptionsCheckBox.AutoSize = true;
-            this.moreOptionsCheckBox.Font = new Font(ResourceCipher.Decode(unchecked(267177718 + 411634817) ^ 678816427), 8.25f);
-            this.moreOptionsCheckBox.Location = new Point(31, 82);
-            this.moreOptionsCheckBox.Name = ResourceCipher.Decode(-1553667937 ^ -1553710215);
-            this.moreOptionsCheckBox.Size = new Size(121, 17);
-            this.moreOptionsCheckBox.TabIndex = 6;
-            this.moreOptionsCheckBox.Text = ResourceCipher.Decode(862948895 ^ -153165145 ^ -978206538);
-            this.moreOptionsCheckBox.UseVisualStyleBackColor = true;
+            this.crawlSubdomainsCheckBox.AutoSize = true;
+            this.crawlSubdomainsCheckBox.Font = new Font(ResourceCipher.Decode(unchecked(267177718 + 411634817) ^ 678816427), 8.25f);
+            this.crawlSubdomainsCheckBox.Location = new Point(31, 82);
+            this.crawlSubdomainsCheckBox.Name = ResourceCipher.Decode(-1553667937 ^ -1553710215);
+            this.crawlSubdomainsCheckBox.Size = new Size(121, 17);
+            this.crawlSubdomainsCheckBox.TabIndex = 6;
+            this.crawlSubdomainsCheckBox.Text = ResourceCipher.Decode(862948895 ^ -153165145 ^ -978206538);
+            this.crawlSubdomainsCheckBox.UseVisualStyleBackColor = true;
             this.thirdOptionHelp.Font = new Font(ResourceCipher.Decode(962408106 ^ 962404214), 8.25f, FontStyle.Regular, GraphicsUnit.Point, 0);
             this.thirdOptionHelp.HelpText = resources.GetString(ResourceCipher.Decode(-1553667937 ^ -1553690625));
             this.thirdOptionHelp.Location = new Point(433, 20);
@@ -966,14 +966,14 @@ namespace SourceConfigurationEditor
             this.fourthOptionHelp.Size = new Size(16, 16);
             this.fourthOptionHelp.TabIndex = 8;
             this.fourthOptionHelp.TabStop = false;
-            this.fourthOptionCheckBox.AutoSize = true;
-            this.fourthOptionCheckBox.Font = new Font(ResourceCipher.Decode(1283197695 ^ 1283210019), 8.25f);
-            this.fourthOptionCheckBox.Location = new Point(473, 21);
-            this.fourthOptionCheckBox.Name = ResourceCipher.Decode(-1405511619 ^ -1405537265);
-            this.fourthOptionCheckBox.Size = new Size(182, 17);
-            this.fourthOptionCheckBox.TabIndex = 3;
-            this.fourthOptionCheckBox.Text = ResourceCipher.Decode(unchecked(1074193712 + 1561654965) ^ -1659144265);
-            this.fourthOptionCheckBox.UseVisualStyleBackColor = true;
+            this.fileSizeCheckBox.AutoSize = true;
+            this.fileSizeCheckBox.Font = new Font(ResourceCipher.Decode(1283197695 ^ 1283210019), 8.25f);
+            this.fileSizeCheckBox.Location = new Point(473, 21);
+            this.fileSizeCheckBox.Name = ResourceCipher.Decode(-1405511619 ^ -1405537265);
+            this.fileSizeCheckBox.Size = new Size(182, 17);
+            this.fileSizeCheckBox.TabIndex = 3;
+            this.fileSizeCheckBox.Text = ResourceCipher.Decode(unchecked(1074193712 + 1561654965) ^ -1659144265);
+            this.fileSizeCheckBox.UseVisualStyleBackColor = true;
             this.optionLabel.AutoSize = true;
             this.optionLabel.Font = new Font(ResourceCipher.Decode(unchecked(866975261 + -1664439365) ^ -797468668), 8.25f);
             this.optionLabel.Location = new Point(474, 86);
@@ -981,19 +981,19 @@ namespace SourceConfigurationEditor
             this.optionLabel.Size = new Size(248, 13);
             this.optionLabel.TabIndex = 20;
             this.optionLabel.Text = ResourceCipher.Decode(-1553667937 ^ -1553710069);
-            this.secondOptionCheckBox.AutoSize = true;
-            this.secondOptionCheckBox.Font = new Font(ResourceCipher.Decode(-1790414554 ^ -1790426886), 8.25f);
-            this.secondOptionCheckBox.Location = new Point(110, 21);
-            this.secondOptionCheckBox.Name = ResourceCipher.Decode(-317811777 >> 1 ^ -158866135);
-            this.secondOptionCheckBox.Size = new Size(122, 17);
-            this.secondOptionCheckBox.TabIndex = 1;
-            this.secondOptionCheckBox.Text = ResourceCipher.Decode(-596592149 ^ -596634393);
-            this.secondOptionCheckBox.UseVisualStyleBackColor = true;
-            this.optionTextBox.Font = new Font(ResourceCipher.Decode(-981780981 >> 5 ^ -30676884), 8.25f);
-            this.optionTextBox.Location = new Point(470, 49);
-            this.optionTextBox.Name = ResourceCipher.Decode(unchecked(-1316502337 + 947899309) ^ -368624296);
-            this.optionTextBox.Size = new Size(252, 22);
-            this.optionTextBox.TabIndex = 5;
+            this.robotsTxtCheckBox.AutoSize = true;
+            this.robotsTxtCheckBox.Font = new Font(ResourceCipher.Decode(-1790414554 ^ -1790426886), 8.25f);
+            this.robotsTxtCheckBox.Location = new Point(110, 21);
+            this.robotsTxtCheckBox.Name = ResourceCipher.Decode(-317811777 >> 1 ^ -158866135);
+            this.robotsTxtCheckBox.Size = new Size(122, 17);
+            this.robotsTxtCheckBox.TabIndex = 1;
+            this.robotsTxtCheckBox.Text = ResourceCipher.Decode(-596592149 ^ -596634393);
+            this.robotsTxtCheckBox.UseVisualStyleBackColor = true;
+            this.ignoreBlockEndTextBox.Font = new Font(ResourceCipher.Decode(-981780981 >> 5 ^ -30676884), 8.25f);
+            this.ignoreBlockEndTextBox.Location = new Point(470, 49);
+            this.ignoreBlockEndTextBox.Name = ResourceCipher.Decode(unchecked(-1316502337 + 947899309) ^ -368624296);
+            this.ignoreBlockEndTextBox.Size = new Size(252, 22);
+            this.ignoreBlockEndTextBox.TabIndex = 5;
             this.optionTextLabel.AutoSize = true;
             this.optionTextLabel.Font = new Font(ResourceCipher.Decode(-613906984 >> 4 ^ -38356607), 8.25f);
             this.optionTextLabel.Location = new Point(430, 52);
@@ -1001,11 +1001,11 @@ namespace SourceConfigurationEditor
             this.optionTextLabel.Size = new Size(34, 13);
             this.optionTextLabel.TabIndex = 17;
             this.optionTextLabel.Text = ResourceCipher.Decode(-1232217811 >> 1 ^ -616152634);
-            this.secondOptionTextBox.Font = new Font(ResourceCipher.Decode(-981780981 >> 5 ^ -30676884), 8.25f);
-            this.secondOptionTextBox.Location = new Point(172, 49);
-            this.secondOptionTextBox.Name = ResourceCipher.Decode(-1868782712 ^ -1868820778);
-            this.secondOptionTextBox.Size = new Size(252, 22);
-            this.secondOptionTextBox.TabIndex = 4;
+            this.ignoreBlockBeginTextBox.Font = new Font(ResourceCipher.Decode(-981780981 >> 5 ^ -30676884), 8.25f);
+            this.ignoreBlockBeginTextBox.Location = new Point(172, 49);
+            this.ignoreBlockBeginTextBox.Name = ResourceCipher.Decode(-1868782712 ^ -1868820778);
+            this.ignoreBlockBeginTextBox.Size = new Size(252, 22);
+            this.ignoreBlockBeginTextBox.TabIndex = 4;
             this.secondOptionTextLabel.AutoSize = true;
             this.secondOptionTextLabel.Font = new Font(ResourceCipher.Decode(unchecked(-(-1895462372)) ^ 1895449656), 8.25f);
             this.secondOptionTextLabel.Location = new Point(27, 52);
@@ -1013,14 +1013,14 @@ namespace SourceConfigurationEditor
             this.secondOptionTextLabel.Size = new Size(139, 13);
             this.secondOptionTextLabel.TabIndex = 15;
             this.secondOptionTextLabel.Text = ResourceCipher.Decode(unchecked(-(642710983)) ^ -642666681);
-            this.thirdOptionCheckBox.AutoSize = true;
-            this.thirdOptionCheckBox.Font = new Font(ResourceCipher.Decode(-1388747405 ^ -1388751697), 8.25f);
-            this.thirdOptionCheckBox.Location = new Point(243, 21);
-            this.thirdOptionCheckBox.Name = ResourceCipher.Decode(unchecked(1182625421 + -2052943789) ^ -870362282);
-            this.thirdOptionCheckBox.Size = new Size(186, 17);
-            this.thirdOptionCheckBox.TabIndex = 2;
-            this.thirdOptionCheckBox.Text = ResourceCipher.Decode(1369597659 ^ 1369623309);
-            this.thirdOptionCheckBox.UseVisualStyleBackColor = true;
+            this.lastModifiedCheckBox.AutoSize = true;
+            this.lastModifiedCheckBox.Font = new Font(ResourceCipher.Decode(-1388747405 ^ -1388751697), 8.25f);
+            this.lastModifiedCheckBox.Location = new Point(243, 21);
+            this.lastModifiedCheckBox.Name = ResourceCipher.Decode(unchecked(1182625421 + -2052943789) ^ -870362282);
+            this.lastModifiedCheckBox.Size = new Size(186, 17);
+            this.lastModifiedCheckBox.TabIndex = 2;
+            this.lastModifiedCheckBox.Text = ResourceCipher.Decode(1369597659 ^ 1369623309);
+            this.lastModifiedCheckBox.UseVisualStyleBackColor = true;
             base.AutoScaleDimensions = new SizeF(6f, 13f);
             base.AutoScaleMode = AutoScaleMode.Font;
             this.BackColor = Color.FromArgb(243, 246, 251);

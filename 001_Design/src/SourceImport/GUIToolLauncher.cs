@@ -71,13 +71,13 @@ namespace SourceImport
             model.ReaderExceptionOccurred += new ReaderExceptionOccurredEventHandler(model_ReaderExceptionOccurred);
             model.ImportFinished += new EventHandler(model_ImportFinished);
 
-            editorForm.secondOptionCheckBox.Checked = model.Configuration.RespectsRobotsTXT;
-            editorForm.firstOptionCheckBox.Checked = model.Configuration.Logging;
-            editorForm.thirdOptionCheckBox.Checked = !model.Configuration.IgnoreLastModifiedDate;
-            editorForm.fourthOptionCheckBox.Checked = model.Configuration.UseFileSizeToIdentifyChange;
-            editorForm.secondOptionTextBox.Text = model.Configuration.IgnoreBlockBeginPattern;
-            editorForm.optionTextBox.Text = model.Configuration.IgnoreBlockEndPattern;
-            editorForm.moreOptionsCheckBox.Checked = model.Configuration.CrawlSubdomains;
+            editorForm.robotsTxtCheckBox.Checked = model.Configuration.RespectsRobotsTXT;
+            editorForm.loggingCheckBox.Checked = model.Configuration.Logging;
+            editorForm.lastModifiedCheckBox.Checked = !model.Configuration.IgnoreLastModifiedDate;
+            editorForm.fileSizeCheckBox.Checked = model.Configuration.UseFileSizeToIdentifyChange;
+            editorForm.ignoreBlockBeginTextBox.Text = model.Configuration.IgnoreBlockBeginPattern;
+            editorForm.ignoreBlockEndTextBox.Text = model.Configuration.IgnoreBlockEndPattern;
+            editorForm.crawlSubdomainsCheckBox.Checked = model.Configuration.CrawlSubdomains;
             editorForm.Save += new EventHandler(editorForm_Save);
             editorForm.AddIndexingStarted(new EventHandler(editorForm_IndexingStarted));
 
@@ -110,7 +110,7 @@ namespace SourceImport
         private void editorForm_Save(object sender, EventArgs e)
         {
 
-            if ((editorForm.secondOptionTextBox.TextLength > 0 && editorForm.optionTextBox.TextLength == 0) || (editorForm.secondOptionTextBox.TextLength == 0 && editorForm.optionTextBox.TextLength > 0))
+            if ((editorForm.ignoreBlockBeginTextBox.TextLength > 0 && editorForm.ignoreBlockEndTextBox.TextLength == 0) || (editorForm.ignoreBlockBeginTextBox.TextLength == 0 && editorForm.ignoreBlockEndTextBox.TextLength > 0))
             {
                 MessageBox.Show(editorForm, "If you provide one ignore block string, please provide the other as well.", "Error in ignore pattern entry", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
@@ -173,7 +173,7 @@ namespace SourceImport
 
         private void editorForm_IndexingStarted(object sender, EventArgs e)
         {
-            if ((editorForm.secondOptionTextBox.TextLength > 0 && editorForm.optionTextBox.TextLength == 0) || (editorForm.secondOptionTextBox.TextLength == 0 && editorForm.optionTextBox.TextLength > 0))
+            if ((editorForm.ignoreBlockBeginTextBox.TextLength > 0 && editorForm.ignoreBlockEndTextBox.TextLength == 0) || (editorForm.ignoreBlockBeginTextBox.TextLength == 0 && editorForm.ignoreBlockEndTextBox.TextLength > 0))
             {
                 MessageBox.Show(editorForm, "If you provide one ignore block string, please provide the other as well.", "Error in ignore pattern entry", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 editorForm.ShowIdleState();
@@ -198,13 +198,13 @@ namespace SourceImport
         private void CopyControlsToConfiguration()
         {
             // copies control values to configuration
-            model.Configuration.RespectsRobotsTXT = editorForm.secondOptionCheckBox.Checked;
-            model.Configuration.Logging = editorForm.firstOptionCheckBox.Checked;
-            model.Configuration.CrawlSubdomains = editorForm.moreOptionsCheckBox.Checked;
-            model.Configuration.IgnoreLastModifiedDate = !editorForm.thirdOptionCheckBox.Checked;
-            model.Configuration.UseFileSizeToIdentifyChange = editorForm.fourthOptionCheckBox.Checked;
-            model.Configuration.IgnoreBlockBeginPattern = editorForm.secondOptionTextBox.Text;
-            model.Configuration.IgnoreBlockEndPattern = editorForm.optionTextBox.Text;
+            model.Configuration.RespectsRobotsTXT = editorForm.robotsTxtCheckBox.Checked;
+            model.Configuration.Logging = editorForm.loggingCheckBox.Checked;
+            model.Configuration.CrawlSubdomains = editorForm.crawlSubdomainsCheckBox.Checked;
+            model.Configuration.IgnoreLastModifiedDate = !editorForm.lastModifiedCheckBox.Checked;
+            model.Configuration.UseFileSizeToIdentifyChange = editorForm.fileSizeCheckBox.Checked;
+            model.Configuration.IgnoreBlockBeginPattern = editorForm.ignoreBlockBeginTextBox.Text;
+            model.Configuration.IgnoreBlockEndPattern = editorForm.ignoreBlockEndTextBox.Text;
 
             model.ApplyConfiguration(model.Configuration);
         }

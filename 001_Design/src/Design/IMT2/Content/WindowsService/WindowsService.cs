@@ -37,7 +37,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService
 
 		private Label label1;
 
-		private NumericUpDown startTime;
+		private NumericUpDown rebuildFrequency;
 
 		private Label label4;
 
@@ -136,7 +136,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService
 		private void RefreshSettings()
 		{
 			this.loading = true;
-			this.startTime.Value = model.Configuration.ServiceRebuildFrequency;
+			this.rebuildFrequency.Value = model.Configuration.ServiceRebuildFrequency;
 			this.numericUpDown1.Value = model.Configuration.ServiceRebuildHour;
 			this.checkBox1.Checked = model.Configuration.ServiceWillOptimizeIndex;
 			this.chkSendEmail.Checked = model.Configuration.ServiceWillSendEmailLog;
@@ -291,7 +291,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService
 			}
 		}
 
-		private void startTime_TextChanged(object sender, EventArgs e)
+		private void rebuildFrequency_TextChanged(object sender, EventArgs e)
 		{
 			if (!loading)
 			{
@@ -388,7 +388,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService
 			}
 
 			this.configuration.SetIndexDirectories(this.txtIndexDirectories.Lines);
-			model.Configuration.ServiceRebuildFrequency = (int)this.startTime.Value;
+			model.Configuration.ServiceRebuildFrequency = (int)this.rebuildFrequency.Value;
 			model.Configuration.ServiceRebuildHour = (int)this.numericUpDown1.Value;
 			model.Configuration.ServiceWillOptimizeIndex = this.checkBox1.Checked;
 			model.Configuration.ServiceWillSendEmailLog = this.chkSendEmail.Checked;
@@ -535,7 +535,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService
 			this.helpTip1 = new HelpPopUp();
 			this.label4 = new Label();
 			this.button7 = new Button();
-			this.startTime = new NumericUpDown();
+			this.rebuildFrequency = new NumericUpDown();
 			this.checkBox1 = new CheckBox();
 			this.helpTip2 = new HelpPopUp();
 			this.helpTip3 = new HelpPopUp();
@@ -553,7 +553,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService
 			this.indexesGroupBox.SuspendLayout();
 			this.optionsGroupBox.SuspendLayout();
 			this.numericUpDown3.BeginInit();
-			this.startTime.BeginInit();
+			this.rebuildFrequency.BeginInit();
 			this.numericUpDown1.BeginInit();
 			this.timer1.BeginInit();
 			this.SuspendLayout();
@@ -674,7 +674,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService
 			this.optionsGroupBox.Controls.Add(this.helpTip1);
 			this.optionsGroupBox.Controls.Add(this.label4);
 			this.optionsGroupBox.Controls.Add(this.button7);
-			this.optionsGroupBox.Controls.Add(this.startTime);
+			this.optionsGroupBox.Controls.Add(this.rebuildFrequency);
 			this.optionsGroupBox.Controls.Add(this.checkBox1);
 			this.optionsGroupBox.Controls.Add(this.helpTip2);
 			this.optionsGroupBox.Controls.Add(this.helpTip3);
@@ -938,19 +938,19 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService
 			this.button7.Text = "Rebuild now";
 			this.button7.Click += new EventHandler(this.btnRefresh_Click);
 			// 
-			// startTime
+			// rebuildFrequency
 			// 
-			this.startTime.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
-			this.startTime.Font = new Font("", 8.25f);
-			this.startTime.Location = new Point(200, 21);
-			this.startTime.Maximum = new decimal(99999);
-			this.startTime.Minimum = new decimal(1);
-			this.startTime.Name = "startTime";
-			this.startTime.Size = new Size(48, 22);
-			this.startTime.TabIndex = 2;
-			this.startTime.ThousandsSeparator = true;
-			this.startTime.Value = new decimal(1);
-			this.startTime.TextChanged += new EventHandler(this.startTime_TextChanged);
+			this.rebuildFrequency.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
+			this.rebuildFrequency.Font = new Font("", 8.25f);
+			this.rebuildFrequency.Location = new Point(200, 21);
+			this.rebuildFrequency.Maximum = new decimal(99999);
+			this.rebuildFrequency.Minimum = new decimal(1);
+			this.rebuildFrequency.Name = "rebuildFrequency";
+			this.rebuildFrequency.Size = new Size(48, 22);
+			this.rebuildFrequency.TabIndex = 2;
+			this.rebuildFrequency.ThousandsSeparator = true;
+			this.rebuildFrequency.Value = new decimal(1);
+			this.rebuildFrequency.TextChanged += new EventHandler(this.rebuildFrequency_TextChanged);
 			// 
 			// checkBox1
 			// 
@@ -1102,7 +1102,7 @@ namespace Zallavio.SearchEngine.Web.Design.IMT2.Content.WindowsService
 			this.optionsGroupBox.ResumeLayout(false);
 			this.optionsGroupBox.PerformLayout();
 			this.numericUpDown3.EndInit();
-			this.startTime.EndInit();
+			this.rebuildFrequency.EndInit();
 			this.numericUpDown1.EndInit();
 			this.timer1.EndInit();
 			this.ResumeLayout(false);
